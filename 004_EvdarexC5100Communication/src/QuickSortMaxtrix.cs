@@ -1,0 +1,19 @@
+namespace Evdarex.C5100.Communication
+{
+    /// <summary>
+    /// Being a struct, a copy shares the Maxtix and Vector arrays with its source, since only the
+    /// references are copied.
+    /// </summary>
+    public struct QuickSortMaxtrix
+    {
+        public ushort[,] Maxtix;
+        public byte[] Vector;
+        public ushort OhmTestSP;
+        public ushort PulseDepth;
+        public ushort PulseTime;
+        public ushort RestTime;
+        public ushort SocSP;
+        public byte Pad;
+        public byte CRC8;
+    }
+}
