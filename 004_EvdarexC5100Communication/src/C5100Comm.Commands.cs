@@ -301,7 +301,7 @@ namespace Evdarex.C5100.Communication
             AddField(data, Int32ToString(ccode.Program, 1), 1);
 
             // The name field is always 10 characters, padded with underscores
-            string name = "          ";
+            string name = ccode.Name;
             for (int i = 0; i < 10; i++)
             {
                 data.Add(i < name.Length ? (byte)name[i] : (byte)'_');
