@@ -113,10 +113,11 @@ namespace Evdarex.C5100.Communication
 		{
 			if (_serialPort != null)
 			{
-				// The polling loop sleeps 50 ms per turn. This pause gives it a chance to see the
-				// flag before the port closes under it.
+				// The polling loop may be inside a read of up to a second: wait for it to see the
+				// flag before the port closes under it, so that no second loop reads a reopened port.
 				_stopFlag = true;
-				System.Threading.Thread.Sleep(50);
+				if (_pollThread != null)
+					_pollThread.Join(2000);
 				_serialPort.Close();
 				_port="";
 			}

@@ -13,6 +13,7 @@ namespace Evdarex.C5100.Communication
         Discharge,
         OhmTest,
         ProfileCharge,
-        ProfileTest
+        ProfileTest,
+        Enter = 0
     }
 }
