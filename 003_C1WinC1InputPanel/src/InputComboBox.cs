@@ -20,6 +20,7 @@ namespace C1.Win.C1InputPanel
 	public class InputComboBox : InputDropDown
 	{
 		private InputComponentCollection _items;
+		private object _dataSource;
 
 		private System.Windows.Forms.BindingMemberInfo _displayMemberInfo = new System.Windows.Forms.BindingMemberInfo("");
 		private System.Windows.Forms.BindingMemberInfo _valueMemberInfo = new System.Windows.Forms.BindingMemberInfo("");
@@ -78,7 +79,7 @@ namespace C1.Win.C1InputPanel
 			return _items;
 		}
 
-		internal override C1.Framework.a0 GetElements()
+		internal override C1.Framework.ElementCollection GetElements()
 		{
 			var schema = XInputComboBox.GetSchema();
 			return schema.PrivateGetElements();
@@ -111,7 +112,7 @@ namespace C1.Win.C1InputPanel
 		{
 			_items.Clear(true);
 
-			LoadComponent(node, ComboBoxSchema.XInputComboBoxSchema);
+			LoadState(node, PersistExcludeFlags.None);
 
 			string val;
 			val = InputUtil.Read(node, "dropDownStyle", String.Empty);
@@ -135,7 +136,7 @@ namespace C1.Win.C1InputPanel
 			if (val.Length > 0)
 				TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), val);
 			else
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 			val = InputUtil.Read(node, "mismatchValueErrorText", string.Empty);
 			if (val.Length > 0)
 				MismatchValueErrorText = val;
@@ -147,7 +148,7 @@ namespace C1.Win.C1InputPanel
 			{
 				if (child.NodeType == XmlNodeType.Element)
 				{
-					item = InputComponent.CreateInputComponent(child);
+					item = InputComponent.ParseXmlNode(child);
 					_items.Add(item);
 					item.Load(child);
 				}
@@ -161,7 +162,7 @@ namespace C1.Win.C1InputPanel
 		internal override void Save(XmlWriter writer)
 		{
 			writer.WriteStartElement("comboBox");
-			SaveComponent(writer, ComboBoxSchema.XInputComboBoxSchema);
+			SaveState(writer, PersistExcludeFlags.None);
 			if (DropDownStyle != InputComboBoxStyle.DropDown)
 				writer.WriteAttributeString("dropDownStyle", DropDownStyle.ToString());
 			if (AutoCompleteMode != InputAutoCompleteMode.Append)
@@ -173,7 +174,7 @@ namespace C1.Win.C1InputPanel
 			InputUtil.Write(writer, "formattingEnabled", FormattingEnabled, false);
 			InputUtil.Write(writer, "updateListPosition", UpdateListPosition, true);
 			InputUtil.Write(writer, "readOnly", ReadOnly, false);
-			if (TextAlign != HorizontalAlignment.Left)
+			if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString("textAlign", TextAlign.ToString());
 			if (ShouldSerializeMismatchValueErrorText())
 				writer.WriteAttributeString("mismatchValueErrorText", MismatchValueErrorText);
@@ -999,7 +1000,7 @@ namespace C1.Win.C1InputPanel
 		/// <summary>
 		/// Indicates how the text in the InputComboBox is aligned.
 		/// </summary>
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[C1Category("Appearance")]
 		[Localizable(true)]
         [C1Description("InputComboBox.TextAlign", "Specifies how text is aligned in the InputComboBox.")]

@@ -2090,7 +2090,7 @@ namespace C1.Win.C1InputPanel
                 // Mouse capture is released before the handlers run, so a handler that opens a
                 // dialog does not leave the mouse captured.
                 if (releaseCapture)
-                    Win32.ReleaseCapture();
+                    NativeMethods.ReleaseCapture();
                 OnClick(System.EventArgs.Empty);
             }
         }
@@ -2117,7 +2117,7 @@ namespace C1.Win.C1InputPanel
             if (!IsDisposed)
             {
                 if (releaseCapture)
-                    Win32.ReleaseCapture();
+                    NativeMethods.ReleaseCapture();
                 OnDoubleClick(System.EventArgs.Empty);
             }
         }
@@ -2451,7 +2451,7 @@ namespace C1.Win.C1InputPanel
                 bool isReadOnly = _C1InputPanel != null ? _C1InputPanel.ReadOnly : false;
                 if (!isReadOnly)
                 {
-                    isReadOnly = XInputElement.IsReadOnly();
+                    isReadOnly = XInputElement.ReadOnly;
                 }
                 return isReadOnly;
             }

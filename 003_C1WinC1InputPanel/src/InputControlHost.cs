@@ -766,7 +766,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         private void OnControlClick(object sender, EventArgs e)
         {
-            RaiseClick(false);
+            OnComponentClicked(false);
         }
 
         private void OnControlBackColorChanged(object sender, EventArgs e)
@@ -781,7 +781,7 @@ namespace C1.Win.C1InputPanel
 
         private void OnControlDoubleClick(object sender, EventArgs e)
         {
-            RaiseDoubleClick(false);
+            OnComponentDoubleClicked(false);
         }
 
         private void OnControlDragDrop(object sender, DragEventArgs e)
@@ -894,7 +894,7 @@ namespace C1.Win.C1InputPanel
                     xhost.DoBindingsLostFocus();
                     xhost.SetFocused(false);
                 }
-                FireGotFocus();
+                OnComponentGotFocus();
             }
         }
 
@@ -908,22 +908,22 @@ namespace C1.Win.C1InputPanel
 
         private void OnControlLostFocus(object sender, EventArgs e)
         {
-            FireLostFocus();
+            OnComponentLostFocus();
         }
 
         private void OnControlKeyDown(object sender, KeyEventArgs e)
         {
-            RaiseKeyDown(e);
+            OnComponentKeyDown(e);
         }
 
         private void OnControlKeyPress(object sender, KeyPressEventArgs e)
         {
-            RaiseKeyPress(e);
+            OnComponentKeyPress(e);
         }
 
         private void OnControlKeyUp(object sender, KeyEventArgs e)
         {
-            RaiseKeyUp(e);
+            OnComponentKeyUp(e);
         }
 
         private void OnControlMouseDown(object sender, MouseEventArgs e)
@@ -933,7 +933,7 @@ namespace C1.Win.C1InputPanel
 
         private void OnControlMouseEnter(object sender, EventArgs e)
         {
-            RaiseMouseEnter(e);
+            OnComponentMouseEnter(e);
         }
         private void OnControlMouseHover(object sender, EventArgs e)
         {
@@ -945,17 +945,17 @@ namespace C1.Win.C1InputPanel
 
         private void OnControlMouseLeave(object sender, EventArgs e)
         {
-            RaiseMouseLeave(e);
+            OnComponentMouseLeave(e);
         }
 
         private void OnControlMouseMove(object sender, MouseEventArgs e)
         {
-            RaiseMouseMove(e);
+            OnComponentMouseMove(e);
         }
 
         private void OnControlMouseUp(object sender, MouseEventArgs e)
         {
-            RaiseMouseUp(e);
+            OnComponentMouseUp(e);
         }
 
         private void OnControlPaint(object sender, PaintEventArgs e)
@@ -1016,7 +1016,7 @@ namespace C1.Win.C1InputPanel
         {
             if (!IsDisposed && !(XInputControlHost.IsHostValidating()))
             {
-                FireCancelBeforeLostFocus(e);
+                OnComponentValidating(e);
             }
         }
 
@@ -1028,7 +1028,7 @@ namespace C1.Win.C1InputPanel
         {
             if (!IsDisposed && !(XInputControlHost.IsHostValidating()))
             {
-                FireAfterLostFocus(e);
+                OnComponentValidated(e);
             }
         }
 

@@ -97,6 +97,8 @@ namespace C1.Win.C1InputPanel
 		}
 
 		CurrencyManager currencyManager;
+		object contextbindingsource;
+		string m_dataMember = string.Empty;
 
 		void UpdateCurrencyManager()
 		{
@@ -169,7 +171,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		internal override void Load(XmlNode node)
 		{
-			LoadBase(node, SerializeBindable.DataBinding | SerializeBindable.ReadOnly);
+			LoadState(node, PersistExcludeFlags.Text | PersistExcludeFlags.DisableOnNoData);
 
 			string val = InputUtil.Read(node, "navigatorItems", string.Empty);
 			if (val.Length > 0)
@@ -213,7 +215,7 @@ namespace C1.Win.C1InputPanel
 			if (val.Length > 0)
 				TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), val);
 			else
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 
 			val = InputUtil.Read(node, "countLabelFormat", string.Empty);
 			// A stored format must contain "{0}", because the CountLabelFormat setter throws
@@ -271,7 +273,7 @@ namespace C1.Win.C1InputPanel
 		{
 			writer.WriteStartElement("dataNavigator");
 
-			SaveBase(writer, SerializeBindable.DataBinding | SerializeBindable.ReadOnly);
+			SaveState(writer, PersistExcludeFlags.Text | PersistExcludeFlags.DisableOnNoData);
 
 			// Nothing is written for All, and Load treats a missing attribute as All.
 			if (NavigatorItems != InputNavigatorItems.All)
@@ -296,7 +298,7 @@ namespace C1.Win.C1InputPanel
 
 			InputUtil.Write(writer, "positionWidth", PositionWidth, 50);
 
-			if (TextAlign != HorizontalAlignment.Left)
+			if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString("textAlign", TextAlign.ToString());
 
 			// The default format comes from localized strings. A format equal to the current
@@ -651,7 +653,7 @@ namespace C1.Win.C1InputPanel
 		/// Gets or sets how text is aligned in the text box that displays the current position.
 		/// </summary>
 		[
-			DefaultValue(HorizontalAlignment.Left),
+			DefaultValue(System.Windows.Forms.HorizontalAlignment.Left),
 			Localizable(true),
 			C1Category("Appearance"),
 			C1Description("InputDataNavigator.TextAlign", "Gets or sets how text is aligned in the text box that displays the current position.")

@@ -29,7 +29,7 @@ namespace C1.Win.C1InputPanel
 
         internal override void Load(XmlNode node)
         {
-            LoadElement(node, ItemProperty.DatePicker);		
+            LoadState(node, PersistExcludeFlags.Text);		
             // Values are stored with the invariant culture, so a file saved under one locale loads
             // under another; Save writes Value the same way.
             string str = InputUtil.Read(node, "value", string.Empty);
@@ -50,13 +50,13 @@ namespace C1.Win.C1InputPanel
             if (str.Length > 0)
                 TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), str);
             else
-                TextAlign = HorizontalAlignment.Left;	// default
+                TextAlign = System.Windows.Forms.HorizontalAlignment.Left;	// default
         }
 
         internal override void Save(XmlWriter writer)
         {
             writer.WriteStartElement("datePicker");		
-            SaveElement(writer, ItemProperty.DatePicker);
+            SaveState(writer, PersistExcludeFlags.Text);
             // Save Value
             if ( ShouldSerializeValue())
                 writer.WriteAttributeString("value", 
@@ -64,7 +64,7 @@ namespace C1.Win.C1InputPanel
             InputUtil.Write(writer, "format", Format, string.Empty);
             InputUtil.Write(writer, "showToday", ShowToday, true);
             InputUtil.Write(writer, "readOnly", ReadOnly, false);
-            if (TextAlign != HorizontalAlignment.Left)
+            if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
                 writer.WriteAttributeString("textAlign", TextAlign.ToString());
             writer.WriteEndElement();
         }
@@ -346,14 +346,14 @@ namespace C1.Win.C1InputPanel
         ]
         public bool ReadOnly
         {
-            get { return this.XInputElement.IsReadOnly; }
+            get { return this.XInputElement.ReadOnly; }
             set 
             { 
                 // The flag is written and the editor updated only on a real change, so assigning
                 // the same value does no work.
-                if (this.XInputElement.IsReadOnly != value)
+                if (this.XInputElement.ReadOnly != value)
                 {
-                    this.XInputElement.IsReadOnly = value;
+                    this.XInputElement.ReadOnly = value;
                     UpdateReadOnly();
                 }
             }
@@ -365,7 +365,7 @@ namespace C1.Win.C1InputPanel
         [
         Localizable(true),
         C1Category("Appearance"),
-        DefaultValue(HorizontalAlignment.Left),
+        DefaultValue(System.Windows.Forms.HorizontalAlignment.Left),
         C1Description("InputDatePicker.TextAlign", "Gets or sets how text is aligned in the InputDatePicker.")
         ]
         public HorizontalAlignment TextAlign

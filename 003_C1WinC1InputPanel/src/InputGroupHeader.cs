@@ -73,7 +73,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         internal override void Load( XmlNode node )
         {
-            this.LoadBaseProperties( node, BaseProperties.Padding | BaseProperties.Text | BaseProperties.Font | BaseProperties.Visible );
+            this.LoadState( node, PersistExcludeFlags.DisableOnNoData | PersistExcludeFlags.TabStop | PersistExcludeFlags.Break | PersistExcludeFlags.Height | PersistExcludeFlags.Width );
 
             // The hex form is checked first and wins over the decimal form when both are present.
             // Save writes only the hex form, so the decimal "backColor" attribute is read only for
@@ -105,7 +105,7 @@ namespace C1.Win.C1InputPanel
             if ( s.Length > 0 )
                 this.TextAlign = (HorizontalAlignment)Enum.Parse( typeof( HorizontalAlignment ), s );
             else
-                this.TextAlign = HorizontalAlignment.Left;
+                this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 
             TypeConverter tc = TypeDescriptor.GetConverter( typeof( Size ) );
             // The default text "-1, -1" must match what the Size converter writes under the
@@ -143,7 +143,7 @@ namespace C1.Win.C1InputPanel
         {
             writer.WriteStartElement("groupHeader");
 
-            this.SaveBaseProperties(writer, BaseProperties.Padding | BaseProperties.Text | BaseProperties.Font | BaseProperties.Visible);
+            this.SaveState(writer, PersistExcludeFlags.DisableOnNoData | PersistExcludeFlags.TabStop | PersistExcludeFlags.Break | PersistExcludeFlags.Height | PersistExcludeFlags.Width);
 
             // Only a non-empty colour is written. An empty colour writes nothing, and on load it
             // comes back as Color.Empty through ResetBackColor.
@@ -156,7 +156,7 @@ namespace C1.Win.C1InputPanel
             if (this.HotkeyPrefix != System.Drawing.Text.HotkeyPrefix.Show)
                 writer.WriteAttributeString("hotkeyPrefix", this.HotkeyPrefix.ToString());
 
-            if( this.TextAlign != HorizontalAlignment.Left )
+            if( this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left )
                 writer.WriteAttributeString( "textAlign", this.TextAlign.ToString() );
 
             TypeConverter tc = TypeDescriptor.GetConverter( typeof( Size ) );

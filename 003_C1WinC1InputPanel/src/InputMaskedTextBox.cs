@@ -52,7 +52,7 @@ namespace C1.Win.C1InputPanel
 		{
 			// Base properties are read first. Mask is set before PromptChar and the other mask
 			// options, all of which act on the mask now in the MaskedTextBox.
-			this.ReadControlBaseProperties(node, ControlBasePropertiesUsage.All);
+			this.LoadState(node, PersistExcludeFlags.None);
 			this.Mask = InputUtil.Read(node, "mask", string.Empty);
 			string promptCharStr = InputUtil.Read(node, "promptChar", string.Empty);
 
@@ -124,7 +124,7 @@ namespace C1.Win.C1InputPanel
 			}
 			else
 			{
-				this.TextAlign = HorizontalAlignment.Left;
+				this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 			}
 		}
 
@@ -133,7 +133,7 @@ namespace C1.Win.C1InputPanel
 			// The element name here must match the one the layout reader maps to this component
 			// type.
 			writer.WriteStartElement("maskedTextBox");
-			this.WriteControlBaseProperties(writer, ControlBasePropertiesUsage.All);
+			this.SaveState(writer, PersistExcludeFlags.None);
 			InputUtil.Write(writer, "mask", this.Mask, string.Empty);
 
 			// Attributes that equal their default are not written, and Load restores the same
@@ -169,7 +169,7 @@ namespace C1.Win.C1InputPanel
 
 			InputUtil.Write(writer, "readOnly", this.ReadOnly, false);
 
-			if (this.TextAlign != HorizontalAlignment.Left)
+			if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 			{
 				writer.WriteAttributeString("textAlign", this.TextAlign.ToString());
 			}
@@ -393,15 +393,15 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return this.XInputElement.GetReadOnly();
+				return this.XInputElement.ReadOnly;
 			}
 			set 
 			{
 				// Only a real change reaches the element and re-applies read-only state, so
 				// setting the same value repeatedly does no work.
-				if (this.XInputElement.GetReadOnly() != value)
+				if (this.XInputElement.ReadOnly != value)
 				{
-					this.XInputElement.SetReadOnly(value);
+					this.XInputElement.ReadOnly = value;
 					// Applies IsReadOnly, not the value just set. The effective state may also
 					// depend on inherited read-only settings.
 					UpdateReadOnly();
@@ -540,7 +540,7 @@ namespace C1.Win.C1InputPanel
 		[
 		C1Category("Appearance"),
 		C1Description("InputMaskedTextBox.TextAlign", "Gets or sets how text is aligned in the InputMaskedTextBox."),
-		DefaultValue(HorizontalAlignment.Left),
+		DefaultValue(System.Windows.Forms.HorizontalAlignment.Left),
 		Localizable(true)
 		]
 		public HorizontalAlignment TextAlign

@@ -42,7 +42,7 @@ namespace C1.Win.C1InputPanel
             // Each missing attribute below resets its property to the same default that Save
             // leaves out. Loading into an instance already in use therefore does not keep earlier
             // settings.
-            this.LoadComponentAttributes(node, InputItemFactory.NumericBoxMemberIndex);
+            this.LoadState(node, PersistExcludeFlags.Text);
 
             string val;
             // Numbers are parsed with the invariant culture to match the invariant ToString in
@@ -93,7 +93,7 @@ namespace C1.Win.C1InputPanel
             if (val.Length > 0)
                 this.TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), val);
             else
-                this.TextAlign = HorizontalAlignment.Left;
+                this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 
             // An empty attribute means the default text was in use. The setter would reject an
             // empty string anyway, because it lacks the placeholders.
@@ -111,7 +111,7 @@ namespace C1.Win.C1InputPanel
         internal override void Save(XmlWriter writer)
         {
             writer.WriteStartElement("numericBox");
-            this.SaveComponentAttributes(writer, InputItemFactory.NumericBoxMemberIndex);
+            this.SaveState(writer, PersistExcludeFlags.Text);
 
             // Minimum, Maximum and Increment use invariant formatting so that Load can parse them
             // whatever the current culture is. For example, 12.5 is written as "12.5" even where
@@ -140,7 +140,7 @@ namespace C1.Win.C1InputPanel
             C1.Win.C1InputPanel.InputUtil.Write(writer, "readOnly", this.ReadOnly, false);
 
             // Left is the default alignment and is left out, matching the fallback in Load.
-            if (this.TextAlign != HorizontalAlignment.Left)
+            if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
                 writer.WriteAttributeString("textAlign", this.TextAlign.ToString());
 
             if (this.ShouldSerializeOutOfRangeErrorText())
@@ -641,14 +641,14 @@ namespace C1.Win.C1InputPanel
         [C1Description("InputNumericBox.ReadOnly", "Indicates whether the contents of the component can be changed.")]
         public bool ReadOnly
         {
-            get { return this.XInputElement.gcReadOnly; }
+            get { return this.XInputElement.ReadOnly; }
             set
             {
                 // UpdateReadOnly runs only on a real change, so setting the same value again does
                 // not touch the text box.
-                if (this.XInputElement.gcReadOnly != value)
+                if (this.XInputElement.ReadOnly != value)
                 {
-                    this.XInputElement.gcReadOnly = value;
+                    this.XInputElement.ReadOnly = value;
                     // The text box is updated through IsReadOnly rather than this property's own
                     // value.
                     this.UpdateReadOnly();
@@ -742,7 +742,7 @@ namespace C1.Win.C1InputPanel
                 // ValueChanged fires before the text-changed notification, so ValueChanged
                 // handlers see the new value first.
                 this.OnValueChanged(EventArgs.Empty);
-                this.XvxTextChanged(EventArgs.Empty);
+                this.RaiseTextChanged();
             }
         }
 

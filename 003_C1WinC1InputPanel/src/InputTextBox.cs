@@ -41,7 +41,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override void Load(XmlNode node)
 		{
-			LoadBase(node, SaveFlags.TextBox);
+			LoadState(node, PersistExcludeFlags.None);
 
 			// read maximum length
 			MaxLength = InputUtil.Read(node, "maxLength", 250);
@@ -87,7 +87,7 @@ namespace C1.Win.C1InputPanel
 			}
 			else
 			{
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace C1.Win.C1InputPanel
 		{
 			writer.WriteStartElement("textBox");
 
-			SaveBase(writer, SaveFlags.TextBox);
+			SaveState(writer, PersistExcludeFlags.None);
 
 			// write maximum length
 			InputUtil.Write(writer, "maxLength", MaxLength, 250);
@@ -129,7 +129,7 @@ namespace C1.Win.C1InputPanel
 			InputUtil.Write(writer, "readOnly", ReadOnly, false);
 
 			// write text align
-			if (TextAlign != HorizontalAlignment.Left)
+			if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 			{
 				writer.WriteAttributeString("textAlign", TextAlign.ToString());
 			}
@@ -251,7 +251,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		[C1Category("Appearance")]
 		[C1Description("InputTextBox.TextAlign", "Gets or sets how text is aligned in the InputTextBox.")]
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[Localizable(true)]
 		public HorizontalAlignment TextAlign
 		{

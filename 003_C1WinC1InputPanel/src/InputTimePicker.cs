@@ -38,7 +38,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override void Load(XmlNode node)
 		{
-			LoadBase(node, SaveFlags.TimePicker);
+			LoadState(node, PersistExcludeFlags.Text);
 
 			// read value
 			string str = InputUtil.Read(node, "value", string.Empty);
@@ -72,7 +72,7 @@ namespace C1.Win.C1InputPanel
 			}
 			else
 			{
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 			}
 		}
 
@@ -83,7 +83,7 @@ namespace C1.Win.C1InputPanel
 		internal override void Save(XmlWriter writer)
 		{
 			writer.WriteStartElement("timePicker");
-			SaveBase(writer, SaveFlags.TimePicker);
+			SaveState(writer, PersistExcludeFlags.Text);
 
 			// write value
 			if (ShouldSerializeValue())
@@ -105,7 +105,7 @@ namespace C1.Win.C1InputPanel
 			InputUtil.Write(writer, "readOnly", this.ReadOnly, false);
 
 			// write text align
-			if (this.TextAlign != HorizontalAlignment.Left)
+			if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 			{
 				writer.WriteAttributeString("textAlign", this.TextAlign.ToString());
 			}
@@ -479,7 +479,7 @@ namespace C1.Win.C1InputPanel
 		/// </summary>
 		[C1Category("Appearance")]
 		[C1Description("InputTimePicker.TextAlign", "Gets or sets how text is aligned in the InputTimePicker.")]
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[Localizable(true)]
 		public HorizontalAlignment TextAlign
 		{
