@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace Evdarex.BatteryStore.BL
 {
+  using C5100 = Evdarex.C5100.Communication.C5100;
   /// <summary>
   /// Drives one C5100 analyzer on one serial port. The scanner thread polls station status every 2
   /// s, and the watchdog reports Offline after 6 s without traffic. Most device calls are
@@ -312,7 +313,7 @@ namespace Evdarex.BatteryStore.BL
         if (!result) return;
         _equipmentInfo.SerialNo = info;
 
-        result = _c5100.GetAnalyzerString(AnalyzerString.MachineID, ref info);
+        result = _c5100.GetAnalyzerString(AnalyzerString.UserString, ref info);
         if (!result) return;
         _equipmentInfo.Name = info;
 
@@ -407,11 +408,11 @@ namespace Evdarex.BatteryStore.BL
             break;
           case TestMethods.ProfileTest:
             InsertServiceRecord(sr, test);
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.QuickBalance);
+            result = _c5100.SendKeyboardCommand(C5100KeyCommand.ProfileTest);
             break;
           case TestMethods.ProfileCharge:
             InsertServiceRecord(sr, test);
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.QuickCharge);
+            result = _c5100.SendKeyboardCommand(C5100KeyCommand.ProfileCharge);
             break;
           default:
             log.Error("Unsupported test method:" + test.ToString());
@@ -696,7 +697,7 @@ namespace Evdarex.BatteryStore.BL
 
         // Writing stops at the first string the analyzer rejects. Strings already written stay on
         // the analyzer.
-        bool result = _c5100.SetAnalyserString(AnalyzerString.SiteName, si.SiteName);        
+        bool result = _c5100.SetAnalyserString(AnalyzerString.StoreID, si.SiteName);        
         if (!result) return false;
 
         result &= _c5100.SetAnalyserString(AnalyzerString.CompanyName, si.CompanyName);
@@ -705,21 +706,21 @@ namespace Evdarex.BatteryStore.BL
         result &= _c5100.SetAnalyserString(AnalyzerString.Phone, si.Phone);
         if (!result) return false;
 
-        result &= _c5100.SetAnalyserString(AnalyzerString.Address, si.Street);
+        result &= _c5100.SetAnalyserString(AnalyzerString.Address1, si.Street);
         if (!result) return false;
 
         // City and province are joined with one space. A null part is treated as empty.
         result &= _c5100.SetAnalyserString(AnalyzerString.Address2, si.City + " " + si.Province);
         if (!result) return false;
 
-        result &= _c5100.SetAnalyserString(AnalyzerString.Web, si.Website);
+        result &= _c5100.SetAnalyserString(AnalyzerString.WebSite, si.Website);
         if (!result) return false;
 
 
-        result &= _c5100.SetAnalyserString(AnalyzerString.Line1, si.CustomerMessage);
+        result &= _c5100.SetAnalyserString(AnalyzerString.CustomMessage, si.CustomerMessage);
         if (!result) return false;
 
-        result &= _c5100.SetAnalyserString(AnalyzerString.Line2, si.CustomerTagline);
+        result &= _c5100.SetAnalyserString(AnalyzerString.Tagline, si.CustomerTagline);
         if (!result) return false;
 
         return result;
@@ -740,7 +741,7 @@ namespace Evdarex.BatteryStore.BL
           log.Error("C5100 not connected");
           return false;
         }
-        bool result = _c5100.SetAnalyserString(AnalyzerString.MachineID, id);
+        bool result = _c5100.SetAnalyserString(AnalyzerString.UserString, id);
         if (result)
         {
           _equipmentInfo.ID = id;
@@ -765,7 +766,7 @@ namespace Evdarex.BatteryStore.BL
       try
       {
         string mid = "";
-        bool result = _c5100.GetAnalyzerString(AnalyzerString.MachineID, ref mid);
+        bool result = _c5100.GetAnalyzerString(AnalyzerString.UserString, ref mid);
         if (result)
         {
           id = mid;
@@ -1307,7 +1308,13 @@ namespace Evdarex.BatteryStore.BL
             // EndTime is stored first. CompleteTest then reads the final result, may overwrite
             // TestResult and FaultCode, and updates the record a second time.
             CompleteServiceRecord();
-            CompleteTest();          
+            // This handler runs on the reader thread, and CompleteTest waits for replies that only
+            // that thread can read: it runs on a pool thread.
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+              try { CompleteTest(); }
+              catch (Exception ex) { log.Error("Error completing test", ex); }
+            });
           }
           else if (e.Data.Command == 0) // Debug message
           {

@@ -97,7 +97,7 @@ namespace Evdarex.BatteryStore.BL
 
 		public  bool LoadFromFile(
 			string filename,
-			ExportFormat format )
+			ServiceReportBL.ExportFormat format )
 		{
 			
 			return false;
@@ -106,7 +106,7 @@ namespace Evdarex.BatteryStore.BL
 
 		public  bool ExportToFile(
 			string filename,
-			ExportFormat format )
+			ServiceReportBL.ExportFormat format )
 		{
 			
 			return false;

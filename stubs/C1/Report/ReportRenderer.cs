@@ -128,7 +128,8 @@ namespace C1.C1Report
             using (PdfDocument doc = new PdfDocument())
             {
                 doc.Info.Title = title;
-                // Mono's DeflateStream leaves PDFsharp's streams without their end, so none are packed.
+                // PDFsharp's netstandard build ends packed streams without their zlib checksum, which
+                // strict readers warn about: page content is left unpacked (images are still packed).
                 doc.Options.NoCompression = true;
                 foreach (List<Placed> page in pages)
                 {
@@ -176,14 +177,17 @@ namespace C1.C1Report
             pd.BeginPrint += (s, e) => { pages = report.Paginate(); index = 0; };
             pd.PrintPage += (s, e) =>
             {
+                // Drawn in device pixels: libgdiplus misplaces text laid out in other page units.
                 Graphics g = e.Graphics;
-                g.PageUnit = GraphicsUnit.Point;
+                g.PageUnit = GraphicsUnit.Pixel;
+                float kx = g.DpiX / 1440, ky = g.DpiY / 1440;
                 foreach (Placed p in pages[index])
                 {
-                    RectangleF box = new RectangleF((float)p.X / 20, (float)p.Y / 20, (float)p.Field.Width / 20, (float)p.Field.Height / 20);
+                    RectangleF box = new RectangleF((float)p.X * kx, (float)p.Y * ky, (float)p.Field.Width * kx, (float)p.Field.Height * ky);
                     if (p.Field.Picture != null)
                     {
-                        g.DrawImage(p.Field.Picture, PictureRect(p));
+                        RectangleF r = PictureRect(p);
+                        g.DrawImage(p.Field.Picture, r.X * 20 * kx, r.Y * 20 * ky, r.Width * 20 * kx, r.Height * 20 * ky);
                     }
                     if (IsLine(p))
                     {
