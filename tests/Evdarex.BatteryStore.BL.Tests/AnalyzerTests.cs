@@ -1,0 +1,49 @@
+using System;
+using System.Threading;
+using Evdarex.BatteryStore.BL;
+using Xunit;
+
+namespace Evdarex.BatteryStore.BL.Tests
+{
+    /// <summary>
+    /// Against the analyzer stand-in that the README's test command starts on /dev/ttyUSB9.
+    /// </summary>
+    public class AnalyzerTests
+    {
+        private const string Port = "/dev/ttyUSB9";
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                Thread.Sleep(100);
+            }
+        }
+
+        [Fact]
+        public void TheAnalyzerConnectsGoesOnlineKeepsItsEquipmentIdAndDisconnects()
+        {
+            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 test", Port);
+            Assert.NotNull(analyzer);
+            try
+            {
+                WaitFor(() => analyzer.CommStatus == OnlineStatus.Online);
+                Assert.Equal(OnlineStatus.Online, analyzer.CommStatus);
+                Assert.Equal("0210", analyzer.C5100Info.Firmware);
+
+                Assert.True(analyzer.SetEquipmentID("BENCH 7"));
+                string id = "";
+                Assert.True(analyzer.GetEquipmentID(ref id));
+                Assert.Equal("BENCH 7", id);
+
+                // The analyzer refuses a C-code slot that doesn't exist.
+                Assert.False(analyzer.SetActiveCCode(9));
+            }
+            finally
+            {
+                Assert.True(analyzer.Disconnect());
+                DeviceManager.GetInstance().Remove("C5100 test");
+            }
+        }
+    }
+}
