@@ -124,12 +124,6 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        public void Save(string fileName)
-        {
-            using (Stream stream = File.Create(fileName))
-                Save(stream);
-        }
-
         // Replaces the components with those of a saved layout.
         public void Load(Stream stream)
         {
@@ -151,12 +145,6 @@ namespace C1.Win.C1InputPanel
             {
                 EndInit();
             }
-        }
-
-        public void Load(string fileName)
-        {
-            using (Stream stream = File.OpenRead(fileName))
-                Load(stream);
         }
 
         internal void AttachComponent(InputComponent component)
@@ -234,25 +222,26 @@ namespace C1.Win.C1InputPanel
             int current = -1;
             foreach (InputComponent component in _items)
             {
-                Control control = component.XInputElement.HostControl;
-                if (control == null || !control.Visible || !component.Enabled || !component.TabStop) continue;
-                if (control.ContainsFocus) current = stops.Count;
+                Control control = component.XInputElement.FocusControl;
+                if (control == null || !control.CanSelect || !component.TabStop) continue;
+                if (component.XInputElement.HostControl.ContainsFocus) current = stops.Count;
                 stops.Add(component);
             }
             int next = current < 0 ? (forward ? 0 : stops.Count - 1) : current + (forward ? 1 : -1);
             return next >= 0 && next < stops.Count && stops[next].Focus();
         }
 
-        // Places the components in rows: Break ends a row, a group header or separator takes a row of its own,
-        // and a component that does not fit starts the next row. A collapsed group header hides the
-        // components after it up to the next header.
+        // Places the components in rows: Break ends a row, a group header or separator takes a row
+        // of its own, and a component that does not fit starts the next row. A collapsed group
+        // header hides the components after it up to the next header.
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
             if (Initializing) return;
             Rectangle area = ClientRectangle;
             area = new Rectangle(area.Left + Padding.Left, area.Top + Padding.Top, area.Width - Padding.Horizontal, area.Height - Padding.Vertical);
-            int x = area.Left, y = area.Top, rowHeight = 0;
+            List<InputComponent> row = new List<InputComponent>();
+            int x = area.Left, y = area.Top;
             bool collapsed = false;
             foreach (InputComponent component in _items)
             {
@@ -267,30 +256,50 @@ namespace C1.Win.C1InputPanel
                 Size preferred = element.GetPreferredSize();
                 Padding padding = component.Padding;
                 int width = fullRow ? area.Width : component.Width, height = component.Height;
-                int elementWidth = ElementSize(component.ElementWidth, preferred.Width, width - padding.Horizontal, component.EffectiveHorizontalAlign);
-                int elementHeight = ElementSize(component.ElementHeight, preferred.Height, height - padding.Vertical, component.EffectiveVerticalAlign);
-                if (width < 0) width = elementWidth + padding.Horizontal;
-                if (height < 0) height = elementHeight + padding.Vertical;
+                if (width < 0) width = ElementSize(component.ElementWidth, preferred.Width, -1, component.EffectiveHorizontalAlign) + padding.Horizontal;
+                if (height < 0) height = ElementSize(component.ElementHeight, preferred.Height, -1, component.EffectiveVerticalAlign) + padding.Vertical;
                 if ((fullRow || x + width > area.Right) && x > area.Left)
                 {
+                    y += PlaceRow(row);
                     x = area.Left;
-                    y += rowHeight;
-                    rowHeight = 0;
                 }
-                control.Bounds = new Rectangle(
-                    x + padding.Left + Offset(component.EffectiveHorizontalAlign, width - padding.Horizontal - elementWidth),
-                    y + padding.Top + Offset(component.EffectiveVerticalAlign, height - padding.Vertical - elementHeight),
-                    elementWidth, elementHeight);
                 element.Bounds = new Rectangle(x, y, width, height);
+                row.Add(component);
                 x += width;
-                rowHeight = Math.Max(rowHeight, height);
                 if (fullRow || component.Break == BreakType.Row)
                 {
+                    y += PlaceRow(row);
                     x = area.Left;
-                    y += rowHeight;
-                    rowHeight = 0;
                 }
             }
+            PlaceRow(row);
+        }
+
+        // Gives the components of a row its height (those of automatic height) and places each
+        // element in its component's box as the alignments say; returns the row height.
+        private static int PlaceRow(List<InputComponent> row)
+        {
+            int rowHeight = 0;
+            foreach (InputComponent component in row)
+                rowHeight = Math.Max(rowHeight, component.XInputElement.Bounds.Height);
+            foreach (InputComponent component in row)
+            {
+                InputElementBase element = component.XInputElement;
+                Rectangle box = element.Bounds;
+                if (component.Height < 0)
+                    box.Height = rowHeight;
+                element.Bounds = box;
+                Size preferred = element.GetPreferredSize();
+                Padding padding = component.Padding;
+                int elementWidth = ElementSize(component.ElementWidth, preferred.Width, box.Width - padding.Horizontal, component.EffectiveHorizontalAlign);
+                int elementHeight = ElementSize(component.ElementHeight, preferred.Height, box.Height - padding.Vertical, component.EffectiveVerticalAlign);
+                element.HostControl.Bounds = new Rectangle(
+                    box.X + padding.Left + Offset(component.EffectiveHorizontalAlign, box.Width - padding.Horizontal - elementWidth),
+                    box.Y + padding.Top + Offset(component.EffectiveVerticalAlign, box.Height - padding.Vertical - elementHeight),
+                    elementWidth, elementHeight);
+            }
+            row.Clear();
+            return rowHeight;
         }
 
         private static int ElementSize(int size, int preferred, int available, InputContentAlignment align)

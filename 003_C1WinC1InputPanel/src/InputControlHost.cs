@@ -772,7 +772,7 @@ namespace C1.Win.C1InputPanel
         private void OnControlBackColorChanged(object sender, EventArgs e)
         {
             // Handlers guarded by IsDisposed stop events the control still raises after this item
-            // is disposed. The Raise* and Fire* forwarders have no guard here.
+            // is disposed. The forwarders to the OnComponent* methods have no guard here.
             if (!IsDisposed)
             {
                 OnBackColorChanged(e);

@@ -115,9 +115,15 @@ namespace C1.Win.C1InputPanel
                 control.Dispose();
         }
 
+        // The control that takes the focus: the component's editor, else the element's control.
+        internal Control FocusControl
+        {
+            get { return owner.ContainedControl ?? control; }
+        }
+
         internal bool Focus(bool select)
         {
-            return control != null && control.Focus();
+            return FocusControl != null && FocusControl.Focus();
         }
 
         internal bool IsFocused()
@@ -238,7 +244,7 @@ namespace C1.Win.C1InputPanel
 
         internal void InvalidateLayout()
         {
-            if (owner != null && Panel != null)
+            if (Panel != null)
                 Panel.PerformLayout();
         }
 

@@ -164,14 +164,15 @@ namespace C1.Win.C1InputPanel
             : base(owner)
         {
             control = _host;
-            Button.Dock = DockStyle.Fill;
-            _arrow.Dock = DockStyle.Right;
-            _arrow.Width = 16;
-            _arrow.Text = "\u25BC";
-            _arrow.Font = new Font(FontFamily.GenericSansSerif, 5f);
+            _arrow.Image = EditorHost.Arrow(false);
             _arrow.Click += delegate { ShowMenu(); };
             _host.Controls.Add(Button);
             _host.Controls.Add(_arrow);
+            _host.Layout += delegate
+            {
+                Button.Bounds = new Rectangle(0, 0, Math.Max(0, _host.Width - 16), _host.Height);
+                _arrow.Bounds = new Rectangle(Button.Width, 0, 16, _host.Height);
+            };
         }
 
         internal XInputSplitButton ButtonElement
@@ -191,8 +192,8 @@ namespace C1.Win.C1InputPanel
 
         internal override Size GetPreferredSize()
         {
-            Size size = Button.PreferredSize;
-            return new Size(size.Width + _arrow.Width, size.Height);
+            Size size = Button.GetPreferredSize(Size.Empty);
+            return new Size(size.Width + 16, size.Height);
         }
     }
 }

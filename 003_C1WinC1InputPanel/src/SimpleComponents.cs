@@ -21,7 +21,7 @@ namespace C1.Win.C1InputPanel
 
     public class InputLabel : InputComponent
     {
-        internal override void CreateElement() { XInputElement = new XInputControl(this, new Label { AutoSize = true }); }
+        internal override void CreateElement() { XInputElement = new XInputControl(this, new Label { TextAlign = ContentAlignment.MiddleLeft }); }
         internal override NewItemType GetItemType() { return NewItemType.InputLabel; }
         internal override Control ContainedControl { get { return XInputElement.HostControl; } }
 
@@ -46,7 +46,7 @@ namespace C1.Win.C1InputPanel
     {
         private string _text = string.Empty;
 
-        internal override void CreateElement() { XInputElement = new XInputControl(this, new Label { AutoSize = true }); }
+        internal override void CreateElement() { XInputElement = new XInputControl(this, new Label { TextAlign = ContentAlignment.MiddleLeft }); }
         internal override NewItemType GetItemType() { return NewItemType.InputHtmlLabel; }
         internal override Control ContainedControl { get { return XInputElement.HostControl; } }
 
@@ -72,7 +72,7 @@ namespace C1.Win.C1InputPanel
 
     public class InputButton : InputComponent
     {
-        internal override void CreateElement() { XInputElement = new XInputControl(this, new Button { AutoSize = true, TextImageRelation = TextImageRelation.ImageBeforeText }); }
+        internal override void CreateElement() { XInputElement = new XInputControl(this, new Button { TextImageRelation = TextImageRelation.ImageBeforeText }); }
         internal override NewItemType GetItemType() { return NewItemType.InputButton; }
         internal override Control ContainedControl { get { return XInputElement.HostControl; } }
 
@@ -105,7 +105,7 @@ namespace C1.Win.C1InputPanel
 
     public class InputCheckBox : InputComponent
     {
-        internal override void CreateElement() { XInputElement = new XInputControl(this, new CheckBox { AutoSize = true }); }
+        internal override void CreateElement() { XInputElement = new XInputControl(this, new CheckBox()); }
         internal override NewItemType GetItemType() { return NewItemType.InputCheckBox; }
         internal override Control ContainedControl { get { return XInputElement.HostControl; } }
 
@@ -138,7 +138,7 @@ namespace C1.Win.C1InputPanel
 
     public class InputRadioButton : InputComponent
     {
-        internal override void CreateElement() { XInputElement = new XInputControl(this, new RadioButton { AutoSize = true }); }
+        internal override void CreateElement() { XInputElement = new XInputControl(this, new RadioButton()); }
         internal override NewItemType GetItemType() { return NewItemType.InputRadioButton; }
         internal override Control ContainedControl { get { return XInputElement.HostControl; } }
 

@@ -43,9 +43,38 @@ namespace C1.Win.C1InputPanel
     internal class XInputMaskedTextBoxElement : InputElementBase
     {
         private readonly InputMaskedTextBox _owner;
-        private readonly MaskedTextBox _maskedTextBox = new MaskedTextBox();
+        private readonly Box _maskedTextBox = new Box();
         private string _text = string.Empty;
-        private bool _setting;
+
+        // Mono's box drops its text when the mask, AllowPromptAsInput or AsciiOnly is set after it.
+        // Text that disappears that way (not typed, not set) is put back into the new mask, as far
+        // as it fits, when the text is next read.
+        private class Box : MaskedTextBox
+        {
+            internal string Lost;
+            internal bool Setting;
+
+            public override string Text
+            {
+                get
+                {
+                    if (Lost != null)
+                    {
+                        string text = Lost;
+                        Lost = null;
+                        base.Text = text;
+                    }
+                    return base.Text;
+                }
+                set
+                {
+                    Lost = null;
+                    Setting = true;
+                    base.Text = value;
+                    Setting = false;
+                }
+            }
+        }
 
         internal XInputMaskedTextBoxElement(InputMaskedTextBox owner)
             : base(owner)
@@ -60,14 +89,12 @@ namespace C1.Win.C1InputPanel
             _maskedTextBox.TypeValidationCompleted += delegate(object sender, TypeValidationEventArgs e) { owner.RaiseTypeValidationCompleted(e); };
         }
 
-        // Mono's box drops its text when the mask, AllowPromptAsInput or AsciiOnly is set; text that
-        // disappears that way (not typed, not set) is put back into the new mask as far as it fits.
         private void OnTextChanged()
         {
             MaskedTextBox box = _maskedTextBox;
-            if (!_setting && !box.Focused && _text.Length > 0 && box.Mask.Length > 0 && box.MaskedTextProvider.AssignedEditPositionCount == 0)
+            if (!_maskedTextBox.Setting && !box.Focused && _text.Length > 0 && box.Mask.Length > 0 && box.MaskedTextProvider.AssignedEditPositionCount == 0)
             {
-                SetText(_text);
+                _maskedTextBox.Lost = _text;
                 return;
             }
             _text = box.Text;
@@ -77,13 +104,14 @@ namespace C1.Win.C1InputPanel
         internal MaskedTextBox GetMaskedTextBox() { return _maskedTextBox; }
         internal HorizontalAlignment GetTextAlign() { return _maskedTextBox.TextAlign; }
         internal void SetTextAlign(HorizontalAlignment align) { _maskedTextBox.TextAlign = align; }
-        internal void SetText(string text)
+
+        internal void SetText(string text) { _maskedTextBox.Text = text; }
+
+        internal void ApplyReadOnly(bool readOnly)
         {
-            _setting = true;
-            _maskedTextBox.Text = text;
-            _setting = false;
+            _maskedTextBox.ReadOnly = readOnly;
+            _text = _maskedTextBox.Text; // shows text put back after a loaded layout
         }
-        internal void ApplyReadOnly(bool readOnly) { _maskedTextBox.ReadOnly = readOnly; }
     }
 
     // Clicks a held button again and again: first after Delay, then every Interval milliseconds.
@@ -120,6 +148,7 @@ namespace C1.Win.C1InputPanel
         internal readonly TextBox TextBox = new TextBox();
         internal readonly Panel Buttons = new Panel();
         internal readonly ButtonRepeater Repeater = new ButtonRepeater();
+        private bool _showButtons = true;
 
         internal EditorHost()
         {
@@ -130,11 +159,10 @@ namespace C1.Win.C1InputPanel
             Host.Controls.Add(Buttons);
         }
 
-        internal void AddButton(string text, DockStyle dock, Action click, bool repeat)
+        internal void AddButton(bool up, DockStyle dock, Action click, bool repeat)
         {
             Button button = new Button();
-            button.Text = text;
-            button.Font = new Font(FontFamily.GenericSansSerif, 5f);
+            button.Image = Arrow(up);
             button.TabStop = false;
             button.Dock = dock;
             button.Height = TextBox.PreferredHeight / 2;
@@ -145,9 +173,24 @@ namespace C1.Win.C1InputPanel
             Buttons.Controls.Add(button);
         }
 
+        internal static Image Arrow(bool up)
+        {
+            Bitmap image = new Bitmap(7, 4);
+            using (Graphics g = Graphics.FromImage(image))
+                g.FillPolygon(SystemBrushes.ControlText, up ? new[] { new Point(0, 4), new Point(7, 4), new Point(3, 0) } : new[] { new Point(0, 0), new Point(7, 0), new Point(3, 4) });
+            return image;
+        }
+
         internal Size PreferredSize
         {
             get { return new Size(100, TextBox.PreferredHeight); }
+        }
+
+        // Kept apart from Buttons.Visible, which reads false until the form is shown.
+        internal bool ShowButtons
+        {
+            get { return _showButtons; }
+            set { _showButtons = Buttons.Visible = value; }
         }
     }
 
@@ -167,8 +210,8 @@ namespace C1.Win.C1InputPanel
             _owner = owner;
             control = _editor.Host;
             OutOfRangeErrorText = StaticStringsLoc.OutOfRange;
-            _editor.AddButton("\u25B2", DockStyle.Top, XgcUp, true);
-            _editor.AddButton("\u25BC", DockStyle.Bottom, XgcDown, true);
+            _editor.AddButton(true, DockStyle.Top, XgcUp, true);
+            _editor.AddButton(false, DockStyle.Bottom, XgcDown, true);
             Attach(_editor.TextBox);
             _editor.TextBox.TextChanged += delegate { OnTextChanged(); };
             _editor.TextBox.KeyDown += delegate(object sender, KeyEventArgs e)
@@ -187,7 +230,7 @@ namespace C1.Win.C1InputPanel
         internal int SpinButtonPressDelay { get { return _editor.Repeater.Delay; } set { _editor.Repeater.Delay = value; } }
         internal int SpinButtonPressInterval { get { return _editor.Repeater.Interval; } set { _editor.Repeater.Interval = value; } }
         internal HorizontalAlignment TextAlign { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }
-        internal bool ShowSpinButtons { get { return _editor.Buttons.Visible; } set { _editor.Buttons.Visible = value; } }
+        internal bool ShowSpinButtons { get { return _editor.ShowButtons; } set { _editor.ShowButtons = value; } }
 
         internal decimal Value
         {
@@ -398,7 +441,7 @@ namespace C1.Win.C1InputPanel
         {
             _owner = owner;
             control = _editor.Host;
-            _editor.AddButton("\u25BC", DockStyle.Fill, ShowCalendar, false);
+            _editor.AddButton(false, DockStyle.Fill, ShowCalendar, false);
             _calendar.MaxSelectionCount = 1;
             _calendar.DateSelected += delegate { _dropDown.Close(); DateValue = _calendar.SelectionStart.Date; };
             _dropDown.Items.Add(new ToolStripControlHost(_calendar));
@@ -519,8 +562,8 @@ namespace C1.Win.C1InputPanel
         {
             _owner = owner;
             control = _editor.Host;
-            _editor.AddButton("\u25B2", DockStyle.Top, PerformUpButtonClick, true);
-            _editor.AddButton("\u25BC", DockStyle.Bottom, PerformDownButtonClick, true);
+            _editor.AddButton(true, DockStyle.Top, PerformUpButtonClick, true);
+            _editor.AddButton(false, DockStyle.Bottom, PerformDownButtonClick, true);
             Attach(_editor.TextBox);
             _editor.TextBox.TextChanged += delegate { OnTextChanged(); };
             _editor.TextBox.KeyDown += delegate(object sender, KeyEventArgs e)
@@ -532,7 +575,7 @@ namespace C1.Win.C1InputPanel
         }
 
         internal TextBox TimeTextBox { get { return _editor.TextBox; } }
-        internal bool ShowPopupButton { get { return _editor.Buttons.Visible; } set { _editor.Buttons.Visible = value; } }
+        internal bool ShowPopupButton { get { return _editor.ShowButtons; } set { _editor.ShowButtons = value; } }
         internal int SpinButtonPressDelay { get { return _editor.Repeater.Delay; } set { _editor.Repeater.Delay = value; } }
         internal int SpinButtonPressInterval { get { return _editor.Repeater.Interval; } set { _editor.Repeater.Interval = value; } }
         internal HorizontalAlignment TextAlign { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }

@@ -95,7 +95,7 @@ namespace C1.Win.C1InputPanel
             IfDrawEllipsis = true;
             MaxDropDownItems = 8;
             _editor.TextBox.MaxLength = 250;
-            _editor.AddButton("\u25BC", DockStyle.Fill, delegate { SetDroppedDown(!_dropDown.Visible); }, false);
+            _editor.AddButton(false, DockStyle.Fill, delegate { SetDroppedDown(!_dropDown.Visible); }, false);
             _list.BorderStyle = BorderStyle.None;
             _list.IntegralHeight = false;
             _list.MouseClick += delegate { Choose(); };
@@ -229,6 +229,7 @@ namespace C1.Win.C1InputPanel
             }
             SetDataMode(false);
             RecalcItems();
+            _list.Font = _editor.TextBox.Font;
             int rows = Math.Max(1, Math.Min(MaxDropDownItems, _list.Items.Count));
             _list.Size = new Size(_editor.Host.Width, rows * _list.ItemHeight + 4);
             _dropDown.Show(_editor.Host, 0, _editor.Host.Height);

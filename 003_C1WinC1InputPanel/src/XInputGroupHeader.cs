@@ -154,5 +154,11 @@ namespace C1.Win.C1InputPanel
         {
             return control.Size;
         }
+
+        internal override void DisposeElement()
+        {
+            ((InputControlHost)owner).DetachEvent(control);
+            base.DisposeElement();
+        }
     }
 }
