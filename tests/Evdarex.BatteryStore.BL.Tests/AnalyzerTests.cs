@@ -6,11 +6,12 @@ using Xunit;
 namespace Evdarex.BatteryStore.BL.Tests
 {
     /// <summary>
-    /// Against the analyzer stand-in that the README's test command starts on /dev/ttyUSB9.
+    /// Against the analyzer stand-in that the README's test command starts on /dev/ttyUSB9
+    /// (or C5100_PORT).
     /// </summary>
     public class AnalyzerTests
     {
-        private const string Port = "/dev/ttyUSB9";
+        private static readonly string Port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
 
         private static void WaitFor(Func<bool> condition)
         {
