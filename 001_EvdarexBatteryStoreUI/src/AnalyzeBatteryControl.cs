@@ -42,7 +42,7 @@ namespace Evdarex.BatteryStore.UI
 
         private bool _testInProgress = false;
 
-        private TestMethods _testMethod = TestMethods.CAP_FULL;
+        private TestMethods _testMethod = TestMethods.Test;
         private int _maxTestCapacity = 1800;
         private int _minTestCapacity = 700;
 
@@ -647,18 +647,18 @@ namespace Evdarex.BatteryStore.UI
                     if (this.radioButtonSelectFromDB.Checked == false)
                     {
                         if (this.chkQSMSTest.Checked == false)
-                            DownloadTestParameters(TestMethods.CAP_FULL);
+                            DownloadTestParameters(TestMethods.Test);
                         else
-                            DownloadQMSMTestParameters(TestMethods.CAP_FULL);
+                            DownloadQMSMTestParameters(TestMethods.Test);
                     }
                     else
                     {
                         // The database path reads _batteryModel directly. The buttons are only
                         // enabled after a model has been populated.
                         if (_batteryModel.QSMSModelFlag == 0)
-                            DownloadTestParameters(TestMethods.CAP_FULL);
+                            DownloadTestParameters(TestMethods.Test);
                         else
-                            DownloadQMSMTestParameters(TestMethods.CAP_FULL);
+                            DownloadQMSMTestParameters(TestMethods.Test);
                     }
                 }
             }
@@ -895,7 +895,7 @@ namespace Evdarex.BatteryStore.UI
                             ErrorMessageForm.ShowError("C5100 printer paper out", "C5100 Print Receipt");
                             return;
                         }
-                        bRetVal = _c5100.PrintTestReceipt(C5100PrintMode.AFRPrinter);
+                        bRetVal = _c5100.PrintTestReceipt(C5100PrintMode.PC_Manual);
                     }
                     if (bRetVal == false)
                     {
@@ -960,16 +960,16 @@ namespace Evdarex.BatteryStore.UI
                     if (this.radioButtonSelectFromDB.Checked == false)
                     {
                         if (this.chkQSMSTest.Checked == false)
-                            DownloadTestParameters(TestMethods.CAP_RAPID);
+                            DownloadTestParameters(TestMethods.Charge);
                         else
-                            DownloadQMSMTestParameters(TestMethods.CAP_RAPID);
+                            DownloadQMSMTestParameters(TestMethods.Charge);
                     }
                     else
                     {
                         if (_batteryModel.QSMSModelFlag == 0)
-                            DownloadTestParameters(TestMethods.CAP_RAPID);
+                            DownloadTestParameters(TestMethods.Charge);
                         else
-                            DownloadQMSMTestParameters(TestMethods.CAP_RAPID);
+                            DownloadQMSMTestParameters(TestMethods.Charge);
                     }
                 }
             }
@@ -990,16 +990,16 @@ namespace Evdarex.BatteryStore.UI
                     if (this.radioButtonSelectFromDB.Checked == false)
                     {
                         if (this.chkQSMSTest.Checked == false)
-                            DownloadTestParameters(TestMethods.CAP_DISCHARGE);
+                            DownloadTestParameters(TestMethods.Cycle);
                         else
-                            DownloadQMSMTestParameters(TestMethods.CAP_DISCHARGE);
+                            DownloadQMSMTestParameters(TestMethods.Cycle);
                     }
                     else
                     {
                         if (_batteryModel.QSMSModelFlag == 0)
-                            DownloadTestParameters(TestMethods.CAP_DISCHARGE);
+                            DownloadTestParameters(TestMethods.Cycle);
                         else
-                            DownloadQMSMTestParameters(TestMethods.CAP_DISCHARGE);
+                            DownloadQMSMTestParameters(TestMethods.Cycle);
                     }
                 }
             }
@@ -1044,7 +1044,7 @@ namespace Evdarex.BatteryStore.UI
         private void CompleteBatteryTest(ServiceRecord rec)
         {
             timerAnimation.Enabled = false;
-            _c5100.CurrentTest = TestMethods.N_A;
+            _c5100.CurrentTest = TestMethods.Idle;
             if (rec != null)
             {
                 _completedServiceRecord = rec;
@@ -1506,7 +1506,7 @@ namespace Evdarex.BatteryStore.UI
             {
                 AppendTestStatus("Fault: " + _activeServiceRecord.FaultCode);
             }
-            if (_activeServiceRecord.TestType == TestMethods.CAP_DISCHARGE.ToString())
+            if (_activeServiceRecord.TestType == TestMethods.Cycle.ToString())
             {
                 if (_activeServiceRecord.TestResult == "N/A" || _activeServiceRecord.TestResult == "Cancel")
                 {
@@ -1538,7 +1538,7 @@ namespace Evdarex.BatteryStore.UI
             // The message is shown from a timer tick rather than inline. That lets this method,
             // which can run inside a synchronous Invoke from the device event thread, return
             // before a modal dialog opens.
-            if (isLowCharge == true && _activeServiceRecord.TestType == TestMethods.CAP_FULL.ToString())
+            if (isLowCharge == true && _activeServiceRecord.TestType == TestMethods.Test.ToString())
             {
                 tmrMessage.Enabled = true;
             }
@@ -1563,7 +1563,7 @@ namespace Evdarex.BatteryStore.UI
             progressBarTest.Value = progressBarTest.Value + 1;
             if (progressBarTest.Value == progressBarTest.Maximum)
             {
-                if (_testMethod == TestMethods.CAP_FULL)
+                if (_testMethod == TestMethods.Test)
                 {
                     timerAnimation.Enabled = false;
                 }
@@ -1589,9 +1589,9 @@ namespace Evdarex.BatteryStore.UI
                     {
                         // The battery is released in reporting mode, then after 500 ms in
                         // non-reporting mode. The order is kept as shown.
-                        _c5100.ForceRemoveBattery(AdapterMode.Reporting);
+                        _c5100.ForceRemoveBattery(AdapterMode.Normal);
                         System.Threading.Thread.Sleep(500);
-                        _c5100.ForceRemoveBattery(AdapterMode.NonReporting);
+                        _c5100.ForceRemoveBattery(AdapterMode.Forced);
                     }
                     else
                     {

@@ -346,9 +346,9 @@ namespace Evdarex.BatteryStore.UI
                     {
                         // The dialog opens only when the read succeeds and reports no battery. A
                         // failed read leads to the "remove battery" message.
-                        BatteryStatus status = BatteryStatus.batNotPresent;
+                        BatteryStatus status = BatteryStatus.Absent;
                         b = _c5100.GetBatteryStatus(ref status);
-                        if (b && status == BatteryStatus.batNotPresent)
+                        if (b && status == BatteryStatus.Absent)
                         {
                             QSMSModelSelectForm mf = new QSMSModelSelectForm();
                             mf.C5100 = _c5100;

@@ -138,7 +138,7 @@ namespace Evdarex.BatteryStore.UI
                     }
                     BatteryStatus bs = new BatteryStatus();
                     retVal = _c5100.GetBatteryStatus(ref bs);
-                    if (!retVal || bs == BatteryStatus.Battery)
+                    if (!retVal || bs == BatteryStatus.Present)
                     {
                         ErrorMessageForm.ShowError("Please remove battery from the adapter", "Adapter Q-Codes Setup");
                         return;
@@ -288,7 +288,7 @@ namespace Evdarex.BatteryStore.UI
                     }
                     BatteryStatus bs = new BatteryStatus();
                     retVal = _c5100.GetBatteryStatus(ref bs);
-                    if (!retVal || bs == BatteryStatus.Battery)
+                    if (!retVal || bs == BatteryStatus.Present)
                     {
                         ErrorMessageForm.ShowError("Please remove battery from the adapter", "Adapter Q-Codes Setup");
                         return;

@@ -21,6 +21,7 @@ namespace Evdarex.BatteryStore.UI
         private ServiceRecord _selected;
         private ServiceReportBL _serviceReportBL;
         private Bitmap _logo;
+        private log4net.ILog d { get { return m_log; } }
 
         public ServicesControl()
         {

@@ -12,5 +12,17 @@ namespace Evdarex.BatteryStore.UI.TabPages
             // Builds the vertical tab strip with its single "Site Info" page.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Adds a page below "Site Info" that shows the control.
+        /// </summary>
+        public void AddPage(string text, Control control)
+        {
+            C1.Win.C1Command.C1DockingTabPage page = new C1.Win.C1Command.C1DockingTabPage();
+            page.Text = text;
+            control.Dock = DockStyle.Fill;
+            page.Controls.Add(control);
+            this.c1Tab.Controls.Add(page);
+        }
     }
 }

@@ -40,6 +40,11 @@ namespace Evdarex.BatteryStore.UI
         /// </summary>
         DateTime _validYear;
 
+        /// <summary>
+        /// Logger: BaseUserControl's
+        /// </summary>
+        log4net.ILog log { get { return m_log; } }
+
 
         #region UI controls
         private System.ComponentModel.IContainer components;

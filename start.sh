@@ -1,0 +1,18 @@
+#!/usr/bin/env bash
+# Starts BatteryStore: builds it, creates its database from the shipped schema where there is none
+# yet (as an installer would), and runs it under Mono with the C5100 analyzer stand-in on
+# /dev/ttyUSB9 (stubs/C5100Analyzer), under Xvfb where there is no display.
+set -eu
+cd "$(dirname "$0")"
+root=$PWD
+dotnet build 001_EvdarexBatteryStoreUI -nologo -v q
+out=$root/001_EvdarexBatteryStoreUI/bin/Debug/net48
+# Mono's CommonApplicationData is /usr/share; MONO_IOMAP=all maps the program's \ paths there.
+data=/usr/share/Evdarex/BatteryStore
+mkdir -p "$data/DB" "$data/Logs"
+[ -f "$data/DB/BatteryStore.mdb" ] || sqlite3 "$data/DB/BatteryStore.mdb" ".read '$out/BatteryStore.sql'"
+run=(mono Evdarex.BatteryStore.UI.exe)
+[ -n "${DISPLAY:-}" ] || run=(xvfb-run -a "${run[@]}")
+cd "$out"
+export LANG=en_US.UTF-8 MONO_IOMAP=all
+exec "$root/stubs/C5100Analyzer/start.sh" -- "${run[@]}"
