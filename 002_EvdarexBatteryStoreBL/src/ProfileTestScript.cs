@@ -31,6 +31,10 @@ namespace Evdarex.BatteryStore.BL
         private ArrayList _commands;
         public bool Checked;
         private bool _stopProfileTest;
+        /// <summary>
+        /// The run's log: the steps that read data write it here.
+        /// </summary>
+        public ProfileTestRecord Record;
 
         private C5100Analyzer _c5100;
         /// <summary>
@@ -50,13 +54,14 @@ namespace Evdarex.BatteryStore.BL
             set
             {
                 // Only the first analyzer assigned is kept and later assignments are ignored, so
-                // the three handlers are attached exactly once.
+                // the four handlers are attached exactly once.
                 if (_c5100 == null)
                 {
                     _c5100 = value;
                     _c5100.C5ReportingEvent += new C5100Analyzer.ReportEventHandler(_c5100_C5ReportingEvent);
                     _c5100.C5StationStatusChangedEvent += new C5100Analyzer.StationStatusChangedEventHandler(_c5100_C5StationStatusChangedEvent);
                     _c5100.C5TestCompletedEvent += new C5100Analyzer.TestCompletedEventHandler(_c5100_C5TestCompletedEvent);
+                    _c5100.C5TestDataTransferCompletedEvent += new C5100Analyzer.TestDataTransferCompletedEventHandler(_c5100_C5TestDataTransferCompletedEvent);
                 }
             }
         }
@@ -69,6 +74,13 @@ namespace Evdarex.BatteryStore.BL
         void _c5100_C5TestCompletedEvent(object sender, TestCompleteEventArgs e)
         {
             log.Info(e.C5100_Id);
+        }
+
+        void _c5100_C5TestDataTransferCompletedEvent(object sender, EventArgs e)
+        {
+            Record.RawTestData = _c5100.ProfileTestData;
+            Record.LogTestData();
+            SendProfileTestMessage("Battery profile test data logged");
         }
 
         void _c5100_C5StationStatusChangedEvent(object sender, StationStatusEventArgs e)
@@ -257,11 +269,12 @@ namespace Evdarex.BatteryStore.BL
         /// <summary>
         /// Runs the parsed commands in order. It returns false when there is no analyzer or no
         /// parsed script, when a stop was requested, or at the first step that fails or throws. The
-        /// remaining commands are then skipped.
+        /// remaining commands are then skipped. A stop applies to the run under way only.
         /// </summary>
-        private bool Run()
+        public bool Run()
         {
             bool res = true;
+            _stopProfileTest = false;
 
             if (_c5100 == null)
             {
@@ -323,6 +336,7 @@ namespace Evdarex.BatteryStore.BL
                             res = doGetDischargeTimeStep(cmd);
                             break;
                         case ScriptCommandSet.Frequency:
+                            res = doSetFrequencyStep(cmd);
                             break;
                         default:
                             log.Error("Unknown battery profiling command");
@@ -351,6 +365,10 @@ namespace Evdarex.BatteryStore.BL
 
         private void SendProfileTestMessage(string message)
         {
+            if (ProfileTestStatusChangedEvent != null)
+            {
+                ProfileTestStatusChangedEvent(this, new ProfileTestStatusEventArgs(" ", 0, message));
+            }
         }
 
         private bool doGetRawDataStep(ScriptCommand cmd)
@@ -370,6 +388,12 @@ namespace Evdarex.BatteryStore.BL
             int frequency = cmd.Parameter1;
             int input = cmd.Parameter2;
             bool res = _c5100.SetFrequency(frequency, input);
+            if (res)
+            {
+                Record.Frequency = frequency;
+                Record.Amplitude = input;
+                Record.LogFrequency();
+            }
             return res;
         }
 
@@ -382,6 +406,11 @@ namespace Evdarex.BatteryStore.BL
             //Command to request discharge time
             int time = 0;
             bool res = _c5100.GetDischargeTime(ref time);
+            if (res)
+            {
+                Record.DischargeTime = time.ToString();
+                Record.LogDischargeTime();
+            }
 
             return res;
         }
@@ -435,6 +464,8 @@ namespace Evdarex.BatteryStore.BL
             if (res)
             {
                 _impedanceData = imp;
+                Record.ImpedanceData = imp;
+                Record.LogImpedanceData();
             }
             return res;
         }
