@@ -78,6 +78,8 @@ class Analyzer:
         self.run = None              # the running test
         self.result = None           # (capacity mAh, key, result) of the last test
         self.samples = []            # (mV, mA) of the last run, for the profile data
+        self.charge_log = [0, 0, 0]  # the last charge: charges in its run, mAh put in, seconds
+        self.freq = 1000             # the impedance measuring frequency (Hz)
         self.counts = [0, 0, 0, 0]   # program, step, charge count, discharge count
         self.capacity = 0
         self.status = S_IDLE
@@ -133,8 +135,9 @@ class Analyzer:
         cap = self.battery[0]
         if phase == 'charge':
             self.battery[1] = r['from'] + (100 - r['from']) * f
+            self.charge_log = [self.counts[2], int(cap * (self.battery[1] - r['from']) / 100), int(now - r['start'])]
             if len(r['phases']) == 1:   # a charge counts what it puts in; a cycle shows what it took out
-                self.capacity = int(cap * (self.battery[1] - r['from']) / 100)
+                self.capacity = self.charge_log[1]
         elif phase == 'discharge':
             self.battery[1] = r['from'] * (1 - f)
             self.capacity = int(cap * (r['from'] - self.battery[1]) / 100)
@@ -228,7 +231,7 @@ class Analyzer:
     def handle(self, code, f):
         """Reply fields for an ACK, or None for a NAK."""
         n = lambda i: int(f[i])
-        if code in (0x00, 0x14, 0x1C, 0x4F, 0xD2, 0xD7, 0xFE):
+        if code in (0x00, 0x14, 0x1C, 0x4F, 0xD7):
             return []                                       # 00 (debug messages) always ACKs: every connect pings with it
         if code == 0x69:
             self.sound = int(f[0], 16); return []
@@ -325,16 +328,20 @@ class Analyzer:
             self.qcodes[(n(0), n(1))] = f[2:]; return []
         if code == 0xDB:
             self.qcodes.pop((n(0), n(1)), None); return []
+        if code == 0xD2:                                    # initialize: a new profile's data
+            self.samples, self.charge_log = [], [0, 0, 0]; return []
+        if code == 0xFE:
+            self.freq = n(0); return []
         if code == 0xD3:
             data = [x for s in self.samples[::4] for x in s][n(0):n(0) + 10]
             return data or None
         if code == 0xD4:
             r = int(40 + 4000 / max(self.battery[0], 1)) if self.battery else 0
-            return [r, r // 4, 1000]
+            return [r, r // 4, self.freq]
         if code == 0xD5:
             return [int(36 * self.battery[1]) if self.battery else 0]
         if code == 0xD6:
-            return [self.counts[2], self.capacity, len(self.samples)]
+            return self.charge_log
         return None                                         # not implemented: NAK
 
     def on_line(self, line):
