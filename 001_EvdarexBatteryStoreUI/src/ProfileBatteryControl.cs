@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Evdarex.BatteryStore.BL;
 using Evdarex.BatteryStore.DataAccess;
@@ -7,8 +9,9 @@ using Evdarex.BatteryStore.DataAccess;
 namespace Evdarex.BatteryStore.UI
 {
     /// <summary>
-    /// The profiling screen of a profiling unit: checks a profile test script and starts a
-    /// profile test or charge on the analyzer. Profile runs are not kept with the test results.
+    /// The profiling screen of a profiling unit: checks a profile test script and runs it on the
+    /// analyzer, logging its data to ...\Profile\*.log (sent at start-up), or starts a profile
+    /// test or charge. Profile runs are not kept with the test results.
     /// </summary>
     public class ProfileBatteryControl : BaseUserControl
     {
@@ -16,6 +19,7 @@ namespace Evdarex.BatteryStore.UI
         private ProfileTestScript _script = new ProfileTestScript();
         private TextBox txtScript;
         private ListBox lstCommands;
+        private ListBox lstStatus;
 
         public ProfileBatteryControl()
         {
@@ -34,9 +38,12 @@ namespace Evdarex.BatteryStore.UI
             this.lstCommands = new ListBox();
             this.lstCommands.Location = new Point(80, 80);
             this.lstCommands.Size = new Size(320, 160);
-            this.Controls.AddRange(new Control[] { labelHeader, lblScript, this.txtScript, this.lstCommands });
-            string[] buttons = { "Browse", "Check", "Profile Test", "Profile Charge", "Stop" };
-            EventHandler[] handlers = { this.btnBrowse_Click, this.btnCheck_Click, this.btnProfileTest_Click, this.btnProfileCharge_Click, this.btnStop_Click };
+            this.lstStatus = new ListBox();
+            this.lstStatus.Location = new Point(80, 280);
+            this.lstStatus.Size = new Size(428, 160);
+            this.Controls.AddRange(new Control[] { labelHeader, lblScript, this.txtScript, this.lstCommands, this.lstStatus });
+            string[] buttons = { "Browse", "Check", "Run Script", "Profile Test", "Profile Charge", "Stop" };
+            EventHandler[] handlers = { this.btnBrowse_Click, this.btnCheck_Click, this.btnRun_Click, this.btnProfileTest_Click, this.btnProfileCharge_Click, this.btnStop_Click };
             for (int i = 0; i < buttons.Length; i++)
             {
                 Button button = new Button();
@@ -47,7 +54,7 @@ namespace Evdarex.BatteryStore.UI
                 this.Controls.Add(button);
             }
             this.Name = "ProfileBatteryControl";
-            this.Size = new Size(600, 300);
+            this.Size = new Size(600, 450);
             _script.ProfileTestStatusChangedEvent += new ProfileTestScript.TestStatusChangedEventHandler(_script_ProfileTestStatusChangedEvent);
         }
 
@@ -67,8 +74,17 @@ namespace Evdarex.BatteryStore.UI
             }
         }
 
+        /// <summary>
+        /// Runs wherever the script raises it: the message is shown on the UI thread.
+        /// </summary>
         private void _script_ProfileTestStatusChangedEvent(object sender, ProfileTestStatusEventArgs e)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new ProfileTestScript.TestStatusChangedEventHandler(_script_ProfileTestStatusChangedEvent), sender, e);
+                return;
+            }
+            this.lstStatus.TopIndex = this.lstStatus.Items.Add(e.Message);
             this.UpdateStatus(e.Message);
         }
 
@@ -94,11 +110,59 @@ namespace Evdarex.BatteryStore.UI
             if (_script.ValidateScript(this.txtScript.Text))
             {
                 foreach (ScriptCommand cmd in _script.Commands)
-                    this.lstCommands.Items.Add(cmd.Commmand.ToString() + " " + cmd.ToString());
+                    this.lstCommands.Items.Add(cmd.ToString());
                 this.UpdateStatus("Test script is valid");
             }
             else
                 ErrorMessageForm.ShowError("Invalid profile test script " + this.txtScript.Text, "Battery Profiling");
+        }
+
+        /// <summary>
+        /// Runs the checked script on a worker thread, between the analyzer's start and end of
+        /// profile test, into a new log file.
+        /// </summary>
+        private void btnRun_Click(object sender, EventArgs e)
+        {
+            if (_c5100 == null || _c5100.CommStatus == OnlineStatus.Offline)
+            {
+                ErrorMessageForm.ShowError("No C5100 connected", "Battery Profiling");
+                return;
+            }
+            if (!_script.ValidateScript(this.txtScript.Text))
+            {
+                ErrorMessageForm.ShowError("Invalid profile test script " + this.txtScript.Text, "Battery Profiling");
+                return;
+            }
+            string dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            dir += @"\Evdarex\BatteryStore\Profile\";
+            Directory.CreateDirectory(dir);
+            ProfileTestRecord rec = new ProfileTestRecord();
+            rec.LogFilename = dir + DateTime.Now.ToString("yyyyMMddHHmmss") + ".log";
+            _script.Record = rec;
+            ThreadPool.QueueUserWorkItem(new WaitCallback(RunScript), rec);
+        }
+
+        private void RunScript(object state)
+        {
+            ProfileTestRecord rec = (ProfileTestRecord)state;
+            try
+            {
+                rec.LogComputerInfo();
+                if (_c5100.StartProfileTest())
+                    _script.Run();
+                string data = "";
+                if (_c5100.GetChargeLog(ref data))
+                {
+                    rec.ChargeData = data;
+                    rec.LogChargeData();
+                }
+                _c5100.EndProfileTest();
+                this.UpdateStatus("Battery profile log " + rec.LogFilename);
+            }
+            catch (Exception ex)
+            {
+                m_log.Error("Error running battery profile test", ex);
+            }
         }
 
         private void btnProfileTest_Click(object sender, EventArgs e)
