@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using Evdarex.BatteryStore.BL;
 using Evdarex.BatteryStore.DataAccess;
 
 namespace Evdarex.BatteryStore.UI
@@ -56,7 +57,7 @@ namespace Evdarex.BatteryStore.UI
         }
 
         /// <summary>
-        /// Writes the fields on screen into the site.
+        /// Writes the fields on screen into the site and saves it to the database.
         /// </summary>
         public void SaveParameters(SiteInfo site)
         {
@@ -64,6 +65,7 @@ namespace Evdarex.BatteryStore.UI
             {
                 typeof(SiteInfo).GetProperty(Fields[i, 0]).SetValue(site, _textBoxes[i].Text, null);
             }
+            new SiteInformationBL().SaveToDatabase(site);
         }
     }
 }

@@ -228,8 +228,10 @@ class Analyzer:
     def handle(self, code, f):
         """Reply fields for an ACK, or None for a NAK."""
         n = lambda i: int(f[i])
-        if code in (0x00, 0x14, 0x1C, 0x4F, 0xD2, 0xD7, 0xFE):
+        if code in (0x00, 0x14, 0x4F, 0xD2, 0xD7, 0xFE):
             return []                                       # 00 (debug messages) always ACKs: every connect pings with it
+        if code == 0x1C:                                    # firmware download (the C5FD stand-in sends it)
+            self.fw = self.a.fw_download; return []
         if code == 0x69:
             self.sound = int(f[0], 16); return []
         if code == 0x58:
@@ -371,6 +373,8 @@ class Analyzer:
                 say('state %d status %d battery %s display %s C-code %d print mode %d sound %d event logging %d' %
                     (self.state(), self.status, self.battery, self.display, self.active, self.print_mode, self.sound,
                      self.event_logging))
+                say('firmware %s boot block %s strings %s Q-codes %s' % (self.fw, self.boot, [x.replace(CEDILLA, ',')
+                    for x in self.strings], {i: q[0] for (_, i), q in sorted(self.qcodes.items())}))
             elif w:
                 say('commands: insert CAPACITY_MAH CHARGE_PCT | remove | printer ok|off|offline|paperout | state')
         except (IndexError, ValueError):
@@ -391,6 +395,7 @@ def main():
     p.add_argument('--port', required=True, help='device end of the pseudo-terminal pair')
     p.add_argument('--fw', default='0210', help='firmware version it reports (default 0210; an older one, '
                    'e.g. 0150, shows the program\'s upgrade prompt)')
+    p.add_argument('--fw-download', default='0220', help='firmware version it reports after a firmware download')
     p.add_argument('--boot', default='0105', help='boot-block version it reports')
     p.add_argument('--serial', default='C5-000123', help='analyzer serial number')
     p.add_argument('--id', default='BENCH-1', help='equipment ID (analyzer user string)')
