@@ -177,10 +177,11 @@ namespace C1.C1Report
             pd.BeginPrint += (s, e) => { pages = report.Paginate(); index = 0; };
             pd.PrintPage += (s, e) =>
             {
-                // Drawn in device pixels: libgdiplus misplaces text laid out in other page units.
+                // Drawn in points, the unit of the PostScript page Mono prints through CUPS:
+                // libgdiplus misplaces or drops text laid out there in other page units.
                 Graphics g = e.Graphics;
-                g.PageUnit = GraphicsUnit.Pixel;
-                float kx = g.DpiX / 1440, ky = g.DpiY / 1440;
+                g.PageUnit = GraphicsUnit.Point;
+                float kx = 1f / 20, ky = 1f / 20;
                 foreach (Placed p in pages[index])
                 {
                     RectangleF box = new RectangleF((float)p.X * kx, (float)p.Y * ky, (float)p.Field.Width * kx, (float)p.Field.Height * ky);
@@ -200,7 +201,7 @@ namespace C1.C1Report
                     {
                         using (Font font = new Font(p.Field.Font.Name, (float)p.Field.Font.Size, p.Field.Font.Bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point))
                         using (Brush brush = new SolidBrush(p.Field.ForeColor))
-                        using (StringFormat sf = new StringFormat { Alignment = p.Field.Align == FieldAlignEnum.RightTop ? StringAlignment.Far : StringAlignment.Near })
+                        using (StringFormat sf = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip) { Alignment = p.Field.Align == FieldAlignEnum.RightTop ? StringAlignment.Far : StringAlignment.Near })
                         {
                             g.DrawString(p.Text, font, brush, box, sf);
                         }
