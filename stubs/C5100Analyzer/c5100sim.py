@@ -162,7 +162,7 @@ class Analyzer:
             result = 1 if health >= target else 2 if health >= target / 2 else 3
         self.result, self.run, self.status = (self.capacity, key, result), None, S_COMPLETE_OK
         self.display = ('LOW CHARGE' if result == 4 else 'FINISHED', 'PRESS ENTER')
-        self.pending.append(frame(STX, 0x67, [self.capacity, key, min(result, 4)]))   # test complete
+        self.pending.append(frame(STX, 0x67, [rating, key, min(result, 4)]))   # test complete (the BL keeps [1] as the rating)
         say('finished: %s, %d mAh (%.0f%% of %d mAh)' % (self.result_text(), self.capacity, health, rating))
         if self.print_mode == 2:
             self.print_receipt()
@@ -275,7 +275,9 @@ class Analyzer:
         if code == 0x0B:
             return []                                       # on_line sends the display lines after it
         if code == 0x09:
-            return self.counts + [self.capacity, self.state(), self.status]
+            # the capacity measured so far in thousandths of a percent of the rating: the BL shows a cycle's as that / 1000 %
+            rating = self.rating()[0]
+            return self.counts + [100000 * self.capacity // rating if rating else 0, self.state(), self.status]
         if code == 0x3C:
             return [1] + self.counts + [self.capacity]
         if code == 0x15:
