@@ -15,8 +15,11 @@ namespace Evdarex.BatteryStore.DataAccess
         public string BatteryModel { get; set; }
         public string CCode { get; set; }
         public string TestType { get; set; }
-        public string TestResult { get; set; }
-        public string FaultCode { get; set; }
+        /// <summary>
+        /// A new test has neither a result nor a fault yet: "N/A", which the Test screen takes for none.
+        /// </summary>
+        public string TestResult { get; set; } = "N/A";
+        public string FaultCode { get; set; } = "N/A";
         public int Capacity { get; set; }
         public double CapacityRating { get; set; }
         /// <summary>
