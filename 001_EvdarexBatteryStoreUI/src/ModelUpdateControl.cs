@@ -202,6 +202,7 @@ namespace Evdarex.BatteryStore.UI
             }
             else if (ext == ".qcfg")
             {
+                _updated = _added = 0;
                 ProcessQSMSUpdateFile(txtModelPath.Text, insert);
                 UpdateLog(string.Format("{0} models updated. {1} models added", _updated.ToString(), _added.ToString()));
                 SaveSettings();

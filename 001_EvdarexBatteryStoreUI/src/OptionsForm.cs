@@ -23,9 +23,9 @@ namespace Evdarex.BatteryStore.UI
             { "DefaultPrinter", "PC printer", null },
             { "C5100Sound", "C5100 sound", null },
             { "DBBackupFrequency", "Database backup every (days, 0 = never)", null },
+            { "DBBackupPath", "Database backup folder", null },
             { "MinChargeRating", "Lowest rating (mAh)", null },
             { "MaxChargeRating", "Highest rating (mAh)", null },
-            { "ProfileDataURL", "Profile data upload URL", null },
             { "Username", "Upload user name", null },
             { "Password", "Upload password", null },
             { "UpdateURL", "Battery model update folder", null } };

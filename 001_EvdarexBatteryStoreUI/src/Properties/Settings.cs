@@ -118,12 +118,11 @@ namespace Evdarex.BatteryStore.UI.Properties
             set { this["ProductKey"] = value; }
         }
 
-        /// <summary>Where profile logs are uploaded; the file name is appended.</summary>
-        [UserScopedSetting, DefaultSettingValue("")]
+        /// <summary>Where profile logs are uploaded; the file name is appended. Set in the program's configuration.</summary>
+        [ApplicationScopedSetting, DefaultSettingValue("")]
         public string ProfileDataURL
         {
             get { return (string)this["ProfileDataURL"]; }
-            set { this["ProfileDataURL"] = value; }
         }
 
         [UserScopedSetting, DefaultSettingValue("")]
