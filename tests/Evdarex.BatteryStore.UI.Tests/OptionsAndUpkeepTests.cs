@@ -54,9 +54,8 @@ namespace Evdarex.BatteryStore.UI.Tests
         static object Setting(string name, object value = null)
         {
             PropertyInfo item = Settings.GetType().GetProperty("Item", new[] { typeof(string) });
-            if (value == null) return item.GetValue(Settings, new object[] { name });
-            item.SetValue(Settings, value, new object[] { name });
-            return Settings.GetType().GetMethod("Save").Invoke(Settings, null);
+            if (value != null) item.SetValue(Settings, value, new object[] { name });
+            return value == null ? item.GetValue(Settings, new object[] { name }) : Settings.GetType().GetMethod("Save").Invoke(Settings, null);
         }
 
         static void Click(object o, string handler)
@@ -65,9 +64,10 @@ namespace Evdarex.BatteryStore.UI.Tests
         }
 
         /// <summary>
-        /// Runs action; each modal dialog it opens is handed to answer, and its caption kept.
+        /// Runs action; each modal dialog it opens is handed to answer (else answered OK), and its
+        /// caption kept.
         /// </summary>
-        static List<string> Dialogs(Action action, Action<Form> answer)
+        static List<string> Dialogs(Action action, Action<Form> answer = null)
         {
             List<string> captions = new List<string>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
@@ -77,18 +77,13 @@ namespace Evdarex.BatteryStore.UI.Tests
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                     {
                         captions.Add(f.Text);
-                        answer(f);
+                        (answer ?? (d => d.DialogResult = DialogResult.OK))(f);
                     }
                 };
                 timer.Start();
                 action();
             }
             return captions;
-        }
-
-        static void Ok(Form f)
-        {
-            f.DialogResult = DialogResult.OK;
         }
 
         [Fact]
@@ -129,7 +124,7 @@ namespace Evdarex.BatteryStore.UI.Tests
                 {
                     File.WriteAllText(cfg, "model\t1\tLi\tAcme\tAC-1\t0\t0\t" + code + "\t0\t0\t0\t0\t50\t5\nmodel\t1\tNiCd\tAcme\tNC-1\t0\t0\t210400800120500802\t0\t0\t0\t0\t50\t5\n");
                     ((RadioButton)Member(update, "radioButtonAddOverwrite")).Checked = overwrite;
-                    Dialogs(() => Click(update, "btnUpdateModel_Click"), Ok);
+                    Dialogs(() => Click(update, "btnUpdateModel_Click"));
                     for (Thread worker = (Thread)Member(update, "_workerThread"); worker.IsAlive; Application.DoEvents()) { }
                     Application.DoEvents();
                     return ((TextBox)Member(update, "txtStatus")).Text;
@@ -145,7 +140,7 @@ namespace Evdarex.BatteryStore.UI.Tests
                 Assert.Equal("0 models updated. 1 models added", import(CCodeBL.DefaultCCode, false));
                 BatteryModel qs = new BatteryModelsBL().GetModels().Single(m => m.ModelName == "QX-9-QS3");
                 Assert.Equal(new object[] { "Zeta", 1800, 1 }, new object[] { qs.ManufacturerName, qs.Rating, qs.QSMSModelFlag });
-                Assert.DoesNotContain(new BatteryModelsBL().GetModels(), m => m.ModelName == "NC-1");
+                Assert.Equal(2, new BatteryModelsBL().GetModels().Length);
             }
         }
 
@@ -170,13 +165,13 @@ namespace Evdarex.BatteryStore.UI.Tests
                 using (BatteryStoreRibbonForm form = new BatteryStoreRibbonForm())
                 {
                     form.GetType().GetField("_deviceManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, DeviceManager.GetInstance());
-                    List<string> dialogs = Dialogs(() => Click(form, "timerAutoConnect_Tick"), f => f.DialogResult = DialogResult.Cancel);
+                    List<string> dialogs = Dialogs(() => Click(form, "timerAutoConnect_Tick"));
                     Assert.DoesNotContain(dialogs, c => c.StartsWith("Database"));
                     Assert.True(new FileInfo(db).Length < size / 2);
                     Assert.True(DateTime.Now - (DateTime)Setting("DBBackupLast") < TimeSpan.FromMinutes(1));
 
                     Setting("DBBackupLast", DateTime.Now.AddDays(-1.9));
-                    Dialogs(() => Click(form, "timerAutoConnect_Tick"), f => f.DialogResult = DialogResult.Cancel);
+                    Dialogs(() => Click(form, "timerAutoConnect_Tick"));
                     string backup = Directory.GetFiles(backups).Single();
                     Assert.Equal(size, new FileInfo(backup).Length);
                     DbManager.DatabasePath = backup;
