@@ -50,6 +50,7 @@ namespace Evdarex.BatteryStore.UI
             {
                 new ServiceReportBL().SaveAsServiceReport(_record, file, C1.C1Report.FileFormatEnum.Text);
                 this.txtReport.Text = File.ReadAllText(file).Replace("\r\n", "\n").Replace("\n", "\r\n");
+                this.txtReport.Select(0, 0);
             }
             finally
             {

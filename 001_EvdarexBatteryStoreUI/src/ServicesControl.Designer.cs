@@ -178,7 +178,7 @@ namespace Evdarex.BatteryStore.UI
             // 
             // dateTimePickerFrom
             // 
-            dateTimePickerFrom.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            dateTimePickerFrom.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             dateTimePickerFrom.Location = new System.Drawing.Point(353, 47);
             dateTimePickerFrom.Name = "dateTimePickerFrom";
             dateTimePickerFrom.Size = new System.Drawing.Size(131, 20);

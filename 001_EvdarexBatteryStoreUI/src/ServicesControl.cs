@@ -638,15 +638,15 @@ namespace Evdarex.BatteryStore.UI
         public void InitializeQuery(ServiceQuery query)
         {
             // Blank or whitespace values leave the combo box as it is, so the blank item stays
-            // selected.
-            if (query.BatteryModel.Trim() != "")
-            {
-                cbBatteryModels.Text = query.BatteryModel;
-            }
-
+            // selected. The manufacturer goes first: choosing it refills the model list.
             if (query.Manufacturer.Trim() != "")
             {
                 cbManufacturers.Text = query.Manufacturer;
+            }
+
+            if (query.BatteryModel.Trim() != "")
+            {
+                cbBatteryModels.Text = query.BatteryModel;
             }
 
             // Setting Checked raises CheckedChanged, which enables or disables the date pickers to
