@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+using Evdarex.BatteryStore.BL;
+using Evdarex.BatteryStore.DataAccess;
+using Xunit;
+
+namespace Evdarex.BatteryStore.UI.Tests
+{
+    [CollectionDefinition("Results", DisableParallelization = true)]
+    public class ResultsCollection
+    {
+    }
+
+    /// <summary>
+    /// Runs alone: it points the data layer at a database of its own.
+    /// </summary>
+    [Collection("Results")]
+    public class ResultsTests
+    {
+        static object Member(object o, string name, params object[] args)
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            FieldInfo field = o.GetType().GetField(name, flags);
+            return field != null ? field.GetValue(o) : o.GetType().GetMethod(name, flags).Invoke(o, args);
+        }
+
+        /// <summary>
+        /// The Results job: the saved records are listed, a saved query is put back in the search
+        /// fields, and the checked record's report fields are exported as text.
+        /// </summary>
+        [Fact]
+        public void TheResultsScreenListsRestoresAQueryAndExportsTheCheckedRecord()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "BatteryStoreResultsTests.mdb");
+            File.Delete(db);
+            string sql = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BatteryStore.sql");
+            Process.Start(new ProcessStartInfo("sqlite3", "\"" + db + "\" \".read '" + sql + "'\"") { UseShellExecute = false }).WaitForExit();
+            DbManager.DatabasePath = db;
+            new BatteryModelsBL().UpdateBatteryModel("Maker-R", "Model-R", new CCodeBL(CCodeBL.DefaultCCode), false);
+            foreach (string result in new[] { "GOOD BATTERY", "Poor Battery" })
+            {
+                Assert.True(ServiceRecordManager.GetManager().Insert(new ServiceRecord { StartTime = DateTime.Now, EndTime = DateTime.Now,
+                    Manufacturer = "Maker-R", BatteryModel = "Model-R", TestType = "Charge", TestResult = result, UserID = "u1" }));
+            }
+
+            using (Form form = new Form())
+            {
+                ServicesControl services = new ServicesControl();
+                form.Controls.Add(services);
+                form.Show();
+                Member(services, "timerFormLoad_Tick", null, EventArgs.Empty);
+                C1FlexGrid grid = (C1FlexGrid)Member(services, "c1Grid");
+                Assert.Equal(3, grid.Rows.Count);
+                Assert.Equal("Good Battery", grid.GetData(1, 8));
+
+                services.InitializeQuery(new ServiceQuery { Manufacturer = "Maker-R", BatteryModel = "Model-R" });
+                Assert.Equal("Model-R", ((ComboBox)Member(services, "cbBatteryModels")).Text);
+
+                grid.SetData(2, 1, true);
+                C1FlexGrid export = new C1FlexGrid { ClipSeparators = ",\n" };
+                Member(services, "CreateExportGrid", export);
+                export.SaveGrid(db + ".csv", FileFormatEnum.TextCustom, FileFlags.AsDisplayed);
+                string[] lines = File.ReadAllLines(db + ".csv");
+                Assert.Equal(2, lines.Length);
+                Assert.StartsWith("Test ID,Start Time,End Time,Manufacturer,Battery Model,", lines[0]);
+                Assert.Contains(",Maker-R,Model-R,", lines[1]);
+                Assert.Contains(",u1,Charge,Poor Battery,0 mV,0 mAh,N/A,", lines[1]);
+            }
+        }
+    }
+}
