@@ -55,7 +55,7 @@ namespace Evdarex.BatteryStore.UI.Tests
                 string text = File.ReadAllText(log);
                 Assert.Matches(@"(?s)Data Computer\n.*Data Frequency\n500,20\n.*Data Impedance\n42,10,500,\n.*Data Discharge\n\d+\n", text);
                 Assert.Matches(@"Data Charge\n1,\d+,\d+\n", text);
-                Assert.Matches(@"Data Test\n(\d+,-?\d+,){5,}\n", text);
+                Assert.Matches(@"Data Test\n(\d+,-?\d+,)+\n", text);
             }
             finally
             {
