@@ -425,54 +425,42 @@ namespace C1.Win.C1InputPanel
         }
     }
 
-    internal class XInputDatePicker : InputElementBase
+    // A date or time in a text box with buttons: the value, whether there is none, the format it
+    // shows in and the typed text read back.
+    internal abstract class XInputDateTimeEditor : InputElementBase
     {
-        private readonly InputDatePicker _owner;
-        private readonly EditorHost _editor = new EditorHost();
-        private readonly MonthCalendar _calendar = new MonthCalendar();
-        private readonly ToolStripDropDown _dropDown = new ToolStripDropDown();
-        private DateTime _value;
-        private bool _valueIsNull = true, _updating;
+        protected readonly EditorHost _editor = new EditorHost();
+        protected DateTime _value;
+        protected bool _isNull = true;
+        private bool _updating;
         private string _format = string.Empty;
-        private DateTimeFormatInfo _dateFormat;
+        private readonly string _defaultFormat;
+        private DateTimeFormatInfo _formatInfo;
 
-        internal XInputDatePicker(InputDatePicker owner)
+        protected XInputDateTimeEditor(InputComponent owner, string defaultFormat)
             : base(owner)
         {
-            _owner = owner;
+            _defaultFormat = defaultFormat;
             control = _editor.Host;
-            _editor.AddButton(false, DockStyle.Fill, ShowCalendar, false);
-            _calendar.MaxSelectionCount = 1;
-            _calendar.DateSelected += delegate { _dropDown.Close(); DateValue = _calendar.SelectionStart.Date; };
-            _dropDown.Items.Add(new ToolStripControlHost(_calendar));
             Attach(_editor.TextBox);
             _editor.TextBox.TextChanged += delegate { OnTextChanged(); };
             _editor.TextBox.Validating += delegate { ShowValue(); };
         }
 
-        internal TextBox EditorTextBox { get { return _editor.TextBox; } }
-        internal bool DateShowToday { get { return _calendar.ShowToday; } set { _calendar.ShowToday = value; } }
-        internal HorizontalAlignment DateTextAlign { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }
+        protected abstract void RaiseValueChanged();
+        protected abstract void RaiseFormatChanged();
+        protected abstract void RaisePrepareFormat();
 
-        internal new bool ReadOnly
-        {
-            set
-            {
-                _editor.TextBox.ReadOnly = value;
-                _editor.Buttons.Enabled = !value;
-            }
-        }
-
-        internal DateTimeFormatInfo DateFormat
+        protected DateTimeFormatInfo FormatInfo
         {
             get
             {
-                if (_dateFormat == null)
+                if (_formatInfo == null)
                 {
-                    _dateFormat = (DateTimeFormatInfo)CultureInfo.CurrentCulture.DateTimeFormat.Clone();
-                    _owner.RaisePrepareDateFormat();
+                    _formatInfo = (DateTimeFormatInfo)CultureInfo.CurrentCulture.DateTimeFormat.Clone();
+                    RaisePrepareFormat();
                 }
-                return _dateFormat;
+                return _formatInfo;
             }
         }
 
@@ -483,33 +471,31 @@ namespace C1.Win.C1InputPanel
             {
                 _format = value ?? string.Empty;
                 ShowValue();
-                _owner.RaiseFormatChanged();
+                RaiseFormatChanged();
             }
         }
 
-        internal DateTime DateValue
+        protected void SetValue(DateTime value)
         {
-            get { return _value; }
-            set
-            {
-                if (!_valueIsNull && _value == value) return;
-                _value = value;
-                _valueIsNull = false;
-                ShowValue();
-                _owner.RaiseValueChanged();
-            }
+            if (!_isNull && _value == value) return;
+            _value = value;
+            _isNull = false;
+            ShowValue();
+            RaiseValueChanged();
         }
 
-        internal bool DateValueIsNull
+        protected void SetNull(bool isNull)
         {
-            get { return _valueIsNull; }
-            set
-            {
-                if (_valueIsNull == value) return;
-                _valueIsNull = value;
-                ShowValue();
-                _owner.RaiseValueChanged();
-            }
+            if (_isNull == isNull) return;
+            _isNull = isNull;
+            ShowValue();
+            RaiseValueChanged();
+        }
+
+        protected void SetReadOnly(bool readOnly)
+        {
+            _editor.TextBox.ReadOnly = readOnly;
+            _editor.Buttons.Enabled = !readOnly;
         }
 
         internal override Size GetPreferredSize()
@@ -517,61 +503,81 @@ namespace C1.Win.C1InputPanel
             return _editor.PreferredSize;
         }
 
-        private void ShowCalendar()
-        {
-            if (!_valueIsNull)
-                _calendar.SetDate(_value);
-            _dropDown.Show(_editor.Host, 0, _editor.Host.Height);
-        }
-
         private void ShowValue()
         {
             _updating = true;
-            _editor.TextBox.Text = _valueIsNull ? string.Empty : _value.ToString(_format.Length > 0 ? _format : "d", DateFormat);
+            _editor.TextBox.Text = _isNull ? string.Empty : _value.ToString(_format.Length > 0 ? _format : _defaultFormat, FormatInfo);
             _updating = false;
         }
 
-        // Typed text that reads as a date becomes the value; empty text is no value.
+        // Typed text that reads as a date or time becomes the value; empty text is no value.
         private void OnTextChanged()
         {
             if (_updating) return;
             DateTime value;
             string text = _editor.TextBox.Text;
             if (text.Length == 0)
-                DateValueIsNull = true;
-            else if (DateTime.TryParse(text, DateFormat, DateTimeStyles.NoCurrentDateDefault, out value) && (_valueIsNull || value != _value))
+                SetNull(true);
+            else if (DateTime.TryParse(text, FormatInfo, DateTimeStyles.NoCurrentDateDefault, out value) && (_isNull || value != _value))
             {
                 _value = value;
-                _valueIsNull = false;
-                _owner.RaiseValueChanged();
+                _isNull = false;
+                RaiseValueChanged();
             }
         }
     }
 
-    internal class XInputTimePicker : InputElementBase
+    internal class XInputDatePicker : XInputDateTimeEditor
     {
-        private readonly InputTimePicker _owner;
-        private readonly EditorHost _editor = new EditorHost();
-        private DateTime _time;
-        private bool _nullValue = true, _updating;
-        private string _format = string.Empty;
-        private DateTimeFormatInfo _timeFormat;
+        private readonly InputDatePicker _owner;
+        private readonly MonthCalendar _calendar = new MonthCalendar();
+        private readonly ToolStripDropDown _dropDown = new ToolStripDropDown();
 
-        internal XInputTimePicker(InputTimePicker owner)
-            : base(owner)
+        internal XInputDatePicker(InputDatePicker owner)
+            : base(owner, "d")
         {
             _owner = owner;
-            control = _editor.Host;
+            _editor.AddButton(false, DockStyle.Fill, ShowCalendar, false);
+            _calendar.MaxSelectionCount = 1;
+            _calendar.DateSelected += delegate { _dropDown.Close(); DateValue = _calendar.SelectionStart.Date; };
+            _dropDown.Items.Add(new ToolStripControlHost(_calendar));
+        }
+
+        internal TextBox EditorTextBox { get { return _editor.TextBox; } }
+        internal bool DateShowToday { get { return _calendar.ShowToday; } set { _calendar.ShowToday = value; } }
+        internal HorizontalAlignment DateTextAlign { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }
+        internal new bool ReadOnly { set { SetReadOnly(value); } }
+        internal DateTimeFormatInfo DateFormat { get { return FormatInfo; } }
+        internal DateTime DateValue { get { return _value; } set { SetValue(value); } }
+        internal bool DateValueIsNull { get { return _isNull; } set { SetNull(value); } }
+
+        protected override void RaiseValueChanged() { _owner.RaiseValueChanged(); }
+        protected override void RaiseFormatChanged() { _owner.RaiseFormatChanged(); }
+        protected override void RaisePrepareFormat() { _owner.RaisePrepareDateFormat(); }
+
+        private void ShowCalendar()
+        {
+            if (!_isNull)
+                _calendar.SetDate(_value);
+            _dropDown.Show(_editor.Host, 0, _editor.Host.Height);
+        }
+    }
+
+    internal class XInputTimePicker : XInputDateTimeEditor
+    {
+        private readonly InputTimePicker _owner;
+
+        internal XInputTimePicker(InputTimePicker owner)
+            : base(owner, "t")
+        {
+            _owner = owner;
             _editor.AddButton(true, DockStyle.Top, PerformUpButtonClick, true);
             _editor.AddButton(false, DockStyle.Bottom, PerformDownButtonClick, true);
-            Attach(_editor.TextBox);
-            _editor.TextBox.TextChanged += delegate { OnTextChanged(); };
             _editor.TextBox.KeyDown += delegate(object sender, KeyEventArgs e)
             {
                 if (e.KeyCode == Keys.Up) PerformUpButtonClick();
                 else if (e.KeyCode == Keys.Down) PerformDownButtonClick();
             };
-            _editor.TextBox.Validating += delegate { ShowValue(); };
         }
 
         internal TextBox TimeTextBox { get { return _editor.TextBox; } }
@@ -579,57 +585,15 @@ namespace C1.Win.C1InputPanel
         internal int SpinButtonPressDelay { get { return _editor.Repeater.Delay; } set { _editor.Repeater.Delay = value; } }
         internal int SpinButtonPressInterval { get { return _editor.Repeater.Interval; } set { _editor.Repeater.Interval = value; } }
         internal HorizontalAlignment TextAlign { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }
-        internal TimeSpan TimeOrZero { get { return _nullValue ? TimeSpan.Zero : _time.TimeOfDay; } }
-        internal DateTime ValueOrNow { get { return _nullValue ? DateTime.Now : _time; } }
+        internal TimeSpan TimeOrZero { get { return _isNull ? TimeSpan.Zero : _value.TimeOfDay; } }
+        internal DateTime ValueOrNow { get { return _isNull ? DateTime.Now : _value; } }
+        internal DateTimeFormatInfo TimeFormatInfo { get { return FormatInfo; } }
+        internal DateTime Time { get { return _value; } set { SetValue(value); } }
+        internal bool NullValue { get { return _isNull; } set { SetNull(value); } }
 
-        internal DateTimeFormatInfo TimeFormatInfo
-        {
-            get
-            {
-                if (_timeFormat == null)
-                {
-                    _timeFormat = (DateTimeFormatInfo)CultureInfo.CurrentCulture.DateTimeFormat.Clone();
-                    _owner.RaisePrepareTimeFormat();
-                }
-                return _timeFormat;
-            }
-        }
-
-        internal string Format
-        {
-            get { return _format; }
-            set
-            {
-                _format = value ?? string.Empty;
-                ShowValue();
-                _owner.RaiseFormatChanged();
-            }
-        }
-
-        internal DateTime Time
-        {
-            get { return _time; }
-            set
-            {
-                if (!_nullValue && _time == value) return;
-                _time = value;
-                _nullValue = false;
-                ShowValue();
-                _owner.RaiseValueChanged();
-            }
-        }
-
-        internal bool NullValue
-        {
-            get { return _nullValue; }
-            set
-            {
-                if (_nullValue == value) return;
-                _nullValue = value;
-                ShowValue();
-                _owner.RaiseValueChanged();
-            }
-        }
+        protected override void RaiseValueChanged() { _owner.RaiseValueChanged(); }
+        protected override void RaiseFormatChanged() { _owner.RaiseFormatChanged(); }
+        protected override void RaisePrepareFormat() { _owner.RaisePrepareTimeFormat(); }
 
         // The spin buttons step the time by one minute.
         internal void PerformUpButtonClick()
@@ -644,13 +608,7 @@ namespace C1.Win.C1InputPanel
 
         internal void UpdateReadOnly(bool readOnly)
         {
-            _editor.TextBox.ReadOnly = readOnly;
-            _editor.Buttons.Enabled = !readOnly;
-        }
-
-        internal override Size GetPreferredSize()
-        {
-            return _editor.PreferredSize;
+            SetReadOnly(readOnly);
         }
 
         private void Spin(int delta)
@@ -659,29 +617,6 @@ namespace C1.Win.C1InputPanel
             _owner.RaiseSpinButtonClick(e);
             if (e.Handled || _editor.TextBox.ReadOnly) return;
             Time = DateTime.MinValue.AddTicks((TimeOrZero.Ticks + delta * TimeSpan.TicksPerMinute + TimeSpan.TicksPerDay) % TimeSpan.TicksPerDay);
-        }
-
-        private void ShowValue()
-        {
-            _updating = true;
-            _editor.TextBox.Text = _nullValue ? string.Empty : _time.ToString(_format.Length > 0 ? _format : "t", TimeFormatInfo);
-            _updating = false;
-        }
-
-        // Typed text that reads as a time becomes the value; empty text is no value.
-        private void OnTextChanged()
-        {
-            if (_updating) return;
-            DateTime value;
-            string text = _editor.TextBox.Text;
-            if (text.Length == 0)
-                NullValue = true;
-            else if (DateTime.TryParse(text, TimeFormatInfo, DateTimeStyles.NoCurrentDateDefault, out value) && (_nullValue || value != _time))
-            {
-                _time = value;
-                _nullValue = false;
-                _owner.RaiseValueChanged();
-            }
         }
     }
 }
