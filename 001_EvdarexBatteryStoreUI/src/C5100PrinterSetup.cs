@@ -50,10 +50,7 @@ namespace Evdarex.BatteryStore.UI
         /// </summary>
         public void LoadParameters(SiteInfo site)
         {
-            for (int i = 0; i < _textBoxes.Length; i++)
-            {
-                _textBoxes[i].Text = site == null ? "" : (string)typeof(SiteInfo).GetProperty(Fields[i, 0]).GetValue(site, null);
-            }
+            SiteFieldBoxes.Show(site, Fields, _textBoxes);
         }
 
         /// <summary>
@@ -61,10 +58,7 @@ namespace Evdarex.BatteryStore.UI
         /// </summary>
         public void SaveParameters(SiteInfo site)
         {
-            for (int i = 0; i < _textBoxes.Length; i++)
-            {
-                typeof(SiteInfo).GetProperty(Fields[i, 0]).SetValue(site, _textBoxes[i].Text, null);
-            }
+            SiteFieldBoxes.Store(site, Fields, _textBoxes);
             new SiteInformationBL().SaveToDatabase(site);
         }
     }

@@ -107,14 +107,29 @@ namespace Evdarex.BatteryStore.UI
         private void btnCheck_Click(object sender, EventArgs e)
         {
             this.lstCommands.Items.Clear();
-            if (_script.ValidateScript(this.txtScript.Text))
+            if (this.ValidateScript())
             {
                 foreach (ScriptCommand cmd in _script.Commands)
                     this.lstCommands.Items.Add(cmd.ToString());
                 this.UpdateStatus("Test script is valid");
             }
-            else
-                ErrorMessageForm.ShowError("Invalid profile test script " + this.txtScript.Text, "Battery Profiling");
+        }
+
+        /// <summary>
+        /// Parses the script named on screen; says so when it is not valid.
+        /// </summary>
+        private bool ValidateScript()
+        {
+            if (_script.ValidateScript(this.txtScript.Text)) return true;
+            ErrorMessageForm.ShowError("Invalid profile test script " + this.txtScript.Text, "Battery Profiling");
+            return false;
+        }
+
+        private bool AnalyzerOnline()
+        {
+            if (_c5100 != null && _c5100.CommStatus == OnlineStatus.Online) return true;
+            ErrorMessageForm.ShowError("No C5100 connected", "Battery Profiling");
+            return false;
         }
 
         /// <summary>
@@ -123,16 +138,8 @@ namespace Evdarex.BatteryStore.UI
         /// </summary>
         private void btnRun_Click(object sender, EventArgs e)
         {
-            if (_c5100 == null || _c5100.CommStatus == OnlineStatus.Offline)
-            {
-                ErrorMessageForm.ShowError("No C5100 connected", "Battery Profiling");
-                return;
-            }
-            if (!_script.ValidateScript(this.txtScript.Text))
-            {
-                ErrorMessageForm.ShowError("Invalid profile test script " + this.txtScript.Text, "Battery Profiling");
-                return;
-            }
+            if (!this.AnalyzerOnline()) return;
+            if (!this.ValidateScript()) return;
             string dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             dir += @"\Evdarex\BatteryStore\Profile\";
             Directory.CreateDirectory(dir);
@@ -177,11 +184,7 @@ namespace Evdarex.BatteryStore.UI
 
         private void StartProfile(TestMethods method)
         {
-            if (_c5100 == null || _c5100.CommStatus == OnlineStatus.Offline)
-            {
-                ErrorMessageForm.ShowError("No C5100 connected", "Battery Profiling");
-                return;
-            }
+            if (!this.AnalyzerOnline()) return;
             ServiceRecord rec = new ServiceRecord();
             rec.StartTime = DateTime.Now;
             if (_c5100.AnalyseBattery(rec, method))

@@ -92,10 +92,7 @@ namespace Evdarex.BatteryStore.UI.TabPages
 
         private void ShowSite(SiteInfo site)
         {
-            for (int i = 0; i < _textBoxes.Length; i++)
-            {
-                _textBoxes[i].Text = site == null ? "" : (string)typeof(SiteInfo).GetProperty(Fields[i, 0]).GetValue(site, null);
-            }
+            SiteFieldBoxes.Show(site, Fields, _textBoxes);
         }
 
         private void lstSites_SelectedIndexChanged(object sender, EventArgs e)
@@ -121,10 +118,7 @@ namespace Evdarex.BatteryStore.UI.TabPages
                 site = new SiteInfo();
                 site.ID = -1;
             }
-            for (int i = 0; i < _textBoxes.Length; i++)
-            {
-                typeof(SiteInfo).GetProperty(Fields[i, 0]).SetValue(site, _textBoxes[i].Text, null);
-            }
+            SiteFieldBoxes.Store(site, Fields, _textBoxes);
             if (_siteBL.SaveToDatabase(site))
                 this.LoadSites(site.ID);
             else
