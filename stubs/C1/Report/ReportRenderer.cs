@@ -181,14 +181,12 @@ namespace C1.C1Report
                 // libgdiplus misplaces or drops text laid out there in other page units.
                 Graphics g = e.Graphics;
                 g.PageUnit = GraphicsUnit.Point;
-                float kx = 1f / 20, ky = 1f / 20;
                 foreach (Placed p in pages[index])
                 {
-                    RectangleF box = new RectangleF((float)p.X * kx, (float)p.Y * ky, (float)p.Field.Width * kx, (float)p.Field.Height * ky);
+                    RectangleF box = new RectangleF((float)p.X / 20, (float)p.Y / 20, (float)p.Field.Width / 20, (float)p.Field.Height / 20);
                     if (p.Field.Picture != null)
                     {
-                        RectangleF r = PictureRect(p);
-                        g.DrawImage(p.Field.Picture, r.X * 20 * kx, r.Y * 20 * ky, r.Width * 20 * kx, r.Height * 20 * ky);
+                        g.DrawImage(p.Field.Picture, PictureRect(p));
                     }
                     if (IsLine(p))
                     {
