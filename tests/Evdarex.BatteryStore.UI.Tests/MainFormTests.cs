@@ -30,10 +30,7 @@ namespace Evdarex.BatteryStore.UI.Tests
             if (kept) File.Move(db, db + ".test");
             try
             {
-                string sql = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BatteryStore.sql");
-                Process p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + db + "\" \".read '" + sql + "'\"") { UseShellExecute = false });
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
+                Assert.Equal(0, UiTest.CreateDatabase(db));
                 using (BatteryStoreRibbonForm form = new BatteryStoreRibbonForm())
                 {
                     form.Show();

@@ -32,20 +32,8 @@ namespace Evdarex.BatteryStore.UI.Tests
         {
             if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
             Directory.CreateDirectory(Folder);
-            Sqlite("\".read '" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BatteryStore.sql") + "'\"");
+            UiTest.CreateDatabase(Path.Combine(Folder, "BatteryStore.mdb"));
             DbManager.DatabasePath = Path.Combine(Folder, "BatteryStore.mdb");
-        }
-
-        static void Sqlite(string args)
-        {
-            Process.Start(new ProcessStartInfo("sqlite3", "\"" + Path.Combine(Folder, "BatteryStore.mdb") + "\" " + args) { UseShellExecute = false }).WaitForExit();
-        }
-
-        static object Member(object o, string name, params object[] args)
-        {
-            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            FieldInfo field = o.GetType().GetField(name, flags);
-            return field != null ? field.GetValue(o) : o.GetType().GetMethod(name, flags).Invoke(o, args);
         }
 
         /// <summary>
@@ -60,7 +48,7 @@ namespace Evdarex.BatteryStore.UI.Tests
 
         static void Click(object o, string handler)
         {
-            Member(o, handler, null, EventArgs.Empty);
+            UiTest.Member(o, handler, null, EventArgs.Empty);
         }
 
         /// <summary>
@@ -95,12 +83,12 @@ namespace Evdarex.BatteryStore.UI.Tests
                 form.Controls.Add(sites);
                 form.Show();
                 Click(sites, "btnNew_Click");
-                TextBox[] fields = (TextBox[])Member(sites, "_textBoxes");
+                TextBox[] fields = (TextBox[])UiTest.Member(sites, "_textBoxes");
                 fields[0].Text = "Branch";
                 fields[7].Text = "555-0100";
                 Click(sites, "btnSave_Click");
                 Click(sites, "btnDefault_Click");
-                Assert.Equal(new object[] { "Site 1", "Branch (default)" }, ((ListBox)Member(sites, "lstSites")).Items.Cast<object>());
+                Assert.Equal(new object[] { "Site 1", "Branch (default)" }, ((ListBox)UiTest.Member(sites, "lstSites")).Items.Cast<object>());
                 Assert.Equal("555-0100", new SiteInformationBL().DefaultSite.Phone);
             }
         }
@@ -123,20 +111,20 @@ namespace Evdarex.BatteryStore.UI.Tests
                 Func<string, bool, string> import = (code, overwrite) =>
                 {
                     File.WriteAllText(cfg, "model\t1\tLi\tAcme\tAC-1\t0\t0\t" + code + "\t0\t0\t0\t0\t50\t5\nmodel\t1\tNiCd\tAcme\tNC-1\t0\t0\t210400800120500802\t0\t0\t0\t0\t50\t5\n");
-                    ((RadioButton)Member(update, "radioButtonAddOverwrite")).Checked = overwrite;
+                    ((RadioButton)UiTest.Member(update, "radioButtonAddOverwrite")).Checked = overwrite;
                     Dialogs(() => Click(update, "btnUpdateModel_Click"));
-                    for (Thread worker = (Thread)Member(update, "_workerThread"); worker.IsAlive; Application.DoEvents()) { }
+                    for (Thread worker = (Thread)UiTest.Member(update, "_workerThread"); worker.IsAlive; Application.DoEvents()) { }
                     Application.DoEvents();
-                    return ((TextBox)Member(update, "txtStatus")).Text;
+                    return ((TextBox)UiTest.Member(update, "txtStatus")).Text;
                 };
-                ((TextBox)Member(update, "txtModelPath")).Text = cfg;
+                ((TextBox)UiTest.Member(update, "txtModelPath")).Text = cfg;
                 Assert.Equal("0 models updated. 1 models added", import(CCodeBL.DefaultCCode, false));
                 Assert.Equal("0 models updated. 0 models added", import("48P40DV", false));
                 Assert.Equal(1000, new BatteryModelsBL().GetModels().Single(m => m.ModelName == "AC-1").Rating);
                 Assert.Equal("1 models updated. 0 models added", import("48P40DV", true));
                 Assert.Equal(3130, new BatteryModelsBL().GetModels().Single(m => m.ModelName == "AC-1").Rating);
 
-                ((TextBox)Member(update, "txtModelPath")).Text = qcfg;
+                ((TextBox)UiTest.Member(update, "txtModelPath")).Text = qcfg;
                 Assert.Equal("0 models updated. 1 models added", import(CCodeBL.DefaultCCode, false));
                 BatteryModel qs = new BatteryModelsBL().GetModels().Single(m => m.ModelName == "QX-9-QS3");
                 Assert.Equal(new object[] { "Zeta", 1800, 1 }, new object[] { qs.ManufacturerName, qs.Rating, qs.QSMSModelFlag });
@@ -155,7 +143,7 @@ namespace Evdarex.BatteryStore.UI.Tests
             string backups = Path.Combine(Folder, "backups");
             Directory.CreateDirectory(backups);
             string db = DbManager.DatabasePath;
-            Sqlite("\"CREATE TABLE junk (x); INSERT INTO junk VALUES (randomblob(300000)); DROP TABLE junk;\"");
+            UiTest.Sqlite(Path.Combine(Folder, "BatteryStore.mdb"), "\"CREATE TABLE junk (x); INSERT INTO junk VALUES (randomblob(300000)); DROP TABLE junk;\"");
             long size = new FileInfo(db).Length;
             Setting("DBBackupFrequency", 2);
             Setting("DBBackupPath", backups);
@@ -194,13 +182,13 @@ namespace Evdarex.BatteryStore.UI.Tests
             {
                 try
                 {
-                    Dialogs(() => Member(form, "ShowAbout"), f =>
+                    Dialogs(() => UiTest.Member(form, "ShowAbout"), f =>
                     {
-                        ((TextBox)Member(f, "txtProductKey")).Text = "NOT-THE-KEY";
+                        ((TextBox)UiTest.Member(f, "txtProductKey")).Text = "NOT-THE-KEY";
                         Click(f, "btnOK_Click");
                     });
                     Assert.Equal("NOT-THE-KEY", Setting("ProductKey"));
-                    Assert.False(((C1.Win.C1Command.C1Command)Member(form, "c1CommandProfile")).Visible);
+                    Assert.False(((C1.Win.C1Command.C1Command)UiTest.Member(form, "c1CommandProfile")).Visible);
                 }
                 finally
                 {
@@ -230,14 +218,14 @@ namespace Evdarex.BatteryStore.UI.Tests
                 using (BatteryStoreRibbonForm form = new BatteryStoreRibbonForm())
                 {
                     Setting("ProfileDataURL", url);
-                    Member(form, "CheckProfileLogFiles", 0);
+                    UiTest.Member(form, "CheckProfileLogFiles", 0);
                     Assert.Empty(Directory.GetFiles(profile));
                     Assert.Equal("V=3.70 I=0.50\r\n", File.ReadAllText(Path.Combine(Folder, "received/unit1.log")));
 
                     File.WriteAllText(Path.Combine(profile, "unit2.log"), "V=3.60\r\n");
                     upload.Kill();
                     upload.WaitForExit();
-                    Member(form, "CheckProfileLogFiles", 0);
+                    UiTest.Member(form, "CheckProfileLogFiles", 0);
                     Assert.True(File.Exists(Path.Combine(profile, "unit2.log")));
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Evdarex.BatteryStore.BL;
 using Xunit;
@@ -46,7 +45,7 @@ namespace Evdarex.BatteryStore.UI.Tests
                     form.Controls.Add(control);
                     form.Show();
                     Wait(() => analyzer.CommStatus == OnlineStatus.Online);
-                    ((TextBox)typeof(ProfileBatteryControl).GetField("txtScript", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).Text = script;
+                    ((TextBox)UiTest.Member(control, "txtScript")).Text = script;
                     control.Controls.OfType<Button>().Single(b => b.Text == "Run Script").PerformClick();
                     Wait(() => status.Contains("Battery profile test data logged") && status.Any(m => m.StartsWith("Battery profile log")));
                     Assert.Contains("Battery profile test completed", status);

@@ -21,13 +21,6 @@ namespace Evdarex.BatteryStore.UI.Tests
     [Collection("Results")]
     public class ResultsTests
     {
-        static object Member(object o, string name, params object[] args)
-        {
-            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            FieldInfo field = o.GetType().GetField(name, flags);
-            return field != null ? field.GetValue(o) : o.GetType().GetMethod(name, flags).Invoke(o, args);
-        }
-
         /// <summary>
         /// The Results job: the saved records are listed, a saved query is put back in the search
         /// fields, and the checked record's report fields are exported as text.
@@ -37,8 +30,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         {
             string db = Path.Combine(Path.GetTempPath(), "BatteryStoreResultsTests.mdb");
             File.Delete(db);
-            string sql = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BatteryStore.sql");
-            Process.Start(new ProcessStartInfo("sqlite3", "\"" + db + "\" \".read '" + sql + "'\"") { UseShellExecute = false }).WaitForExit();
+            UiTest.CreateDatabase(db);
             DbManager.DatabasePath = db;
             new BatteryModelsBL().UpdateBatteryModel("Maker-R", "Model-R", new CCodeBL(CCodeBL.DefaultCCode), false);
             foreach (string result in new[] { "GOOD BATTERY", "Poor Battery" })
@@ -52,17 +44,17 @@ namespace Evdarex.BatteryStore.UI.Tests
                 ServicesControl services = new ServicesControl();
                 form.Controls.Add(services);
                 form.Show();
-                Member(services, "timerFormLoad_Tick", null, EventArgs.Empty);
-                C1FlexGrid grid = (C1FlexGrid)Member(services, "c1Grid");
+                UiTest.Member(services, "timerFormLoad_Tick", null, EventArgs.Empty);
+                C1FlexGrid grid = (C1FlexGrid)UiTest.Member(services, "c1Grid");
                 Assert.Equal(3, grid.Rows.Count);
                 Assert.Equal("Good Battery", grid.GetData(1, 8));
 
                 services.InitializeQuery(new ServiceQuery { Manufacturer = "Maker-R", BatteryModel = "Model-R" });
-                Assert.Equal("Model-R", ((ComboBox)Member(services, "cbBatteryModels")).Text);
+                Assert.Equal("Model-R", ((ComboBox)UiTest.Member(services, "cbBatteryModels")).Text);
 
                 grid.SetData(2, 1, true);
                 C1FlexGrid export = new C1FlexGrid { ClipSeparators = ",\n" };
-                Member(services, "CreateExportGrid", export);
+                UiTest.Member(services, "CreateExportGrid", export);
                 export.SaveGrid(db + ".csv", FileFormatEnum.TextCustom, FileFlags.AsDisplayed);
                 string[] lines = File.ReadAllLines(db + ".csv");
                 Assert.Equal(2, lines.Length);
