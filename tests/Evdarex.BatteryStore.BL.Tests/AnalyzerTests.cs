@@ -11,7 +11,7 @@ namespace Evdarex.BatteryStore.BL.Tests
     /// </summary>
     public class AnalyzerTests
     {
-        private static readonly string Port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
+        internal static readonly string Port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
 
         private static void WaitFor(Func<bool> condition)
         {

@@ -25,8 +25,7 @@ namespace Evdarex.BatteryStore.BL.Tests
             site.CustomerTagline = "Charged right";
             Assert.True(sites.SaveToDatabase(site));
 
-            string port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
-            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 printer setup", port);
+            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 printer setup", AnalyzerTests.Port);
             Assert.NotNull(analyzer);
             try
             {

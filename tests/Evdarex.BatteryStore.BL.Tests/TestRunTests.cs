@@ -13,8 +13,6 @@ namespace Evdarex.BatteryStore.BL.Tests
     /// </summary>
     public class TestRunTests
     {
-        private static readonly string Port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
-
         static TestRunTests()
         {
             RuntimeHelpers.RunClassConstructor(typeof(BusinessLayerTests).TypeHandle);
@@ -22,7 +20,7 @@ namespace Evdarex.BatteryStore.BL.Tests
 
         private static void Use(Action<C5100Analyzer> job)
         {
-            C5100Analyzer analyzer = new C5100Analyzer(Port);
+            C5100Analyzer analyzer = new C5100Analyzer(AnalyzerTests.Port);
             Assert.True(analyzer.Connect());
             try
             {
