@@ -237,8 +237,9 @@ namespace C1.Win.C1InputPanel
                     {
                         double d = (double)value;
                         // 7.9E+28 lies just below Decimal.MaxValue (about 7.92E+28), so
-                        // Convert.ToDecimal cannot overflow for values inside this window.
-                        if (d > 0.5E-28 && d < 7.9E+28)
+                        // Convert.ToDecimal cannot overflow for values inside this window of
+                        // either sign.
+                        if (d > -7.9E+28 && d < 7.9E+28)
                             this.SetSafeValue(Convert.ToDecimal(d));
                         else if (this.XInputNumericBox.XgcAllowOutOfRange())
                             this.Value = d < 0.0 ? Decimal.MinValue : Decimal.MaxValue;
@@ -249,7 +250,7 @@ namespace C1.Win.C1InputPanel
                     {
                         float f = (float)value;
                         // This is the same window as for double, written with float literals.
-                        if (f > 0.5E-28F && f < 7.9E+28F)
+                        if (f > -7.9E+28F && f < 7.9E+28F)
                             this.SetSafeValue(Convert.ToDecimal(f));
                         else if (this.XInputNumericBox.XgcAllowOutOfRange())
                             this.Value = f < 0.0 ? Decimal.MinValue : Decimal.MaxValue;
