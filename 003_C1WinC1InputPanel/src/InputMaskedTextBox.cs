@@ -67,10 +67,13 @@ namespace C1.Win.C1InputPanel
 				this.PromptChar = '_';
 			}
 
-			this.ResetOnPrompt = InputUtil.Read(node, "resetOnPrompt", true);
 			this.AllowPromptAsInput = InputUtil.Read(node, "allowPromptAsInput", true);
 			this.HidePromptOnLeave = InputUtil.Read(node, "hidePromptOnLeave", false);
 			this.AsciiOnly = InputUtil.Read(node, "asciiOnly", false);
+			// Under Mono, AllowPromptAsInput and AsciiOnly give the MaskedTextBox a new mask
+			// provider with the reset options at their defaults, so those are read after them.
+			this.ResetOnPrompt = InputUtil.Read(node, "resetOnPrompt", true);
+			this.ResetOnSpace = InputUtil.Read(node, "resetOnSpace", true);
 			this.BeepOnError = InputUtil.Read(node, "beepOnError", false);
 
 			string insertKeyModeStr = InputUtil.Read(node, "insertKeyMode", string.Empty);
@@ -145,6 +148,7 @@ namespace C1.Win.C1InputPanel
 			}
 
 			InputUtil.Write(writer, "resetOnPrompt", this.ResetOnPrompt, true);
+			InputUtil.Write(writer, "resetOnSpace", this.ResetOnSpace, true);
 			InputUtil.Write(writer, "allowPromptAsInput", this.AllowPromptAsInput, true);
 			InputUtil.Write(writer, "hidePromptOnLeave", this.HidePromptOnLeave, false);
 			InputUtil.Write(writer, "asciiOnly", this.AsciiOnly, false);
