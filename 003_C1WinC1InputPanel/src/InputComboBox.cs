@@ -528,7 +528,7 @@ namespace C1.Win.C1InputPanel
 						{
 							object item0 = listArray.GetValue(0);
 							if (item0 is string
-								|| item0.GetType().IsValueType)
+								|| item0 != null && item0.GetType().IsValueType)
 								needCheck = false;
 						}
 					}
@@ -562,7 +562,7 @@ namespace C1.Win.C1InputPanel
 							_displayMemberInfo = new System.Windows.Forms.BindingMemberInfo("");
 							_valueMemberInfo = new System.Windows.Forms.BindingMemberInfo("");
 							if (needCheck)
-								_listManager = null;
+								tempManager = null;
 						}
 						else
 						{
@@ -1395,10 +1395,16 @@ namespace C1.Win.C1InputPanel
 							&& valueChange.IsBinding)
 						{
 							// WriteValue reads SelectedValue, so the current value is pinned for
-							// that read and released right after.
+							// that read and released right after, even when the write throws.
 							_selectedValue = currentValue;
-							valueChange.WriteValue();
-							_selectedValue = null;
+							try
+							{
+								valueChange.WriteValue();
+							}
+							finally
+							{
+								_selectedValue = null;
+							}
 						}
 					}
 					OnSelectedValueChanged();
