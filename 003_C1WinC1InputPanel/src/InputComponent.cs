@@ -58,6 +58,11 @@ namespace C1.Win.C1InputPanel
             {
                 ClearCollection();
 
+                // Removing the value binding takes this component's handler off its manager.
+                Binding valueBinding = dataBindings != null ? GetDataBinding(dataBindings) : null;
+                if (valueBinding != null)
+                    dataBindings.Remove(valueBinding);
+
                 if (_ownerComponent != null)
                 {
                     // The component removes itself from its owner's child collection, so the owner
