@@ -39,8 +39,8 @@ namespace C1.Win.C1InputPanel
 			bool flag = e.Button == MouseButtons.Left;
 			if (flag)
 			{
-				// Checkable elements click on left release even when not pressed.
-				bool flag2 = this.owner.IsCheckable() || this.IsPressed();
+				// Only an element pressed before the release clicks, checkable or not.
+				bool flag2 = this.IsPressed();
 				if (flag2)
 				{
 					this.owner.SetClicked(true);
