@@ -113,6 +113,7 @@ namespace C1.Win.C1InputPanel.Tests
             text.Width = 150;
             masked.Mask = "(999) 000-0000";
             masked.Text = "5550100123";
+            masked.ResetOnPrompt = masked.ResetOnSpace = false;
             number.Maximum = 1000;
             number.Format = "n2";
             number.Value = 12.5m;
@@ -134,6 +135,8 @@ namespace C1.Win.C1InputPanel.Tests
             Assert.Equal("Alice", copy.Items[1].Text);
             Assert.Equal(150, copy.Items[1].Width);
             Assert.Equal("(555) 010-0123", copy.Items[2].Text);
+            InputMaskedTextBox maskedCopy = (InputMaskedTextBox)copy.Items[2];
+            Assert.Equal(new[] { false, false }, new[] { maskedCopy.ResetOnPrompt, maskedCopy.ResetOnSpace });
             InputNumericBox numberCopy = (InputNumericBox)copy.Items[3];
             Assert.Equal(new object[] { 12.5m, 1000m, "n2", "12.50", true }, new object[] { numberCopy.Value, numberCopy.Maximum, numberCopy.Format, numberCopy.Text, numberCopy.ShowSpinButtons });
             Assert.Equal(new DateTime(2024, 3, 5), ((InputDatePicker)copy.Items[4]).Value);
@@ -176,6 +179,23 @@ namespace C1.Win.C1InputPanel.Tests
             Assert.Equal("64", number.Text);
             number.TextBox.Text = "1F";
             Assert.Equal(31m, number.Value);
+        }
+
+        [Fact]
+        public void NumericBoxTakesBoundZeroAndNegativeDoublesAndFloats()
+        {
+            InputNumericBox number = new InputNumericBox();
+            Panel(number);
+            number.Minimum = -10;
+
+            number.BoundValue = 0.0;
+            Assert.Equal(0m, number.BoundValue);
+            number.BoundValue = -5.0;
+            Assert.Equal(-5m, number.BoundValue);
+            number.BoundValue = -2.5f;
+            Assert.Equal(-2.5m, number.BoundValue);
+            number.BoundValue = 0f;
+            Assert.Equal(0m, number.BoundValue);
         }
 
         [Fact]
@@ -258,6 +278,29 @@ namespace C1.Win.C1InputPanel.Tests
             combo.Text = "Cable";
             Assert.Equal(3, combo.SelectedValue);
             Assert.Throws<ApplicationException>(() => combo.DataSource = 42);
+        }
+
+        private class Refusing
+        {
+            public object Code
+            {
+                get { return "Battery"; }
+                set { if ("Charger".Equals(value)) throw new InvalidOperationException(); }
+            }
+        }
+
+        [Fact]
+        public void ComboBoxSelectedValueFollowsTheSelectionAfterItsBindingRefusedAValue()
+        {
+            InputComboBox combo = new InputComboBox();
+            Panel(combo);
+            combo.DataSource = Table("Battery", "Charger", "Cable");
+            combo.DisplayMember = combo.ValueMember = "Name";
+            combo.DataBindings.Add("SelectedValue", new Refusing(), "Code");
+
+            Assert.Throws<InvalidOperationException>(() => combo.SelectedIndex = 1);
+            combo.SelectedIndex = 2;
+            Assert.Equal("Cable", combo.SelectedValue);
         }
 
         [Fact]
