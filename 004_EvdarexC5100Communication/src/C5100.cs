@@ -137,7 +137,8 @@ namespace Evdarex.C5100.Communication
 			if (cmd.CommandBytes != null)
 			{
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 0)
+				// A NAK means the device answered and its debug messages are already on.
+				if (resp != null && (resp.IsNAK || resp.Parse() && resp.Command == 0))
 				{
 					return true;
 				}
@@ -972,9 +973,8 @@ namespace Evdarex.C5100.Communication
 								resp.Parse();
 								if (resp.IsNAK)
 								{
-									//Debug command returns NAK if debug is already enabled
-									//since SendAndRead is a private method NAK cannot be managed
-									//it needs to be either ignored or tracked by caller
+									//Debug command returns NAK if debug is already enabled,
+									//so that NAK goes back to the caller
 									//Test result - main door open blocked - 0x49(not valid test type)
 									//ignore NAKed test, since there are frequently "stale/leftover" 
 									//test results from the power-on self-test, which cannot
@@ -985,7 +985,7 @@ namespace Evdarex.C5100.Communication
 									}
 									else
 									{
-										return null;
+										return cmd.C5100Cmd == C5100Command.EnableDebugMessage ? resp : null;
 									}
 								}
 									//Status response of 09 has two values Status response will
@@ -1162,6 +1162,7 @@ namespace Evdarex.C5100.Communication
 				{
 
 				}
+				rk1.Close();
 			}
 		}
 

@@ -318,8 +318,7 @@ namespace Evdarex.C5100.Communication
             DateTime now = DateTime.Now;
             ArrayList data = new ArrayList();
             AddHeader(data, cmd);
-            // The year field is sent as "0000" rather than the current year.
-            AddField(data, "0000", 4);
+            AddField(data, now.Year.ToString("D4"), 4);
             AddField(data, now.Month.ToString("D2"), 2);
             AddField(data, now.Day.ToString("D2"), 2);
             AddField(data, now.Hour.ToString("D2"), 2);

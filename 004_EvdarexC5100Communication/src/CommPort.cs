@@ -166,7 +166,10 @@ namespace Evdarex.C5100.Communication
                 //
                 // Read the response.
                 //
-                Read(ref response);
+                if (!Read(ref response))
+                {
+                    return false;
+                }
 
 			}
 			catch(TimeoutException timeEx)
@@ -219,7 +222,8 @@ namespace Evdarex.C5100.Communication
         /// <summary>
         /// Polls every 50 ms and takes one byte at a time until a newline arrives; the newline
         /// stays in response. Returns false with response unchanged if none arrives within about
-        /// _timeout ms. Bytes after the newline stay in the port's input buffer.
+        /// _timeout ms or within the buffer's 500 bytes. Bytes after the newline stay in the port's
+        /// input buffer.
         /// </summary>
         public bool Read(ref byte[] response)
         {
@@ -235,7 +239,7 @@ namespace Evdarex.C5100.Communication
                     {
                         Thread.Sleep(50);
                         num = 1;    // 1 byte at a time
-                        while (_serialPort.BytesToRead > 0)
+                        while (_serialPort.BytesToRead > 0 && total < _buffer.Length)
                         {
                             _serialPort.Read(_buffer, total, num);
                             total += num;

@@ -64,7 +64,7 @@ class Analyzer:
         self.fw, self.boot = a.fw, a.boot
         self.strings = [a.serial, a.id] + [''] * 9
         self.clock_offset = 0.0
-        self.sound = self.event_logging = 0
+        self.sound = self.event_logging = self.debug = 0
         self.print_mode, self.printer = 1, PRINTER['ok']
         universal = ['40', '01', '02000', '100', '100', '00', '00', '50', '4100', '4200', '05', '3000', '80', '2',
                      'UNIVERSAL', '0A']
@@ -231,8 +231,12 @@ class Analyzer:
     def handle(self, code, f):
         """Reply fields for an ACK, or None for a NAK."""
         n = lambda i: int(f[i])
-        if code in (0x00, 0x14, 0x4F, 0xD7):
-            return []                                       # 00 (debug messages) always ACKs: every connect pings with it
+        if code == 0x00:                                    # debug messages: turning them on while on is refused
+            if self.debug and n(0):
+                return None
+            self.debug = n(0); return []
+        if code in (0x14, 0x4F, 0xD7):
+            return []
         if code == 0x1C:                                    # firmware download (the C5FD stand-in sends it)
             self.fw = self.a.fw_download; return []
         if code == 0x69:

@@ -7,6 +7,11 @@ namespace Evdarex.C5100.Communication.Tests
 {
     public class WireProtocolTests
     {
+        /// <summary>
+        /// The analyzer stand-in that the README's test command starts on /dev/ttyUSB9 (or C5100_PORT).
+        /// </summary>
+        private static readonly string Port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
+
         private static string Wire(Command c)
         {
             return Encoding.GetEncoding(28591).GetString(c.CommandBytes);
@@ -34,6 +39,13 @@ namespace Evdarex.C5100.Communication.Tests
         {
             string wire = Wire(new Command(C5100Command.SetTime, new DateTime(2024, 3, 5, 14, 7, 9)));
             Assert.Equal("\u001b0A,2024,03,05,14,07,09,85\n", wire);
+        }
+
+        [Fact]
+        public void SetTimeWithoutAChosenTimeSendsThePcClocksYear()
+        {
+            string wire = Wire(new Command(C5100Command.SetTime, 0));
+            Assert.StartsWith("\u001b0A," + DateTime.Now.Year.ToString("D4") + ",", wire);
         }
 
         [Fact]
@@ -98,6 +110,37 @@ namespace Evdarex.C5100.Communication.Tests
             Assert.True(Reply("\u00060B,76\n").IsCommand11);
             Assert.False(Reply("\u000609,1\n").IsCommand11);
             Assert.True(Reply("\u001506,D0\n").IsNAK);
+        }
+    
+        [Fact]
+        public void AnExchangeWithoutAReplyLineFailsAndTheNextOneGetsItsReply()
+        {
+            CommPort port = new CommPort();
+            Assert.True(port.Open(Port, 38400));
+            try
+            {
+                byte[] reply = null;
+                // Without its newline the analyzer waits for the rest of the command and answers nothing.
+                Assert.False(port.SendAndReadData(Encoding.ASCII.GetBytes("\u001b24,04"), ref reply));
+                Assert.Null(reply);
+                Assert.True(port.SendAndReadData(new byte[] { 10 }, ref reply));
+                Assert.Equal("\u000624,", Encoding.ASCII.GetString(reply, 0, 4));
+            }
+            finally
+            {
+                port.Close();
+            }
+        }
+
+        [Fact]
+        public void APingAnswersOnceTheDebugMessagesAreAlreadyOn()
+        {
+            using (C5100 c5100 = new C5100())
+            {
+                Assert.True(c5100.Connect(Port));
+                Assert.True(c5100.Ping());
+                Assert.True(c5100.Ping());
+            }
         }
     }
 }
