@@ -59,28 +59,27 @@ namespace Evdarex.C5100.Communication
         BatteryID = arr[0].Trim();
         Manufacturer = arr[1].Trim();
         Model = arr[2].Trim();
-        // Convert.ToInt16 limits every numeric field to -32768..32767. A value such as 40000
-        // throws, and Parse returns false, but fields assigned before the failing one keep their
-        // new values.
-        BatteryType = Convert.ToInt16( arr[3] );
-        Cells = Convert.ToInt16( arr[4] );
-        Capacity = Convert.ToInt16( arr[5] );
-        CRateCharge = Convert.ToInt16( arr[6] );
-        CRateDischarge = Convert.ToInt16( arr[7] );
-        MaxChargeVoltage_mV = Convert.ToInt16( arr[8] );
-        EndofCharge_Idx = Convert.ToInt16( arr[9] );
-        Frequency = Convert.ToInt16( arr[10] );
-        Imaginary = Convert.ToInt16( arr[11] );
-        Real = Convert.ToInt16( arr[12] );
-        Threshold1 = Convert.ToInt16( arr[13] );
-        Threshold2 = Convert.ToInt16( arr[14] );
-        FilterValue = Convert.ToInt16( arr[15] );
-        FilterFlag = Convert.ToInt16( arr[16] );
-        Step = Convert.ToInt16( arr[17] );
+        // A numeric field that is not an integer throws, and Parse returns false, but fields
+        // assigned before the failing one keep their new values.
+        BatteryType = Convert.ToInt32( arr[3] );
+        Cells = Convert.ToInt32( arr[4] );
+        Capacity = Convert.ToInt32( arr[5] );
+        CRateCharge = Convert.ToInt32( arr[6] );
+        CRateDischarge = Convert.ToInt32( arr[7] );
+        MaxChargeVoltage_mV = Convert.ToInt32( arr[8] );
+        EndofCharge_Idx = Convert.ToInt32( arr[9] );
+        Frequency = Convert.ToInt32( arr[10] );
+        Imaginary = Convert.ToInt32( arr[11] );
+        Real = Convert.ToInt32( arr[12] );
+        Threshold1 = Convert.ToInt32( arr[13] );
+        Threshold2 = Convert.ToInt32( arr[14] );
+        FilterValue = Convert.ToInt32( arr[15] );
+        FilterFlag = Convert.ToInt32( arr[16] );
+        Step = Convert.ToInt32( arr[17] );
         // Only exactly 19 fields supply Version. With 18 fields, or more than 19, Version is 0 and
         // fields past the 19th are ignored.
         if ( arr.Length == 19 )
-          Version = Convert.ToInt16( arr[18] );
+          Version = Convert.ToInt32( arr[18] );
         else
           Version = 0;
         return true;
