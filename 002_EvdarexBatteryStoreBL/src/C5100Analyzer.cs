@@ -217,6 +217,7 @@ namespace Evdarex.BatteryStore.BL
           // and method.
           _c5100.C5100Event -= new C5100.C5100EventHandler(_c5100_C5100Event);
           _c5100.Disconnect();
+          SetOnlineStatus(OnlineStatus.Offline);
           log.Debug("C5100 Analyser Disconnected");
         }
         return true;
@@ -320,7 +321,7 @@ namespace Evdarex.BatteryStore.BL
         info = "";
         result = _c5100.GetFirmwareVersion(ref info);
         if (!result) return;
-        _equipmentInfo.Firmware = info;
+        _equipmentInfo.Firmware = info.Trim();
       }
       catch (Exception ex)
       {
@@ -373,7 +374,8 @@ namespace Evdarex.BatteryStore.BL
       bool result = false;
 
       // This is thrown outside the try so the caller sees it. An insert failure is rethrown by
-      // InsertServiceRecord, caught below, and turned into false.
+      // InsertServiceRecord, caught below, and turned into false; an insert that returns false
+      // sends no key command and returns false too.
       if (sr == null) throw new ArgumentNullException("Service recprd cannot be null");
       try
       {        
@@ -390,29 +392,24 @@ namespace Evdarex.BatteryStore.BL
         {
           case TestMethods.Test:
             // The record is stored before the key command is sent, so it exists even if the
-            // command fails. Key commands here are sent once, with no retry.
-            InsertServiceRecord(sr, test);            
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.Test);
+            // command fails; the command is sent only once the record is stored. Key commands
+            // here are sent once, with no retry.
+            result = InsertServiceRecord(sr, test) && _c5100.SendKeyboardCommand(C5100KeyCommand.Test);
             break;
           case TestMethods.Charge:
-            InsertServiceRecord(sr, test);            
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.Charge);
+            result = InsertServiceRecord(sr, test) && _c5100.SendKeyboardCommand(C5100KeyCommand.Charge);
             break;
           case TestMethods.Discharge:            
-            InsertServiceRecord(sr,test);
-            result = _c5100.SendKeyboardCommand (C5100KeyCommand.Discharge  );
+            result = InsertServiceRecord(sr, test) && _c5100.SendKeyboardCommand(C5100KeyCommand.Discharge);
             break;
           case TestMethods.Cycle:
-            InsertServiceRecord(sr, test);
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.Cycle);
+            result = InsertServiceRecord(sr, test) && _c5100.SendKeyboardCommand(C5100KeyCommand.Cycle);
             break;
           case TestMethods.ProfileTest:
-            InsertServiceRecord(sr, test);
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.ProfileTest);
+            result = InsertServiceRecord(sr, test) && _c5100.SendKeyboardCommand(C5100KeyCommand.ProfileTest);
             break;
           case TestMethods.ProfileCharge:
-            InsertServiceRecord(sr, test);
-            result = _c5100.SendKeyboardCommand(C5100KeyCommand.ProfileCharge);
+            result = InsertServiceRecord(sr, test) && _c5100.SendKeyboardCommand(C5100KeyCommand.ProfileCharge);
             break;
           default:
             log.Error("Unsupported test method:" + test.ToString());
@@ -1956,6 +1953,7 @@ namespace Evdarex.BatteryStore.BL
         {
           lock (_lock)
           {
+            bOK = false;
             for (int i = 0; i < _maxRetries; i++)
             {
               bOK = _c5100.GetRawVoltageCurrentData(offset, ref data);

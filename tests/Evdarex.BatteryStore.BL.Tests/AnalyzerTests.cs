@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using Evdarex.BatteryStore.BL;
 using Xunit;
@@ -44,6 +46,39 @@ namespace Evdarex.BatteryStore.BL.Tests
             {
                 Assert.True(analyzer.Disconnect());
                 DeviceManager.GetInstance().Remove("C5100 test");
+            }
+        }
+
+        /// <summary>
+        /// A second analyzer stand-in whose firmware reply ends in a space: the version is kept
+        /// trimmed once the background read of the equipment info is done too.
+        /// </summary>
+        [Fact]
+        public void AFirmwareVersionWithASpaceIsKeptTrimmed()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "stubs")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(dir, "stubs/C5100Analyzer/start.sh"), "--fw '0200 ' --id PADDED")
+                { UseShellExecute = false, RedirectStandardInput = true };
+            psi.EnvironmentVariables["C5100_PORT"] = Port + "fw";
+            Process device = Process.Start(psi);
+            try
+            {
+                WaitFor(() => File.Exists(Port + "fw"));
+                Thread.Sleep(1000);
+                C5100Analyzer analyzer = new C5100Analyzer(Port + "fw");
+                Assert.True(analyzer.Connect());
+                WaitFor(() => analyzer.C5100Info.Name == "PADDED");
+                Thread.Sleep(2000);
+                Assert.Equal("0200", analyzer.C5100Info.Firmware);
+                analyzer.Disconnect();
+            }
+            finally
+            {
+                device.Kill();
             }
         }
     }
