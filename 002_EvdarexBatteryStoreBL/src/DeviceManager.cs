@@ -44,24 +44,26 @@ namespace Evdarex.BatteryStore.BL
 
 		public C5100Analyzer Add(string name, string port)
 		{
-			if (!_deviceTable.Contains(name))
+			// The check, the connect and the insert are one step, so two calls with the same
+			// name connect one analyzer.
+			lock (_lock)
 			{
-                C5100Analyzer c5100 = new C5100Analyzer(port);
-                if (c5100.Connect())
-                {
-                    lock (_lock)
-                    {
-                        _deviceTable.Add(name, c5100);
-                    }
+				if (!_deviceTable.Contains(name))
+				{
+					C5100Analyzer c5100 = new C5100Analyzer(port);
+					if (c5100.Connect())
+					{
+						_deviceTable.Add(name, c5100);
 
-                    log.Debug("Adding C5100 device " + name);
+						log.Debug("Adding C5100 device " + name);
 
-                    return c5100;
-                }
-                else
-                {
-                    c5100 = null;
-                }
+						return c5100;
+					}
+					else
+					{
+						c5100 = null;
+					}
+				}
 			}
 
 			return null;
@@ -96,11 +98,14 @@ namespace Evdarex.BatteryStore.BL
             ArrayList list = new ArrayList();
 			if (_deviceTable != null)
 			{
-				IDictionaryEnumerator de = _deviceTable.GetEnumerator();
-				while (de.MoveNext())
+				lock (_lock)
 				{
-					C5100Analyzer c5100 = de.Value as C5100Analyzer;
-					list.Add(c5100);
+					IDictionaryEnumerator de = _deviceTable.GetEnumerator();
+					while (de.MoveNext())
+					{
+						C5100Analyzer c5100 = de.Value as C5100Analyzer;
+						list.Add(c5100);
+					}
 				}
 			}
 
@@ -112,11 +117,14 @@ namespace Evdarex.BatteryStore.BL
             string ret = "";
             if (_deviceTable != null)
             {
-                IDictionaryEnumerator de = _deviceTable.GetEnumerator();
-                while (de.MoveNext())
+                lock (_lock)
                 {
-                    C5100Analyzer c5100 = de.Value as C5100Analyzer;
-                    ret += c5100.ToString() + ",";
+                    IDictionaryEnumerator de = _deviceTable.GetEnumerator();
+                    while (de.MoveNext())
+                    {
+                        C5100Analyzer c5100 = de.Value as C5100Analyzer;
+                        ret += c5100.ToString() + ",";
+                    }
                 }
             }
 

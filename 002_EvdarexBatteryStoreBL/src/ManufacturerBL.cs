@@ -66,8 +66,8 @@ namespace Evdarex.BatteryStore.BL
         }
 
         /// <summary>
-        /// Loads all manufacturers on the first call, then returns the same cached array until an
-        /// insert clears it.
+        /// Loads all manufacturers on the first call, then returns the same cached array until a
+        /// save clears it.
         /// </summary>
         public DataAccess.Manufacturer[] GetAll()
 		{
@@ -82,8 +82,8 @@ namespace Evdarex.BatteryStore.BL
         {
             try
             {
-            // An ID of zero or less marks a new record. Only inserts clear the cached list;
-            // updates leave it as loaded.
+            // An ID of zero or less marks a new record. Inserts and updates both clear the cached
+            // list.
             if (mi.ID <= 0)
             {
                 Table.Insert(mi);
@@ -93,6 +93,7 @@ namespace Evdarex.BatteryStore.BL
             else
             {
                 Table.Update(mi, mi.ID);
+                _manufacturers = null;
             }
             return true;
             }

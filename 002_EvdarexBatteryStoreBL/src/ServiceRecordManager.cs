@@ -187,9 +187,10 @@ namespace Evdarex.BatteryStore.BL
 
         public bool ExportToXML(string filename, ServiceRecord[] records)
         {
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(filename, Encoding.UTF8);
+                writer = new XmlTextWriter(filename, Encoding.UTF8);
                 writer.WriteStartDocument();
                 writer.WriteStartElement("TestRecords");
 
@@ -241,6 +242,12 @@ namespace Evdarex.BatteryStore.BL
             catch (Exception ex)
             {
                 log.Error("Failed to export service records to XML file " + filename, ex);
+                // The file is closed after a failed write too; a second failure while closing
+                // leaves the result false.
+                if (writer != null)
+                {
+                    try { writer.Close(); } catch (Exception) { }
+                }
                 return false;
             }
         }

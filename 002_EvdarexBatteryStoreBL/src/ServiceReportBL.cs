@@ -170,6 +170,7 @@ namespace Evdarex.BatteryStore.BL
 
             // Kept in _report so the Report property exposes the report from the last save.
             _report = RenderServiceReport(sr, si, bm);
+            if (_report == null) return false;
             _report.RenderToFile(filename, format);
 
             return true;

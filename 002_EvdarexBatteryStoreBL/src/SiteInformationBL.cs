@@ -174,6 +174,8 @@ namespace Evdarex.BatteryStore.BL
 			try
 			{
 				bool res = Table.DeleteByID (id);
+				// The deleted site may be the cached default; the next DefaultSite read reloads it.
+				if (res) _defaultSite = null;
 				return res;
 
 			}
