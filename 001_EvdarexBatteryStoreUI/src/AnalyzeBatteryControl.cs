@@ -64,6 +64,8 @@ namespace Evdarex.BatteryStore.UI
             int mode = Properties.Settings.Default.PrintMode;
             chkAutoPrint.Checked = (mode == 1) ? true : false;
             Properties.Settings.Default.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(Default_PropertyChanged);
+            // The static settings event would keep a closed control alive, so it is unsubscribed at dispose.
+            Disposed += delegate { Properties.Settings.Default.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(Default_PropertyChanged); };
          
             _maxChargeCapacity = Properties.Settings.Default.MaxChargeRating;
             _minChargeCapacity = Properties.Settings.Default.MinChargeRating;
@@ -211,6 +213,7 @@ namespace Evdarex.BatteryStore.UI
                 _userSpecModel.ManufacturerName = txtManufacturer.Text;
                 _userSpecModel.ModelName = txtModel.Text;
                 _userSpecModel.ManufacturerID = 0;
+                _userSpecModel.QSMSModelFlag = 0;
                 _selectedModel = _userSpecModel;
             }
 
@@ -631,6 +634,9 @@ namespace Evdarex.BatteryStore.UI
             }
             else
             {
+                // The refused test leaves no active record, so no later station status completes it.
+                _activeServiceRecord = null;
+                _testInProgress = false;
                 ErrorMessageForm.ShowError("Unable to test battery", "Battery Test");
                 return false;
             }
@@ -696,8 +702,8 @@ namespace Evdarex.BatteryStore.UI
                 _userSpecModel.ManufacturerName = txtManufacturer.Text;
                 _userSpecModel.ModelName = txtModel.Text;
                 _userSpecModel.ManufacturerID = 0;
-                // A user-specified model sent down this path is marked as QSMS. Later code then
-                // treats the model as QSMS rather than as a C-Code model.
+                // A user-specified model sent down this path is marked as QSMS until the C-Code
+                // path or a new rating makes it a C-Code model again.
                 _userSpecModel.QSMSModelFlag = 1;
                 _selectedModel = _userSpecModel;
             }
@@ -750,9 +756,12 @@ namespace Evdarex.BatteryStore.UI
                 return false;
             }
 
-            // The result of TestBattery is not checked here. Whether the test started is judged
-            // only from _errorCode after the pause.
-            TestBattery(method);
+            // A start that TestBattery reports as failed ends here. Otherwise whether the test
+            // started is judged from _errorCode after the pause.
+            if (!TestBattery(method))
+            {
+                return false;
+            }
 
             Thread.Sleep(500);
             if (_errorCode <= ErrorCodes.QSMS_FORMAT)
@@ -1173,8 +1182,12 @@ namespace Evdarex.BatteryStore.UI
             groupBoxStep1.Enabled = true;
             gbBatteryIDDetails.Enabled = true;
             _activeServiceRecord = null;
-            // This re-validates the user rating so the buttons reflect the current entry rather
-            // than being left all enabled.
+            // This re-validates the selected model or the user rating so the buttons reflect the
+            // current entry rather than being left all enabled.
+            if (radioButtonSelectFromDB.Checked)
+            {
+                PopulateBatteryModelInfo(_batteryModel);
+            }
             txtUsermAh_Leave(null, null);
         }
 
@@ -1393,6 +1406,7 @@ namespace Evdarex.BatteryStore.UI
 
                 CCodeBL ccode = new CCodeBL(_userSpecModel.CCode);
                 _userSpecModel.Voltage = ccode.Voltage;
+                _userSpecModel.QSMSModelFlag = 0;
 
                 PopulateBatteryModelInfo(_userSpecModel);
             }

@@ -569,8 +569,10 @@ namespace Evdarex.BatteryStore.UI
         private void ConnectC5100()
         {
             int count = 0;
-            ConnectForm dlg = new ConnectForm();
-            dlg.ShowDialog();
+            using (ConnectForm dlg = new ConnectForm())
+            {
+                dlg.ShowDialog();
+            }
 
             System.Collections.ArrayList devices = this._deviceManager.GetAllDevices();
             if (devices != null)
@@ -1015,10 +1017,13 @@ namespace Evdarex.BatteryStore.UI
                     TimeSpan span = DateTime.Now.Subtract(lastBackup);
                     if (span.Days >= frequency)
                     {
-                        this.BackupDatabase();
-                        this.CompactDatabase();
-                        Evdarex.BatteryStore.UI.Properties.Settings.Default.DBBackupLast = DateTime.Now;
-                        Evdarex.BatteryStore.UI.Properties.Settings.Default.Save();
+                        // The time is recorded only when both succeed, so failed upkeep is tried again.
+                        bool backedUp = this.BackupDatabase();
+                        if (this.CompactDatabase() && backedUp)
+                        {
+                            Evdarex.BatteryStore.UI.Properties.Settings.Default.DBBackupLast = DateTime.Now;
+                            Evdarex.BatteryStore.UI.Properties.Settings.Default.Save();
+                        }
                     }
                 }
             }
@@ -1092,7 +1097,9 @@ namespace Evdarex.BatteryStore.UI
                     DialogResult res = ErrorMessageForm.ShowQuestion(msg, "Database Version", MessageBoxButtons.YesNo);
                     if (res == DialogResult.Yes)
                     {
-                        this.UpdateDatabaseFrom1001(dbVersion);
+                        // Without the promised backup the database is left as it is.
+                        if (!this.UpdateDatabaseFrom1001(dbVersion))
+                            return false;
                         valueBL.WriteDataVal("DbVersion", Evdarex.BatteryStore.UI.Properties.Settings.Default.DbVersion);
                         return true;
                     }
@@ -1110,18 +1117,21 @@ namespace Evdarex.BatteryStore.UI
         }
         private void UpdateDatabase()
         {
-            this.BackupDatabase();
+            if (!this.BackupDatabase())
+                return;
             //Get database from application directory
             string origDb = DataAccess.DbManager.DatabasePath;
             string path = Application.StartupPath + @"\BatteryStore.mdb";
             if (System.IO.File.Exists(path))
                 System.IO.File.Copy(path, origDb, true);
         }
-        private void UpdateDatabaseFrom1001(int version)
+        private bool UpdateDatabaseFrom1001(int version)
         {
-            this.BackupDatabase();
+            if (!this.BackupDatabase())
+                return false;
             //Update DB from the current version
             DataAccess.DbManager.GetInstance.UpdateDatabase(version);
+            return true;
         }
 
         private void LoadDefaultLogoImage()
@@ -1146,7 +1156,7 @@ namespace Evdarex.BatteryStore.UI
             }
             BL.ServiceReportBL.Logo = image;
         }
-        private void BackupDatabase()
+        private bool BackupDatabase()
         {
             try
             {
@@ -1159,21 +1169,25 @@ namespace Evdarex.BatteryStore.UI
                     Evdarex.BatteryStore.UI.Properties.Settings.Default.Save();
                 }
                 DataAccess.DbManager.GetInstance.BackupDatabase(backup);
+                return true;
             }
             catch (Exception err)
             {
                 ErrorMessageForm.ShowError("Unable to backup database", "Database Backup", err);
+                return false;
             }
         }
-        private void CompactDatabase()
+        private bool CompactDatabase()
         {
             try
             {
                 DataAccess.DbManager.GetInstance.CompactDB();
+                return true;
             }
             catch (Exception err)
             {
                 ErrorMessageForm.ShowError("Unable to compact database", "Database Maintenance", err);
+                return false;
             }
         }
 

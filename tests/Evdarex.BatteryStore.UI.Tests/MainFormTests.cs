@@ -2,7 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Linq;
 using System.Windows.Forms;
+using Evdarex.BatteryStore.BL;
+using Evdarex.BatteryStore.DataAccess;
 using Xunit;
 
 namespace Evdarex.BatteryStore.UI.Tests
@@ -12,6 +15,27 @@ namespace Evdarex.BatteryStore.UI.Tests
         static FieldInfo Field(string name)
         {
             return typeof(BatteryStoreRibbonForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        }
+
+        /// <summary>
+        /// Runs action, closing each modal dialog it opens with answer.
+        /// </summary>
+        static void Answering(DialogResult answer, Action action)
+        {
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.DialogResult = answer);
+                timer.Start();
+                action();
+            }
+        }
+
+        static string NewDatabase(string name)
+        {
+            string db = Path.Combine(Path.GetTempPath(), name);
+            File.Delete(db);
+            Assert.Equal(0, UiTest.CreateDatabase(db));
+            return db;
         }
 
         /// <summary>
@@ -46,6 +70,86 @@ namespace Evdarex.BatteryStore.UI.Tests
             {
                 File.Delete(db);
                 if (kept) File.Move(db + ".test", db);
+            }
+        }
+
+        /// <summary>
+        /// A database of the version before is left as it is, and the start goes no further, when
+        /// the backup promised before its update fails (the backup folder takes no files).
+        /// </summary>
+        [Fact]
+        public void AnOlderDatabaseIsNotUpdatedWhenItsBackupFails()
+        {
+            string db = NewDatabase("BatteryStoreVersionTests.mdb");
+            Assert.Equal(0, UiTest.Sqlite(db, "\"ALTER TABLE BatteryModel DROP COLUMN QSMSModelString; ALTER TABLE BatteryModel DROP COLUMN QSMSModelFlag; "
+                + "ALTER TABLE Service DROP COLUMN QSMSModel; ALTER TABLE Service DROP COLUMN QSMSModelInfo; UPDATE ValueLookup SET DataValue = 1001;\""));
+            DbManager.DatabasePath = db;
+            System.Configuration.ApplicationSettingsBase settings = (System.Configuration.ApplicationSettingsBase)typeof(BatteryStoreRibbonForm).Assembly
+                .GetType("Evdarex.BatteryStore.UI.Properties.Settings").GetProperty("Default").GetValue(null, null);
+            object backups = settings["DBBackupPath"];
+            settings["DBBackupPath"] = "/proc";
+            try
+            {
+                using (BatteryStoreRibbonForm form = new BatteryStoreRibbonForm())
+                {
+                    bool updated = true;
+                    Answering(DialogResult.Yes, () => updated = (bool)UiTest.Member(form, "CheckDBVersion"));
+                    Assert.False(updated);
+                    Assert.Equal(1001, new ValueLookupBL().GetDataValue("DbVersion"));
+                }
+            }
+            finally
+            {
+                settings["DBBackupPath"] = backups;
+            }
+        }
+
+        /// <summary>
+        /// The Test screen on the analyzer stand-in (C5100_PORT): a user-specified model tried once
+        /// as QSMS is a C-Code model again for the next rating, and a start that the analyzer
+        /// refuses (slot 40 holds no Q-code) leaves no test in progress.
+        /// </summary>
+        [Fact]
+        public void TheTestScreenForgetsAQsmsTryAndAStartTheAnalyzerRefuses()
+        {
+            DbManager.DatabasePath = NewDatabase("BatteryStoreTestScreenTests.mdb");
+            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 test screen", Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9");
+            Assert.NotNull(analyzer);
+            try
+            {
+                using (Form form = new Form())
+                {
+                    AnalyzeBatteryControl control = new AnalyzeBatteryControl();
+                    control.C5100 = analyzer;
+                    form.Controls.Add(control);
+                    form.Show();
+                    ((RadioButton)UiTest.Member(control, "radioButtonUserSpecify")).Checked = true;
+                    TextBox rating = (TextBox)UiTest.Member(control, "txtUsermAh");
+                    rating.Text = "1000";
+                    UiTest.Member(control, "txtUsermAh_Leave", null, EventArgs.Empty);
+                    ((CheckBox)UiTest.Member(control, "chkQSMSTest")).Checked = true;
+                    // The user's model carries no Q-code, so the QSMS try ends at its parsing.
+                    Assert.Throws<TargetInvocationException>(() => UiTest.Member(control, "DownloadQMSMTestParameters", TestMethods.Charge));
+                    ((CheckBox)UiTest.Member(control, "chkQSMSTest")).Checked = false;
+                    rating.Text = "5000";
+                    UiTest.Member(control, "txtUsermAh_Leave", null, EventArgs.Empty);
+                    Assert.False(((Button)UiTest.Member(control, "btnTestBattery")).Enabled);
+                    Assert.True(((Button)UiTest.Member(control, "btnCharge")).Enabled);
+
+                    Assert.True(analyzer.SetActiveCCode(40));
+                    FieldInfo inProgress = typeof(AnalyzeBatteryControl).GetField("_testInProgress", BindingFlags.NonPublic | BindingFlags.Instance);
+                    inProgress.SetValue(control, true);
+                    typeof(AnalyzeBatteryControl).GetField("_selectedModel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, UiTest.Member(control, "_userSpecModel"));
+                    Answering(DialogResult.OK, () => Assert.False((bool)UiTest.Member(control, "TestBattery", TestMethods.Charge)));
+                    Assert.Null(UiTest.Member(control, "_activeServiceRecord"));
+                    Assert.False((bool)inProgress.GetValue(control));
+                }
+            }
+            finally
+            {
+                analyzer.SetActiveCCode(1);
+                analyzer.Disconnect();
+                DeviceManager.GetInstance().Remove("C5100 test screen");
             }
         }
     }
