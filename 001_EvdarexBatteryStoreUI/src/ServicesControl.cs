@@ -129,7 +129,7 @@ namespace Evdarex.BatteryStore.UI
                 chkSelectAll.CheckState = CheckState.Unchecked;
                 UpdateButtonsState();
             }
-            UpdateStatus(_serviceManager.Records.Length.ToString() + " test records found");
+            UpdateStatus((_serviceManager.Records == null ? 0 : _serviceManager.Records.Length).ToString() + " test records found");
         }
 
 
@@ -182,7 +182,7 @@ namespace Evdarex.BatteryStore.UI
                 bool isSelected = Convert.ToBoolean(c1Grid.GetData(rw, 1));
                 if (isSelected)
                 {
-                    int id = Convert.ToInt16(c1Grid.GetData(rw, 2));
+                    int id = Convert.ToInt32(c1Grid.GetData(rw, 2));
                     ServiceRecord rec = GetServiceRecordByID(id);
 
                     if (rec != null)
@@ -265,7 +265,7 @@ namespace Evdarex.BatteryStore.UI
 
             if (topRow > 0)
             {
-                id = Convert.ToInt16(c1Grid.GetData(topRow, 2));
+                id = Convert.ToInt32(c1Grid.GetData(topRow, 2));
                 return GetServiceRecordByID(id);
             }
             return null;
@@ -297,7 +297,7 @@ namespace Evdarex.BatteryStore.UI
                     bool isSelected = Convert.ToBoolean(c1Grid.GetData(rw, 1));
                     if (isSelected)
                     {
-                        int id = Convert.ToInt16(c1Grid.GetData(rw, 2));
+                        int id = Convert.ToInt32(c1Grid.GetData(rw, 2));
                         ServiceRecord rec = GetServiceRecordByID(id);
 
                         if (rec != null)
@@ -372,7 +372,7 @@ namespace Evdarex.BatteryStore.UI
                         bool isSelected = Convert.ToBoolean(c1Grid.GetData(rw, 1));
                         if (isSelected)
                         {
-                            int id = Convert.ToInt16(c1Grid.GetData(rw, 2));
+                            int id = Convert.ToInt32(c1Grid.GetData(rw, 2));
                             bool rv = _serviceManager.Delete(id);
                             if (rv == false)
                             {
@@ -420,9 +420,9 @@ namespace Evdarex.BatteryStore.UI
             try
             {
                 string regional = GetRegionalSetting();
-                // A comma is used as the column separator when the region name starts with "EN"
-                // and a semicolon otherwise. Regions that write decimals with a comma usually
-                // expect semicolon-separated text.
+                // A comma is used as the column separator when the culture name, such as "EN-US",
+                // starts with "EN" and a semicolon otherwise. Regions that write decimals with a
+                // comma usually expect semicolon-separated text.
                 if (regional.StartsWith("EN") == true)
                 {
                     // The first character separates columns and the second separates rows when
@@ -463,14 +463,17 @@ namespace Evdarex.BatteryStore.UI
             {
                 ErrorMessageForm.ShowError("Unable to export report data", "Export Report Data", ex);
             }
+            finally
+            {
+                temporaryGrid.Dispose();
+            }
         }
 
 
         private string GetRegionalSetting()
         {
             CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Globalization.RegionInfo region = new RegionInfo(ci.Name);
-            return region.Name;
+            return ci.Name.ToUpperInvariant();
         }
 
         private void SaveAsServiceRecords()
@@ -507,7 +510,7 @@ namespace Evdarex.BatteryStore.UI
                             bool isSelected = Convert.ToBoolean(c1Grid.GetData(rw, 1));
                             if (isSelected)
                             {
-                                int id = Convert.ToInt16(c1Grid.GetData(rw, 2));
+                                int id = Convert.ToInt32(c1Grid.GetData(rw, 2));
                                 string path = filename + "_" + id.ToString();
 
                                 ServiceRecord rec1 = GetServiceRecordByID(id);

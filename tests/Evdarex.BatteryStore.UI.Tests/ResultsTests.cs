@@ -63,5 +63,46 @@ namespace Evdarex.BatteryStore.UI.Tests
                 Assert.Contains(",u1,Charge,Poor Battery,0 mV,0 mAh,N/A,", lines[1]);
             }
         }
+
+        /// <summary>
+        /// A record whose ID is past 32767 is selected and exported, and an English-speaking
+        /// locale takes the comma as the export's separator.
+        /// </summary>
+        [Fact]
+        public void ARecordWithALargeIdIsSelectedAndExportedAndEnglishExportsTakeCommas()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "BatteryStoreResultsIdTests.mdb");
+            File.Delete(db);
+            UiTest.CreateDatabase(db);
+            DbManager.DatabasePath = db;
+            Assert.True(ServiceRecordManager.GetManager().Insert(new ServiceRecord { StartTime = DateTime.Now, EndTime = DateTime.Now,
+                Manufacturer = "Maker-L", BatteryModel = "Model-L", TestType = "Test", TestResult = "GOOD BATTERY", UserID = "u2" }));
+            Assert.Equal(0, UiTest.Sqlite(db, "\"UPDATE Service SET ServiceID = 40000\""));
+
+            using (Form form = new Form())
+            {
+                ServicesControl services = new ServicesControl();
+                form.Controls.Add(services);
+                form.Show();
+                UiTest.Member(services, "timerFormLoad_Tick", null, EventArgs.Empty);
+                Assert.Equal(40000, ((ServiceRecord)UiTest.Member(services, "GetSelectedService")).ServiceID);
+                C1FlexGrid grid = (C1FlexGrid)UiTest.Member(services, "c1Grid");
+                grid.SetData(1, 1, true);
+                C1FlexGrid export = new C1FlexGrid();
+                UiTest.Member(services, "CreateExportGrid", export);
+                Assert.Equal("40000", export.GetData(1, 1));
+
+                System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                try
+                {
+                    Assert.StartsWith("EN", (string)UiTest.Member(services, "GetRegionalSetting"));
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
     }
 }
