@@ -209,7 +209,7 @@ namespace Evdarex.BatteryStore.UI
 
             column = c1Grid.Cols.Add();
             column.Caption = column.Name = "Voltage";
-            column.DataType = Type.GetType("System.double");
+            column.DataType = Type.GetType("System.Double");
             column.TextAlign = C1.Win.C1FlexGrid.TextAlignEnum.CenterCenter;
             column.AllowEditing = false;
             column.Visible = true;
@@ -321,9 +321,12 @@ namespace Evdarex.BatteryStore.UI
                     return;
                 }
             }
-            // If the stored model is not shown under the current filters, the first data row is
-            // selected.
-            c1Grid.Select(1, COL_ManufacturerName);
+            // If the stored model is not shown under the current filters, the first data row, if
+            // any, is selected.
+            if (c1Grid.Rows.Count > 1)
+            {
+                c1Grid.Select(1, COL_ManufacturerName);
+            }
         }
 
         /// <summary>
