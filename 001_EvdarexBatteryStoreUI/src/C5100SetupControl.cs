@@ -129,6 +129,7 @@ namespace Evdarex.BatteryStore.UI
             {
                 const string errorMsg = "Failed to set equipment ID";
                 log.Error(errorMsg, excep);
+                ErrorMessageForm.ShowError(errorMsg, "C5100 Setup");
             }
         }
 
@@ -143,9 +144,7 @@ namespace Evdarex.BatteryStore.UI
                 ErrorMessageForm.ShowError("No C5100 connected", "C5100 Setup");
                 return false;
             }
-            // Versions are compared as case-insensitive text, not as numbers, so "2.10" sorts
-            // before "2.9".
-            if(String.Compare(_c5100.C5100Info.Firmware, Settings.Default.FWVersion, true) < 0)
+            if(CompareVersions(_c5100.C5100Info.Firmware, Settings.Default.FWVersion) < 0)
             {
                 String msg = String.Format("BatteryStore has detected an outdated firmware version ({0}) on your C5100.\n", _c5100.C5100Info.Firmware);
                 msg += String.Format("Firmware version {0} is required.", Settings.Default.FWVersion);
@@ -153,6 +152,24 @@ namespace Evdarex.BatteryStore.UI
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Compares two versions part by part (parts split at '.') as numbers, so "2.10" is newer
+        /// than "2.9"; a part that is not a number is compared as case-insensitive text, and a
+        /// missing part counts as "0".
+        /// </summary>
+        internal static int CompareVersions(string a, string b)
+        {
+            string[] x = (a ?? "").Split('.'), y = (b ?? "").Split('.');
+            for (int i = 0; i < Math.Max(x.Length, y.Length); i++)
+            {
+                string p = i < x.Length ? x[i] : "0", q = i < y.Length ? y[i] : "0";
+                int m, n;
+                int result = int.TryParse(p, out m) && int.TryParse(q, out n) ? m.CompareTo(n) : String.Compare(p, q, true);
+                if (result != 0) return result;
+            }
+            return 0;
         }
 
         private void SetEquipmentID()
@@ -181,6 +198,8 @@ namespace Evdarex.BatteryStore.UI
             {
                 const string errorMsg = "Failed to set printer configuration";
                 log.Error(errorMsg, excep);
+                this.Cursor = Cursors.Arrow;
+                ErrorMessageForm.ShowError(errorMsg, "C5100 Setup");
             }
         }
 
@@ -246,7 +265,7 @@ namespace Evdarex.BatteryStore.UI
             {
                 // This notice does not stop the update. C5FD.exe is still started after it is
                 // shown.
-                if (_c5100 != null && string.Compare(_c5100.C5100Info.BootBlock, Settings.Default.BootLoaderVer, true) < 0)
+                if (_c5100 != null && CompareVersions(_c5100.C5100Info.BootBlock, Settings.Default.BootLoaderVer) < 0)
                 {
                     ErrorMessageForm.ShowInfo("Your C5100 has an outdated bootloader firmware and must be updated first", "Firmware Update");
                 }
@@ -260,10 +279,19 @@ namespace Evdarex.BatteryStore.UI
                 using (Process fwProccess = new Process())
                 {
                     // The relative name is resolved by Process.Start. If it cannot be started, the
-                    // exception reaches btnUpgrade_Click, which shows a message instead of logging
-                    // it.
+                    // analyzer is connected again and the exception reaches btnUpgrade_Click,
+                    // which shows a message instead of logging it.
                     fwProccess.StartInfo.FileName = "C5FD.exe";
-                    fwProccess.Start();
+                    try
+                    {
+                        fwProccess.Start();
+                    }
+                    catch
+                    {
+                        if (_c5100 != null)
+                            _c5100.Connect();
+                        throw;
+                    }
                     // This loop runs on the UI thread. The page stays blocked until C5FD.exe
                     // exits, and it sleeps a second and repaints on each pass.
                     while (!fwProccess.HasExited)
@@ -306,6 +334,8 @@ namespace Evdarex.BatteryStore.UI
             {
                 const string errorMsg = "Failed to set printer mode";
                 log.Error(errorMsg, excep);
+                this.Cursor = Cursors.Arrow;
+                ErrorMessageForm.ShowError(errorMsg, "C5100 Setup");
             }
         }
         private void C5100SetupControl_VisibleChanged(object sender, EventArgs e)
@@ -350,9 +380,11 @@ namespace Evdarex.BatteryStore.UI
                         b = _c5100.GetBatteryStatus(ref status);
                         if (b && status == BatteryStatus.Absent)
                         {
-                            QSMSModelSelectForm mf = new QSMSModelSelectForm();
-                            mf.C5100 = _c5100;
-                            mf.ShowDialog();
+                            using (QSMSModelSelectForm mf = new QSMSModelSelectForm())
+                            {
+                                mf.C5100 = _c5100;
+                                mf.ShowDialog();
+                            }
                         }
                         else
                         {
