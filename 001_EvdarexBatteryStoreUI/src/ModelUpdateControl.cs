@@ -210,6 +210,7 @@ namespace Evdarex.BatteryStore.UI
             else
                 UpdateLog("Unable to update battery models");
             
+            Invoke(new MethodInvoker(CompleteModelUpdate));
             _updating = false;
         }
 
@@ -299,16 +300,20 @@ namespace Evdarex.BatteryStore.UI
                     }
                 }
                 sourceStream.Close();
-                Invoke(new MethodInvoker(CompleteModelUpdate));
 
                 // Save updated and added models count status
                 _updated = nUpdated;
                 _added = nAdded;
             }
-            catch
+            catch (Exception ex)
             {
-                log.Error("Unable to update battery model with file " + path);
+                log.Error("Unable to update battery model with file " + path, ex);
                 return false;
+            }
+            finally
+            {
+                if (sourceStream != null)
+                    sourceStream.Close();
             }
             return true;
         }
@@ -510,43 +515,52 @@ namespace Evdarex.BatteryStore.UI
         /// </summary>
         void DoWebUpdate()
         {
-            UpdateLog("Downloading battery models from Evdarex server");
-            bool insert = radioButtonAddOverwrite.Checked;
-            string webPath = "http://www.vendor.example/batstore/";
-            webPath += _updateFolder + "/bsmodels.cfg";
-            string fileName = Path.GetFileName(webPath);
-            WebClient webClient = new WebClient();
-            string filename = System.IO.Path.GetTempPath() + fileName;
-            webClient.DownloadFile(webPath, filename);
-
             _updating = true;
-            if (DoBMUpdateFile(filename, insert))
-                UpdateLog("Battery models update completed");
-            else
-                UpdateLog("Unable to update battery models");
-            if (File.Exists(filename))
-                File.Delete(filename);
-
-            if (!_stopFlag)
+            _updated = _added = 0;
+            try
             {
-                webPath = "http://www.vendor.example/batstore/";
-                webPath += _updateFolder + "/qs3models.qcfg";
-                fileName = Path.GetFileName(webPath);
-                webClient = new WebClient();
-                filename = Path.GetTempPath() + fileName;
+                UpdateLog("Downloading battery models from Evdarex server");
+                bool insert = radioButtonAddOverwrite.Checked;
+                string webPath = "http://www.vendor.example/batstore/";
+                webPath += _updateFolder + "/bsmodels.cfg";
+                string fileName = Path.GetFileName(webPath);
+                WebClient webClient = new WebClient();
+                string filename = System.IO.Path.GetTempPath() + fileName;
                 webClient.DownloadFile(webPath, filename);
+
                 _updating = true;
-                if (ProcessQSMSUpdateFile(filename, insert))
-                    UpdateLog("Battery QSV3 models update completed");
+                if (DoBMUpdateFile(filename, insert))
+                    UpdateLog("Battery models update completed");
                 else
-                    UpdateLog("Unable to update battery QSV3 models");
+                    UpdateLog("Unable to update battery models");
                 if (File.Exists(filename))
                     File.Delete(filename);
-            }
-            _updating = false;
 
-            btnCancel.Enabled = false;
-            UpdateLog(string.Format("{0} models updated. {1} models added", _updated.ToString(), _added.ToString()));
+                if (!_stopFlag)
+                {
+                    webPath = "http://www.vendor.example/batstore/";
+                    webPath += _updateFolder + "/qs3models.qcfg";
+                    fileName = Path.GetFileName(webPath);
+                    webClient = new WebClient();
+                    filename = Path.GetTempPath() + fileName;
+                    webClient.DownloadFile(webPath, filename);
+                    _updating = true;
+                    if (ProcessQSMSUpdateFile(filename, insert))
+                        UpdateLog("Battery QSV3 models update completed");
+                    else
+                        UpdateLog("Unable to update battery QSV3 models");
+                    if (File.Exists(filename))
+                        File.Delete(filename);
+                }
+                UpdateLog(string.Format("{0} models updated. {1} models added", _updated.ToString(), _added.ToString()));
+            }
+            catch (Exception ex)
+            {
+                log.Error("Unable to update battery models from the web", ex);
+                UpdateLog("Unable to update battery models");
+            }
+            Invoke(new MethodInvoker(CompleteModelUpdate));
+            _updating = false;
         }
 
         /// <summary>
@@ -635,7 +649,6 @@ namespace Evdarex.BatteryStore.UI
                     }
                 }
                 sourceStream.Close();
-                Invoke(new MethodInvoker(CompleteModelUpdate));
                 _updated += nUpdated;
                 _added += nAdded;
             }
@@ -643,6 +656,11 @@ namespace Evdarex.BatteryStore.UI
             {
                 log.Error("Unable to update battery model with file " + file, ex);
                 return false;
+            }
+            finally
+            {
+                if (sourceStream != null)
+                    sourceStream.Close();
             }
             return true;
         }

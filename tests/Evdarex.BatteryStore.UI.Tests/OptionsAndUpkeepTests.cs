@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -39,7 +41,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         /// <summary>
         /// Reads a setting, or sets and saves it when a value is given.
         /// </summary>
-        static object Setting(string name, object value = null)
+        internal static object Setting(string name, object value = null)
         {
             PropertyInfo item = Settings.GetType().GetProperty("Item", new[] { typeof(string) });
             if (value != null) item.SetValue(Settings, value, new object[] { name });
@@ -55,7 +57,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         /// Runs action; each modal dialog it opens is handed to answer (else answered OK), and its
         /// caption kept.
         /// </summary>
-        static List<string> Dialogs(Action action, Action<Form> answer = null)
+        internal static List<string> Dialogs(Action action, Action<Form> answer = null)
         {
             List<string> captions = new List<string>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
@@ -129,6 +131,60 @@ namespace Evdarex.BatteryStore.UI.Tests
                 BatteryModel qs = new BatteryModelsBL().GetModels().Single(m => m.ModelName == "QX-9-QS3");
                 Assert.Equal(new object[] { "Zeta", 1800, 1 }, new object[] { qs.ManufacturerName, qs.Rating, qs.QSMSModelFlag });
                 Assert.Equal(2, new BatteryModelsBL().GetModels().Length);
+            }
+        }
+
+        /// <summary>
+        /// A web update (made here behind its licence check, the server answering through a proxy
+        /// on 127.0.0.1) keeps Stop on and the update buttons off until both files are done; a file
+        /// the server lacks ends it with a message instead of ending the program.
+        /// </summary>
+        [Fact]
+        public void AWebUpdateKeepsItsButtonsUntilItEndsAndReportsAMissingFile()
+        {
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
+            Func<string, TcpClient> accept = file =>
+            {
+                while (!server.Pending()) Application.DoEvents();
+                TcpClient client = server.AcceptTcpClient();
+                StreamReader request = new StreamReader(client.GetStream());
+                Assert.EndsWith("/" + file + " HTTP/1.1", request.ReadLine());
+                while (request.ReadLine() != "") { }
+                return client;
+            };
+            Action<TcpClient, string> reply = (client, text) =>
+            {
+                using (client) client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes(text), 0, text.Length);
+            };
+            try
+            {
+                using (Form form = new Form())
+                {
+                    ModelUpdateControl update = new ModelUpdateControl();
+                    form.Controls.Add(update);
+                    form.Show();
+                    Dialogs(() => UiTest.Member(update, "WebUpdateBatteryModels"));
+                    string cfg = "model\t1\tLi\tAcme\tAC-1\t0\t0\t" + CCodeBL.DefaultCCode + "\t0\t0\t0\t0\t50\t5\n";
+                    reply(accept("bsmodels.cfg"), "HTTP/1.1 200 OK\r\nContent-Length: " + cfg.Length + "\r\nConnection: close\r\n\r\n" + cfg);
+                    TcpClient second = accept("qs3models.qcfg");
+                    Assert.False(((Button)UiTest.Member(update, "btnWebUpdate")).Enabled);
+                    Assert.True(((Button)UiTest.Member(update, "btnCancel")).Enabled);
+                    reply(second, "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                    for (Thread worker = (Thread)UiTest.Member(update, "_workerThread"); worker.IsAlive; Application.DoEvents()) { }
+                    Application.DoEvents();
+                    Assert.Equal("Unable to update battery models", ((TextBox)UiTest.Member(update, "txtStatus")).Text);
+                    Assert.True(((Button)UiTest.Member(update, "btnWebUpdate")).Enabled);
+                    Assert.False(((Button)UiTest.Member(update, "btnCancel")).Enabled);
+                    Assert.Equal(1000, new BatteryModelsBL().GetModels().Single(m => m.ModelName == "AC-1").Rating);
+                }
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                server.Stop();
             }
         }
 
