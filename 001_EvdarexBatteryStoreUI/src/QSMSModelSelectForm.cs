@@ -422,11 +422,15 @@ namespace Evdarex.BatteryStore.UI
 
         /// <summary>
         /// Replaces the double-clicked entry with the chosen model and marks it "*". The slot
-        /// number is the list position plus one.
+        /// number is the list position plus one. With no entry selected nothing happens.
         /// </summary>
         private void listQSMSModels_DoubleClick(object sender, EventArgs e)
         {
             int index = listQSMSModels.SelectedIndex;
+            if (index < 0)
+            {
+                return;
+            }
             string itemText = listQSMSModels.SelectedItem.ToString();
             BatteryModel model = SelectBatteryModel();
             if (model != null)
@@ -474,6 +478,10 @@ namespace Evdarex.BatteryStore.UI
         private void deleteQCodeToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int index = listQSMSModels.SelectedIndex;
+            if (index < 0)
+            {
+                return;
+            }
             int num = index + 1;
             listQSMSModels.Items[index] = string.Format("*Q{0}: {1}",
                     num.ToString("D2"),"empty");
@@ -961,7 +969,7 @@ namespace Evdarex.BatteryStore.UI
 
         /// <summary>
         /// Every adapter operation is blocked when there is no analyzer, or when the firmware
-        /// string sorts before the FWVersion setting in a case-insensitive comparison.
+        /// version is older than the FWVersion setting.
         /// </summary>
         bool CheckC5100Ready()
         {
@@ -970,7 +978,7 @@ namespace Evdarex.BatteryStore.UI
                 ErrorMessageForm.ShowError("No C5100 connected", "C5100 Setup");
                 return false;
             }
-            if (string.Compare(_c5100.C5100Info.Firmware, Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion, true) < 0)
+            if (CompareVersions(_c5100.C5100Info.Firmware, Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion) < 0)
             {
                 string str = string.Format("BatteryStore has detected an outdated firmware version ({0}) on your C5100.\n", _c5100.C5100Info.Firmware);
                 str += string.Format("Firmware version {0} is required.", Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion);
@@ -979,6 +987,26 @@ namespace Evdarex.BatteryStore.UI
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Compares two versions part by part ("." separates the parts) as numbers, so "2.10" is
+        /// newer than "2.9" and "0210" newer than "0200". A missing part, or one that is not a
+        /// number (as in an unread, empty version), counts as 0.
+        /// </summary>
+        static int CompareVersions(string a, string b)
+        {
+            string[] partsA = (a ?? "").Split('.');
+            string[] partsB = (b ?? "").Split('.');
+            for (int i = 0; i < Math.Max(partsA.Length, partsB.Length); i++)
+            {
+                int x = 0, y = 0;
+                if (i < partsA.Length) int.TryParse(partsA[i], out x);
+                if (i < partsB.Length) int.TryParse(partsB[i], out y);
+                if (x != y)
+                    return x.CompareTo(y);
+            }
+            return 0;
         }
         #endregion
     }

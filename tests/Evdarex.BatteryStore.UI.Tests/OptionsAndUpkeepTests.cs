@@ -55,7 +55,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         /// Runs action; each modal dialog it opens is handed to answer (else answered OK), and its
         /// caption kept.
         /// </summary>
-        static List<string> Dialogs(Action action, Action<Form> answer = null)
+        internal static List<string> Dialogs(Action action, Action<Form> answer = null)
         {
             List<string> captions = new List<string>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })

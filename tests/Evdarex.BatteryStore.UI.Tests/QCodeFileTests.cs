@@ -1,6 +1,9 @@
+using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Evdarex.BatteryStore.BL;
 using Xunit;
 
 namespace Evdarex.BatteryStore.UI.Tests
@@ -35,6 +38,49 @@ namespace Evdarex.BatteryStore.UI.Tests
                 Assert.Equal(new object[] { "Q01: kept" }, list.Items.Cast<object>().ToArray());
             }
             File.Delete(file);
+        }
+
+        /// <summary>
+        /// Double-click and the Delete menu item with no entry selected leave the list as it is.
+        /// </summary>
+        [Fact]
+        public void DoubleClickAndDeleteWithNothingSelectedChangeNothing()
+        {
+            using (QSMSModelSelectForm form = new QSMSModelSelectForm())
+            {
+                ListBox list = (ListBox)UiTest.Member(form, "listQSMSModels");
+                UiTest.Member(form, "listQSMSModels_DoubleClick", list, EventArgs.Empty);
+                list.Items.Add("Q01: kept");
+                UiTest.Member(form, "deleteQCodeToolStripMenuItem_Click", list, EventArgs.Empty);
+                Assert.Equal(new object[] { "Q01: kept" }, list.Items.Cast<object>().ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Firmware versions are compared part by part as numbers: 2.10 is newer than a required
+        /// 2.9, and 2.8 is older.
+        /// </summary>
+        [Fact]
+        public void FirmwareWithATwoDigitPartIsNewerThanARequiredOneDigitPart()
+        {
+            ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(QSMSModelSelectForm).Assembly.GetType("Evdarex.BatteryStore.UI.Properties.Settings").GetProperty("Default").GetValue(null, null);
+            object required = settings["FWVersion"];
+            settings["FWVersion"] = "2.9";
+            try
+            {
+                using (QSMSModelSelectForm form = new QSMSModelSelectForm())
+                {
+                    form.C5100 = new C5100Analyzer("/dev/null");
+                    form.C5100.C5100Info.Firmware = "2.10";
+                    Assert.Empty(OptionsAndUpkeepTests.Dialogs(() => Assert.True((bool)UiTest.Member(form, "CheckC5100Ready"))));
+                    form.C5100.C5100Info.Firmware = "2.8";
+                    Assert.Equal(new[] { "C5100 Setup" }, OptionsAndUpkeepTests.Dialogs(() => Assert.False((bool)UiTest.Member(form, "CheckC5100Ready"))));
+                }
+            }
+            finally
+            {
+                settings["FWVersion"] = required;
+            }
         }
     }
 }
