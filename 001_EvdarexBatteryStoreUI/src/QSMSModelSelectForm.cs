@@ -231,7 +231,7 @@ namespace Evdarex.BatteryStore.UI
             catch (Exception ex)
             {
                 log.Error("Error downloading Q-Codes to C5100", ex);
-                ErrorMessageForm.ShowError("Error downloading Q-Codes to C5100", "C5100 Q-COdes");
+                ShowWorkerError("Error downloading Q-Codes to C5100");
             }
         }
 
@@ -417,6 +417,7 @@ namespace Evdarex.BatteryStore.UI
             catch (Exception ex)
             {
                 log.Error("Error upload Q-Codes from C5100", ex);
+                ShowWorkerError("Error retrieving Q-Codes from C5100");
             }
         }
 
@@ -495,7 +496,8 @@ namespace Evdarex.BatteryStore.UI
         /// <summary>
         /// Centers the panel using the form's outer size, including the border and title bar. This
         /// method and DeactivateProgressPanel touch controls directly, so they must run on the UI
-        /// thread. The workers reach DeactivateProgressPanel through Invoke.
+        /// thread. The workers reach DeactivateProgressPanel through Invoke, or through
+        /// ShowWorkerError when they fail.
         /// </summary>
         private void ActivateProgressPanel()
         {
@@ -510,6 +512,22 @@ namespace Evdarex.BatteryStore.UI
         {
             pBarProgress.Value = 0;
             panelProgress.Visible = false;
+        }
+
+        /// <summary>
+        /// Called by a worker that failed: hides the progress panel and shows text, both on the UI
+        /// thread. Nothing is shown once the form's window is gone.
+        /// </summary>
+        private void ShowWorkerError(string text)
+        {
+            if (this.IsHandleCreated)
+            {
+                this.BeginInvoke(new MethodInvoker(delegate
+                {
+                    DeactivateProgressPanel();
+                    ErrorMessageForm.ShowError(text, "C5100 Q-COdes");
+                }));
+            }
         }
 
         private void UpdateProgressPanel(int data)
@@ -668,7 +686,8 @@ namespace Evdarex.BatteryStore.UI
             char[] delims = new char[] { '\t' };
             string crcStr = "";
 
-            sw = new StreamReader(filename);
+            // Closes the file on the early returns too.
+            using (sw = new StreamReader(filename))
             while (!sw.EndOfStream)
             {
                 string line = sw.ReadLine();
@@ -706,7 +725,6 @@ namespace Evdarex.BatteryStore.UI
                     }
                 }
             }
-            sw.Close();
             //check crc
             ModelConfig mc = new ModelConfig();
             uint crc = mc.CalculateCRC(arData);
@@ -899,8 +917,8 @@ namespace Evdarex.BatteryStore.UI
         }
 
         /// <summary>
-        /// Sets the move and delete buttons from the selection. On the last entry only Move Down is
-        /// changed, so the other two buttons keep their previous state.
+        /// Sets the move and delete buttons from the selection: Move Up is off on the first entry,
+        /// Move Down on the last.
         /// </summary>
         private void listQSMSModels_Click(object sender, EventArgs e)
         {
@@ -927,7 +945,9 @@ namespace Evdarex.BatteryStore.UI
             }
             else if (index == listQSMSModels.Items.Count - 1)
             {
+                btnMoveUp.Enabled = true;
                 btnMoveDown.Enabled = false;
+                btnDelete.Enabled = true;
             }
         }
 
