@@ -231,7 +231,7 @@ namespace Evdarex.BatteryStore.UI
             catch (Exception ex)
             {
                 log.Error("Error downloading Q-Codes to C5100", ex);
-                ErrorMessageForm.ShowError("Error downloading Q-Codes to C5100", "C5100 Q-COdes");
+                ShowWorkerError("Error downloading Q-Codes to C5100");
             }
         }
 
@@ -417,16 +417,21 @@ namespace Evdarex.BatteryStore.UI
             catch (Exception ex)
             {
                 log.Error("Error upload Q-Codes from C5100", ex);
+                ShowWorkerError("Error retrieving Q-Codes from C5100");
             }
         }
 
         /// <summary>
         /// Replaces the double-clicked entry with the chosen model and marks it "*". The slot
-        /// number is the list position plus one.
+        /// number is the list position plus one. With no entry selected nothing happens.
         /// </summary>
         private void listQSMSModels_DoubleClick(object sender, EventArgs e)
         {
             int index = listQSMSModels.SelectedIndex;
+            if (index < 0)
+            {
+                return;
+            }
             string itemText = listQSMSModels.SelectedItem.ToString();
             BatteryModel model = SelectBatteryModel();
             if (model != null)
@@ -474,6 +479,10 @@ namespace Evdarex.BatteryStore.UI
         private void deleteQCodeToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int index = listQSMSModels.SelectedIndex;
+            if (index < 0)
+            {
+                return;
+            }
             int num = index + 1;
             listQSMSModels.Items[index] = string.Format("*Q{0}: {1}",
                     num.ToString("D2"),"empty");
@@ -487,7 +496,8 @@ namespace Evdarex.BatteryStore.UI
         /// <summary>
         /// Centers the panel using the form's outer size, including the border and title bar. This
         /// method and DeactivateProgressPanel touch controls directly, so they must run on the UI
-        /// thread. The workers reach DeactivateProgressPanel through Invoke.
+        /// thread. The workers reach DeactivateProgressPanel through Invoke, or through
+        /// ShowWorkerError when they fail.
         /// </summary>
         private void ActivateProgressPanel()
         {
@@ -502,6 +512,22 @@ namespace Evdarex.BatteryStore.UI
         {
             pBarProgress.Value = 0;
             panelProgress.Visible = false;
+        }
+
+        /// <summary>
+        /// Called by a worker that failed: hides the progress panel and shows text, both on the UI
+        /// thread. Nothing is shown once the form's window is gone.
+        /// </summary>
+        private void ShowWorkerError(string text)
+        {
+            if (this.IsHandleCreated)
+            {
+                this.BeginInvoke(new MethodInvoker(delegate
+                {
+                    DeactivateProgressPanel();
+                    ErrorMessageForm.ShowError(text, "C5100 Q-COdes");
+                }));
+            }
         }
 
         private void UpdateProgressPanel(int data)
@@ -660,7 +686,8 @@ namespace Evdarex.BatteryStore.UI
             char[] delims = new char[] { '\t' };
             string crcStr = "";
 
-            sw = new StreamReader(filename);
+            // Closes the file on the early returns too.
+            using (sw = new StreamReader(filename))
             while (!sw.EndOfStream)
             {
                 string line = sw.ReadLine();
@@ -698,7 +725,6 @@ namespace Evdarex.BatteryStore.UI
                     }
                 }
             }
-            sw.Close();
             //check crc
             ModelConfig mc = new ModelConfig();
             uint crc = mc.CalculateCRC(arData);
@@ -891,8 +917,8 @@ namespace Evdarex.BatteryStore.UI
         }
 
         /// <summary>
-        /// Sets the move and delete buttons from the selection. On the last entry only Move Down is
-        /// changed, so the other two buttons keep their previous state.
+        /// Sets the move and delete buttons from the selection: Move Up is off on the first entry,
+        /// Move Down on the last.
         /// </summary>
         private void listQSMSModels_Click(object sender, EventArgs e)
         {
@@ -919,7 +945,9 @@ namespace Evdarex.BatteryStore.UI
             }
             else if (index == listQSMSModels.Items.Count - 1)
             {
+                btnMoveUp.Enabled = true;
                 btnMoveDown.Enabled = false;
+                btnDelete.Enabled = true;
             }
         }
 
@@ -961,7 +989,7 @@ namespace Evdarex.BatteryStore.UI
 
         /// <summary>
         /// Every adapter operation is blocked when there is no analyzer, or when the firmware
-        /// string sorts before the FWVersion setting in a case-insensitive comparison.
+        /// version is older than the FWVersion setting.
         /// </summary>
         bool CheckC5100Ready()
         {
@@ -970,7 +998,7 @@ namespace Evdarex.BatteryStore.UI
                 ErrorMessageForm.ShowError("No C5100 connected", "C5100 Setup");
                 return false;
             }
-            if (string.Compare(_c5100.C5100Info.Firmware, Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion, true) < 0)
+            if (CompareVersions(_c5100.C5100Info.Firmware, Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion) < 0)
             {
                 string str = string.Format("BatteryStore has detected an outdated firmware version ({0}) on your C5100.\n", _c5100.C5100Info.Firmware);
                 str += string.Format("Firmware version {0} is required.", Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion);
@@ -979,6 +1007,26 @@ namespace Evdarex.BatteryStore.UI
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Compares two versions part by part ("." separates the parts) as numbers, so "2.10" is
+        /// newer than "2.9" and "0210" newer than "0200". A missing part, or one that is not a
+        /// number (as in an unread, empty version), counts as 0.
+        /// </summary>
+        static int CompareVersions(string a, string b)
+        {
+            string[] partsA = (a ?? "").Split('.');
+            string[] partsB = (b ?? "").Split('.');
+            for (int i = 0; i < Math.Max(partsA.Length, partsB.Length); i++)
+            {
+                int x = 0, y = 0;
+                if (i < partsA.Length) int.TryParse(partsA[i], out x);
+                if (i < partsB.Length) int.TryParse(partsB[i], out y);
+                if (x != y)
+                    return x.CompareTo(y);
+            }
+            return 0;
         }
         #endregion
     }
