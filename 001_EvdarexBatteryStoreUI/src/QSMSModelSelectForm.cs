@@ -998,7 +998,7 @@ namespace Evdarex.BatteryStore.UI
                 ErrorMessageForm.ShowError("No C5100 connected", "C5100 Setup");
                 return false;
             }
-            if (CompareVersions(_c5100.C5100Info.Firmware, Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion) < 0)
+            if (C5100SetupControl.CompareVersions(_c5100.C5100Info.Firmware, Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion) < 0)
             {
                 string str = string.Format("BatteryStore has detected an outdated firmware version ({0}) on your C5100.\n", _c5100.C5100Info.Firmware);
                 str += string.Format("Firmware version {0} is required.", Evdarex.BatteryStore.UI.Properties.Settings.Default.FWVersion);
@@ -1007,26 +1007,6 @@ namespace Evdarex.BatteryStore.UI
             }
 
             return true;
-        }
-
-        /// <summary>
-        /// Compares two versions part by part ("." separates the parts) as numbers, so "2.10" is
-        /// newer than "2.9" and "0210" newer than "0200". A missing part, or one that is not a
-        /// number (as in an unread, empty version), counts as 0.
-        /// </summary>
-        static int CompareVersions(string a, string b)
-        {
-            string[] partsA = (a ?? "").Split('.');
-            string[] partsB = (b ?? "").Split('.');
-            for (int i = 0; i < Math.Max(partsA.Length, partsB.Length); i++)
-            {
-                int x = 0, y = 0;
-                if (i < partsA.Length) int.TryParse(partsA[i], out x);
-                if (i < partsB.Length) int.TryParse(partsB[i], out y);
-                if (x != y)
-                    return x.CompareTo(y);
-            }
-            return 0;
         }
         #endregion
     }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Linq;
 using System.Windows.Forms;
 using Evdarex.BatteryStore.BL;
 using Evdarex.BatteryStore.DataAccess;
@@ -15,27 +14,6 @@ namespace Evdarex.BatteryStore.UI.Tests
         static FieldInfo Field(string name)
         {
             return typeof(BatteryStoreRibbonForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-        }
-
-        /// <summary>
-        /// Runs action, closing each modal dialog it opens with answer.
-        /// </summary>
-        static void Answering(DialogResult answer, Action action)
-        {
-            using (Timer timer = new Timer { Interval = 200 })
-            {
-                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.DialogResult = answer);
-                timer.Start();
-                action();
-            }
-        }
-
-        static string NewDatabase(string name)
-        {
-            string db = Path.Combine(Path.GetTempPath(), name);
-            File.Delete(db);
-            Assert.Equal(0, UiTest.CreateDatabase(db));
-            return db;
         }
 
         /// <summary>
@@ -80,27 +58,25 @@ namespace Evdarex.BatteryStore.UI.Tests
         [Fact]
         public void AnOlderDatabaseIsNotUpdatedWhenItsBackupFails()
         {
-            string db = NewDatabase("BatteryStoreVersionTests.mdb");
+            string db = UiTest.NewDatabase("BatteryStoreVersionTests.mdb");
             Assert.Equal(0, UiTest.Sqlite(db, "\"ALTER TABLE BatteryModel DROP COLUMN QSMSModelString; ALTER TABLE BatteryModel DROP COLUMN QSMSModelFlag; "
                 + "ALTER TABLE Service DROP COLUMN QSMSModel; ALTER TABLE Service DROP COLUMN QSMSModelInfo; UPDATE ValueLookup SET DataValue = 1001;\""));
             DbManager.DatabasePath = db;
-            System.Configuration.ApplicationSettingsBase settings = (System.Configuration.ApplicationSettingsBase)typeof(BatteryStoreRibbonForm).Assembly
-                .GetType("Evdarex.BatteryStore.UI.Properties.Settings").GetProperty("Default").GetValue(null, null);
-            object backups = settings["DBBackupPath"];
-            settings["DBBackupPath"] = "/proc";
+            object backups = OptionsAndUpkeepTests.Setting("DBBackupPath");
+            OptionsAndUpkeepTests.Setting("DBBackupPath", "/proc");
             try
             {
                 using (BatteryStoreRibbonForm form = new BatteryStoreRibbonForm())
                 {
                     bool updated = true;
-                    Answering(DialogResult.Yes, () => updated = (bool)UiTest.Member(form, "CheckDBVersion"));
+                    OptionsAndUpkeepTests.Dialogs(() => updated = (bool)UiTest.Member(form, "CheckDBVersion"), f => f.DialogResult = DialogResult.Yes);
                     Assert.False(updated);
                     Assert.Equal(1001, new ValueLookupBL().GetDataValue("DbVersion"));
                 }
             }
             finally
             {
-                settings["DBBackupPath"] = backups;
+                OptionsAndUpkeepTests.Setting("DBBackupPath", backups);
             }
         }
 
@@ -112,7 +88,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         [Fact]
         public void TheTestScreenForgetsAQsmsTryAndAStartTheAnalyzerRefuses()
         {
-            DbManager.DatabasePath = NewDatabase("BatteryStoreTestScreenTests.mdb");
+            DbManager.DatabasePath = UiTest.NewDatabase("BatteryStoreTestScreenTests.mdb");
             C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 test screen", Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9");
             Assert.NotNull(analyzer);
             try
@@ -140,7 +116,7 @@ namespace Evdarex.BatteryStore.UI.Tests
                     FieldInfo inProgress = typeof(AnalyzeBatteryControl).GetField("_testInProgress", BindingFlags.NonPublic | BindingFlags.Instance);
                     inProgress.SetValue(control, true);
                     typeof(AnalyzeBatteryControl).GetField("_selectedModel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, UiTest.Member(control, "_userSpecModel"));
-                    Answering(DialogResult.OK, () => Assert.False((bool)UiTest.Member(control, "TestBattery", TestMethods.Charge)));
+                    OptionsAndUpkeepTests.Dialogs(() => Assert.False((bool)UiTest.Member(control, "TestBattery", TestMethods.Charge)));
                     Assert.Null(UiTest.Member(control, "_activeServiceRecord"));
                     Assert.False((bool)inProgress.GetValue(control));
                 }

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -63,9 +62,8 @@ namespace Evdarex.BatteryStore.UI.Tests
         [Fact]
         public void FirmwareWithATwoDigitPartIsNewerThanARequiredOneDigitPart()
         {
-            ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(QSMSModelSelectForm).Assembly.GetType("Evdarex.BatteryStore.UI.Properties.Settings").GetProperty("Default").GetValue(null, null);
-            object required = settings["FWVersion"];
-            settings["FWVersion"] = "2.9";
+            object required = OptionsAndUpkeepTests.Setting("FWVersion");
+            OptionsAndUpkeepTests.Setting("FWVersion", "2.9");
             try
             {
                 using (QSMSModelSelectForm form = new QSMSModelSelectForm())
@@ -79,7 +77,7 @@ namespace Evdarex.BatteryStore.UI.Tests
             }
             finally
             {
-                settings["FWVersion"] = required;
+                OptionsAndUpkeepTests.Setting("FWVersion", required);
             }
         }
     }

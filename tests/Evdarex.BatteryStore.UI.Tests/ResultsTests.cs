@@ -28,9 +28,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         [Fact]
         public void TheResultsScreenListsRestoresAQueryAndExportsTheCheckedRecord()
         {
-            string db = Path.Combine(Path.GetTempPath(), "BatteryStoreResultsTests.mdb");
-            File.Delete(db);
-            UiTest.CreateDatabase(db);
+            string db = UiTest.NewDatabase("BatteryStoreResultsTests.mdb");
             DbManager.DatabasePath = db;
             new BatteryModelsBL().UpdateBatteryModel("Maker-R", "Model-R", new CCodeBL(CCodeBL.DefaultCCode), false);
             foreach (string result in new[] { "GOOD BATTERY", "Poor Battery" })
@@ -71,9 +69,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         [Fact]
         public void ARecordWithALargeIdIsSelectedAndExportedAndEnglishExportsTakeCommas()
         {
-            string db = Path.Combine(Path.GetTempPath(), "BatteryStoreResultsIdTests.mdb");
-            File.Delete(db);
-            UiTest.CreateDatabase(db);
+            string db = UiTest.NewDatabase("BatteryStoreResultsIdTests.mdb");
             DbManager.DatabasePath = db;
             Assert.True(ServiceRecordManager.GetManager().Insert(new ServiceRecord { StartTime = DateTime.Now, EndTime = DateTime.Now,
                 Manufacturer = "Maker-L", BatteryModel = "Model-L", TestType = "Test", TestResult = "GOOD BATTERY", UserID = "u2" }));

@@ -30,6 +30,17 @@ namespace Evdarex.BatteryStore.UI.Tests
         }
 
         /// <summary>
+        /// A new database made from the schema in the temporary folder; returns its path.
+        /// </summary>
+        internal static string NewDatabase(string name)
+        {
+            string db = Path.Combine(Path.GetTempPath(), name);
+            File.Delete(db);
+            if (CreateDatabase(db) != 0) throw new InvalidOperationException("sqlite3 failed on " + db);
+            return db;
+        }
+
+        /// <summary>
         /// A private field's value, or the result of calling a private method with args.
         /// </summary>
         internal static object Member(object o, string name, params object[] args)
