@@ -56,12 +56,8 @@ namespace Evdarex.BatteryStore.BL.Tests
         [Fact]
         public void AFirmwareVersionWithASpaceIsKeptTrimmed()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "stubs")))
-            {
-                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            }
-            ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(dir, "stubs/C5100Analyzer/start.sh"), "--fw '0200 ' --id PADDED")
+            string start = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/C5100Analyzer/start.sh"));
+            ProcessStartInfo psi = new ProcessStartInfo(start, "--fw '0200 ' --id PADDED")
                 { UseShellExecute = false, RedirectStandardInput = true };
             psi.EnvironmentVariables["C5100_PORT"] = Port + "fw";
             Process device = Process.Start(psi);

@@ -53,7 +53,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         [Fact]
         public void AFirmwareToolThatFailsToStartLeavesTheAnalyzerConnected()
         {
-            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 setup", Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9");
+            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 setup", UiTest.Port);
             Assert.NotNull(analyzer);
             string cwd = Environment.CurrentDirectory;
             try

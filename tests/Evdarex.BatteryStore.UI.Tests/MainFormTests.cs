@@ -89,7 +89,7 @@ namespace Evdarex.BatteryStore.UI.Tests
         public void TheTestScreenForgetsAQsmsTryAndAStartTheAnalyzerRefuses()
         {
             DbManager.DatabasePath = UiTest.NewDatabase("BatteryStoreTestScreenTests.mdb");
-            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 test screen", Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9");
+            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 test screen", UiTest.Port);
             Assert.NotNull(analyzer);
             try
             {

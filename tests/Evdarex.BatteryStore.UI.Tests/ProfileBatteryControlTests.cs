@@ -31,7 +31,7 @@ namespace Evdarex.BatteryStore.UI.Tests
             string[] before = Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
             string script = Path.GetTempFileName();
             File.WriteAllText(script, "initialize\nfrequency 500 20\ncharge log 1\nrest 3\ngetimpedance\ngetdischargetime\ngetrawdata\nfinish\n");
-            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 profile", Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9");
+            C5100Analyzer analyzer = DeviceManager.GetInstance().Add("C5100 profile", UiTest.Port);
             Assert.NotNull(analyzer);
             string log = null;
             try

@@ -12,6 +12,11 @@ namespace Evdarex.BatteryStore.UI.Tests
     static class UiTest
     {
         /// <summary>
+        /// The analyzer stand-in that the README's test command starts on /dev/ttyUSB9 (or C5100_PORT).
+        /// </summary>
+        internal static readonly string Port = Environment.GetEnvironmentVariable("C5100_PORT") ?? "/dev/ttyUSB9";
+
+        /// <summary>
         /// Runs the sqlite3 shell on the database file; returns its exit code.
         /// </summary>
         internal static int Sqlite(string db, string args)
