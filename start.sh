@@ -6,8 +6,8 @@
 set -eu
 cd "$(dirname "$0")"
 root=$PWD
-dotnet build 001_EvdarexBatteryStoreUI -nologo -v q
-out=$root/001_EvdarexBatteryStoreUI/bin/Debug/net48
+dotnet build Evdarex.BatteryStore.UI -nologo -v q
+out=$root/Evdarex.BatteryStore.UI/bin/Debug/net48
 # Mono's CommonApplicationData is /usr/share; MONO_IOMAP=all maps the program's \ paths there.
 data=/usr/share/Evdarex/BatteryStore
 mkdir -p "$data/DB" "$data/Logs"
