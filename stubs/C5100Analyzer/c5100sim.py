@@ -18,7 +18,7 @@ import argparse, os, select, sys, termios, time, tty
 ESC, ACK, NAK, STX, LF = 0x1B, 0x06, 0x15, 0x02, 0x0A
 CEDILLA = '\xb8'  # a comma inside an analyzer string travels as 0xB8
 
-# The numbers of the BL's enums (002_EvdarexBatteryStoreBL/src/DeviceEnums.cs) and keys (004 C5100KeyCommand).
+# The numbers of the BL's enums (Evdarex.BatteryStore.BL/src/DeviceEnums.cs) and keys (004 C5100KeyCommand).
 ST_EMPTY_ADAPTER, ST_READY, ST_BATTERY_TO_TEST = 3, 4, 5                  # StationStates
 S_IDLE, S_RUNNING, S_COMPLETE_OK, S_INTERRUPT, S_TEST_COMPLETE = 0, 1, 4, 7, 8  # C5StationStatus
 E_QSMS_FORMAT = -2                                                         # ErrorCodes
