@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Stand-in for the C5100 battery analyzer (a device these machines don't have).
 
-It speaks the analyzer's serial protocol (the one 004_EvdarexC5100Communication talks) on the
+It speaks the analyzer's serial protocol (the one Evdarex.C5100.Communication talks) on the
 device end of a pseudo-terminal pair: start.sh beside it makes the pair with socat and links the
 program's end where Mono's SerialPort.GetPortNames() lists it. It keeps its own state (strings,
 clock, sound, event logging, print mode, printer, C-codes, Q-codes, display, one station) and runs a
