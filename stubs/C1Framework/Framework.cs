@@ -1,5 +1,5 @@
-// Stand-in for the framework and theme types that the input-panel library (C1.Win.C1InputPanel) calls, written from
-// those callers only: element sizes, an element list, text rules, a gesture record and theme brushes.
+// Stand-in for the framework and theme types that the input-panel library (C1.Win.C1InputPanel) calls,
+// written from those callers only: element sizes, an element list, text rules, a gesture record and theme brushes.
 using System.Drawing;
 
 namespace C1.Framework
