@@ -18,7 +18,7 @@ import argparse, os, select, sys, termios, time, tty
 ESC, ACK, NAK, STX, LF = 0x1B, 0x06, 0x15, 0x02, 0x0A
 CEDILLA = '\xb8'  # a comma inside an analyzer string travels as 0xB8
 
-# The numbers of the BL's enums (Evdarex.BatteryStore.BL/src/DeviceEnums.cs) and keys (004 C5100KeyCommand).
+# The numbers of the BL's enums (Evdarex.BatteryStore.BL/src/DeviceEnums.cs) and keys (Evdarex.C5100.Communication/src/C5100KeyCommand.cs).
 ST_EMPTY_ADAPTER, ST_READY, ST_BATTERY_TO_TEST = 3, 4, 5                  # StationStates
 S_IDLE, S_RUNNING, S_COMPLETE_OK, S_INTERRUPT, S_TEST_COMPLETE = 0, 1, 4, 7, 8  # C5StationStatus
 E_QSMS_FORMAT = -2                                                         # ErrorCodes
@@ -32,7 +32,7 @@ PRINTER = {'ok': 0x18, 'off': 0x00, 'offline': 0x10, 'paperout': 0x1A}  # 0x10 f
 
 
 def crc8(data):
-    """CRC-8 as 004/CRC8.cs: poly 0x8D, MSB first, init 0, final XOR 0xFF."""
+    """CRC-8 as Evdarex.C5100.Communication/src/CRC8.cs: poly 0x8D, MSB first, init 0, final XOR 0xFF."""
     crc = 0
     for b in data:
         crc ^= b
