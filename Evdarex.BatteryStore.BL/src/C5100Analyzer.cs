@@ -40,7 +40,7 @@ namespace Evdarex.BatteryStore.BL
     private bool _testCompletedStatus;
     private bool _pollStationStatus = true;
     private TestMethods _testMethod;
-    private QuickSort2[] _quickSort2;
+    private QuickSortRange[] _quickSort2;
     int _capacity;
     private string _profileTestData;
     #endregion
@@ -539,7 +539,7 @@ namespace Evdarex.BatteryStore.BL
     }
     }
 
-    public QuickSort2 GetQuickSortProfile(int cell)
+    public QuickSortRange GetQuickSortProfile(int cell)
     {
       if (String.Compare(this.C5100Info.Firmware, "0200", true) > 0)
       {
@@ -547,7 +547,7 @@ namespace Evdarex.BatteryStore.BL
         {
           for (int i = 0; i < _quickSort2.Length; i++)
           {
-            QuickSort2 q2 = _quickSort2[i];
+            QuickSortRange q2 = _quickSort2[i];
             if (q2.CellCount == cell)
               return q2;
           }
@@ -555,7 +555,7 @@ namespace Evdarex.BatteryStore.BL
       }
       
       // return default values
-      QuickSort2 q = new QuickSort2(1, 500, 1500);
+      QuickSortRange q = new QuickSortRange(1, 500, 1500);
       return q;
     }
     /// <summary>

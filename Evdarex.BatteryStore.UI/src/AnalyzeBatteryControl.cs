@@ -50,7 +50,7 @@ namespace Evdarex.BatteryStore.UI
         private int _maxChargeCapacity = 10000;
         private int _minChargeCapacity = 500;
 
-        private QuickSort2 _quickSortProfile;
+        private QuickSortRange _quickSortProfile;
         private ErrorCodes _errorCode = ErrorCodes.OK;
 
         public AnalyzeBatteryControl()

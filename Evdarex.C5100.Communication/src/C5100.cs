@@ -574,7 +574,7 @@ namespace Evdarex.C5100.Communication
 		//Parameters :
 		//Result     :Array of ranges, null if command fails
 
-		public QuickSort2[] GetQuickSortRange()
+		public QuickSortRange[] GetQuickSortRange()
 		{
 			ArrayList range = new ArrayList();
 
@@ -594,10 +594,10 @@ namespace Evdarex.C5100.Communication
 					id = Convert.ToInt32(resp.Fields[n]);
 					min = Convert.ToInt32(resp.Fields[n + 1]);
 					max = Convert.ToInt32(resp.Fields[n + 2]);
-					QuickSort2 item = new QuickSort2(id, min, max);
+					QuickSortRange item = new QuickSortRange(id, min, max);
 					range.Add(item);
 				}
-				return ((QuickSort2[])range.ToArray(typeof(QuickSort2)));
+				return ((QuickSortRange[])range.ToArray(typeof(QuickSortRange)));
 			}
 			return null;
 		}

@@ -367,7 +367,7 @@ namespace Evdarex.C5100.Communication
                                     DeclaringType);
     }
 
-    public class QuickSort2
+    public class QuickSortRange
     {
         public int CellCount = 1;
         public int MinmAh = 500; // 500mah
@@ -375,7 +375,7 @@ namespace Evdarex.C5100.Communication
         /// <summary>
         /// This is the only constructor, so the initial values above are always replaced.
         /// </summary>
-        public QuickSort2(int cell, int min, int max)
+        public QuickSortRange(int cell, int min, int max)
         {
             CellCount = cell;
             MinmAh = min;
