@@ -913,7 +913,7 @@ namespace Evdarex.BatteryStore.BL
         bool result = false;
         for (int i = 0; i < _maxRetries; i++)
         {
-          result = _c5100.ReadAdpaterCCode(index, cCode);
+          result = _c5100.ReadAdapterCCode(index, cCode);
           if (result) break;
         }
         return result;
@@ -947,7 +947,7 @@ namespace Evdarex.BatteryStore.BL
         bool result = false;
         for (int i = 0; i < _maxRetries; i++)
         {
-          result = _c5100.SetAdpaterCCode(index, cCode);
+          result = _c5100.SetAdapterCCode(index, cCode);
           if (result) break;
         }
         return result;

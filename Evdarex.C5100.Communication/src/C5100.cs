@@ -190,7 +190,7 @@ namespace Evdarex.C5100.Communication
 		}
 
 
-		//Function   :	ReadAdpaterCCode
+		//Function   :	ReadAdapterCCode
 		//Description:	This function request the C5100 to read adapter ccode parameter
 		//
 		//Parameters : Index - adaper index 1-8
@@ -198,7 +198,7 @@ namespace Evdarex.C5100.Communication
 		//
 		//Result     : True if command succeeds
 
-		public bool ReadAdpaterCCode(int index, CCode ccode)
+		public bool ReadAdapterCCode(int index, CCode ccode)
 		{
 			if (ccode == null)
 			{
@@ -415,7 +415,7 @@ namespace Evdarex.C5100.Communication
 
 
 
-		//Function   :SetAdpaterCCode
+		//Function   :SetAdapterCCode
 		//Description:This function sets adapter ccode
 		//
 		//Parameters : Index - adapter index
@@ -423,7 +423,7 @@ namespace Evdarex.C5100.Communication
 
 		//Result     :True if command succeeds
 
-		public bool SetAdpaterCCode(int index, CCode ccode)
+		public bool SetAdapterCCode(int index, CCode ccode)
 		{
 			if (ccode == null)
 			{
