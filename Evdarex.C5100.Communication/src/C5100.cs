@@ -236,7 +236,7 @@ namespace Evdarex.C5100.Communication
 						ccode.CapacityOffset = Convert.ToInt16(resp.Fields[6]);
 						ccode.TempLowSetpt = Convert.ToInt16(resp.Fields[7]);
 						ccode.TempHighSetpt = Convert.ToInt16(resp.Fields[8]);
-						ccode.MaxStandyVoltage_mV = Convert.ToInt16(resp.Fields[9]);
+						ccode.MaxStandbyVoltage_mV = Convert.ToInt16(resp.Fields[9]);
 						ccode.MaxChargeVoltage_mV = Convert.ToInt16(resp.Fields[10]);
 						ccode.EndofCharge_mV = Convert.ToInt16(resp.Fields[11]);
 						ccode.EndDischargeVoltage_mV = Convert.ToInt16(resp.Fields[12]);

@@ -286,7 +286,7 @@ namespace Evdarex.C5100.Communication
                     AddField(data, Int32ToString(ccode.TempHighSetpt, 2), 2);
                     // These voltages go per cell with integer division, e.g. 12000 mV over 6 cells
                     // sends "2000"; Cells of 0 throws DivideByZeroException.
-                    AddField(data, Int32ToString(ccode.MaxStandyVoltage_mV / ccode.Cells, 4), 4);
+                    AddField(data, Int32ToString(ccode.MaxStandbyVoltage_mV / ccode.Cells, 4), 4);
                     AddField(data, Int32ToString(ccode.MaxChargeVoltage_mV / ccode.Cells, 4), 4);
                     AddField(data, Int32ToString(ccode.EndofCharge_Idx, 2), 2);
                     AddField(data, Int32ToString(ccode.EndDischargeVoltage_mV / ccode.Cells, 4), 4);

@@ -25,7 +25,7 @@ namespace Evdarex.C5100.Communication
         public Int32 NegSlope;
 
         public Int32 MaxChargeVoltage_Idx = -1;
-        public Int32 MaxStandyVoltage_Idx = -1;
+        public Int32 MaxStandbyVoltage_Idx = -1;
         public Int32 EndofCharge_Idx = -1;
         public Int32 EndDischargeVoltage_Idx = -1;
 
@@ -50,7 +50,7 @@ namespace Evdarex.C5100.Communication
         }
 
         public Int32 MaxChargeVoltage_mV;
-        public Int32 MaxStandyVoltage_mV;        
+        public Int32 MaxStandbyVoltage_mV;        
         public Int32 EndofCharge_mV;
         public Int32 EndDischargeVoltage_mV;
         public Int32 EndReconditionVoltage;
@@ -103,7 +103,7 @@ namespace Evdarex.C5100.Communication
             log.Info("CapacityOffset =" + CapacityOffset);
             log.Info("TempLowSetpt =" + TempLowSetpt);
             log.Info("TempHighSetpt =" + TempHighSetpt);
-            log.Info("MaxStandyVoltage_mV =" + MaxStandyVoltage_mV);
+            log.Info("MaxStandyVoltage_mV =" + MaxStandbyVoltage_mV);
             log.Info("MaxChargeVoltage_mV =" + MaxChargeVoltage_mV);
             log.Info("EndofCharge_mV =" + EndofCharge_mV);
             log.Info("EndDischargeVoltage_mV =" + EndDischargeVoltage_mV);

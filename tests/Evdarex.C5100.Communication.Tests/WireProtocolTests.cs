@@ -57,7 +57,7 @@ namespace Evdarex.C5100.Communication.Tests
             code.Rating = 2000;
             code.CRateCharge = 100;
             code.CRateDischarge = 100;
-            code.MaxStandyVoltage_mV = 4100;
+            code.MaxStandbyVoltage_mV = 4100;
             code.MaxChargeVoltage_mV = 4200;
             code.EndofCharge_Idx = 5;
             code.EndDischargeVoltage_mV = 3000;
