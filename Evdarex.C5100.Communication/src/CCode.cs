@@ -39,7 +39,7 @@ namespace Evdarex.C5100.Communication
             {
                 try
                 {
-                    return GetCellVolage((BatteryTypes)BatteryType) * Cells;
+                    return GetCellVoltage((BatteryTypes)BatteryType) * Cells;
                 }
                 catch(Exception ex)
                 {
@@ -77,7 +77,7 @@ namespace Evdarex.C5100.Communication
         /// <summary>
         /// Nominal volts per cell by chemistry; any other value throws.
         /// </summary>
-        public double GetCellVolage(BatteryTypes bat)
+        public double GetCellVoltage(BatteryTypes bat)
         {
             switch ((BatteryTypes)bat)
             {
