@@ -79,7 +79,7 @@ namespace Evdarex.C5100.Communication
         /// </summary>
         public double GetCellVoltage(BatteryTypes bat)
         {
-            switch ((BatteryTypes)bat)
+            switch (bat)
             {
                 case BatteryTypes.NiMH:
                 case BatteryTypes.NiCd:
