@@ -1,12 +1,12 @@
 namespace Evdarex.C5100.Communication
 {
     /// <summary>
-    /// Being a struct, a copy shares the Maxtix and Vector arrays with its source, since only the
+    /// Being a struct, a copy shares the Matrix and Vector arrays with its source, since only the
     /// references are copied.
     /// </summary>
-    public struct QuickSortMaxtrix
+    public struct QuickSortMatrix
     {
-        public ushort[,] Maxtix;
+        public ushort[,] Matrix;
         public byte[] Vector;
         public ushort OhmTestSP;
         public ushort PulseDepth;
