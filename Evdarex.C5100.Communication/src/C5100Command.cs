@@ -163,7 +163,7 @@ namespace Evdarex.C5100.Communication
         /// <summary>
         /// Unimplemented command
         /// </summary>
-        OhmTestResultDemp = 94,
+        OhmTestResultDump = 94,
 
         /// <summary>
         /// Resets the serial numbers and other information for the serial number portion of memory
