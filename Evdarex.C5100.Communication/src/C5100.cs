@@ -1122,7 +1122,7 @@ namespace Evdarex.C5100.Communication
 
 							//special cases commands, read 2 extra lines
 							//these lines have no header and cannot be parsed
-							if (resp.IsCommand11)
+							if (resp.IsReadDisplayData)
 							{
 								QueueResponse(ReadLine());
 								QueueResponse(ReadLine());

@@ -147,7 +147,7 @@ namespace Evdarex.C5100.Communication
         /// ACK followed by the characters "0B", that is command 11. Needs at least three bytes of
         /// data.
         /// </summary>
-        public bool IsCommand11
+        public bool IsReadDisplayData
         {
             get
             {

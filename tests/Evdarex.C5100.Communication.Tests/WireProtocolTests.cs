@@ -107,8 +107,8 @@ namespace Evdarex.C5100.Communication.Tests
         [Fact]
         public void TheDisplayReplyIsKnownByItsCode()
         {
-            Assert.True(Reply("\u00060B,76\n").IsCommand11);
-            Assert.False(Reply("\u000609,1\n").IsCommand11);
+            Assert.True(Reply("\u00060B,76\n").IsReadDisplayData);
+            Assert.False(Reply("\u000609,1\n").IsReadDisplayData);
             Assert.True(Reply("\u001506,D0\n").IsNAK);
         }
     
