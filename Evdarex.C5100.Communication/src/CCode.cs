@@ -151,7 +151,7 @@ namespace Evdarex.C5100.Communication
         {
             get
             {
-                if (_data[0] == 0x06
+                if (_data[0] == ACK
                     && Convert.ToChar(_data[1]) == '0'
                     &&Convert.ToChar(_data[2]) == 'B')
                 {
