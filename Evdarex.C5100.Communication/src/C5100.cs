@@ -138,7 +138,7 @@ namespace Evdarex.C5100.Communication
 			{
 				Response resp = SendAndRead(cmd);
 				// A NAK means the device answered and its debug messages are already on.
-				if (resp != null && (resp.IsNAK || resp.Parse() && resp.Command == 0))
+				if (resp != null && (resp.IsNAK || resp.Parse() && resp.Command == (int)C5100Command.EnableDebugMessage))
 				{
 					return true;
 				}
@@ -160,7 +160,7 @@ namespace Evdarex.C5100.Communication
 			if (cmd.CommandBytes != null)
 			{
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 105)
+				if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.EnableSound)
 				{
 					return true;
 				}
@@ -181,7 +181,7 @@ namespace Evdarex.C5100.Communication
 			if (cmd.CommandBytes != null)
 			{
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 88)
+				if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.EnableEventLogging)
 				{
 					return true;
 				}
@@ -213,7 +213,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ReadAdapterCCode, index);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 3)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ReadAdapterCCode)
 			{
 				// One field packs two values: the tens part is the battery type and the ones digit
 				// is the resolution. 23 gives type 2 and resolution 3.
@@ -312,7 +312,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetFirmwareVersion);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 36)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetFirmwareVersion)
 			{
 				// The cached versions change only on success, and BootBlockVersion and
 				// FirmwareVersion read this cache.
@@ -335,7 +335,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ReadDisplayData);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 11)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ReadDisplayData)
 			{
 				// The two display lines come from the queue behind the command 11 response, put
 				// there by PollingProc. Each Read waits up to 5 x 500 ms. The method still returns
@@ -367,7 +367,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.SendKeyboardCommand, (int)key);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 6)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SendKeyboardCommand)
 			{
 				return true;
 			}
@@ -387,7 +387,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.SetStationDataLogging, Convert.ToInt16(enable));
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 20)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetStationDataLogging)
 			{
 				return true;
 			}
@@ -406,7 +406,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.EnableStream, Convert.ToInt16(enable));
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 79)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.EnableStream)
 			{
 				return true;
 			}
@@ -436,7 +436,7 @@ namespace Evdarex.C5100.Communication
 
 			Command cmd = new Command(C5100Command.SetAdapterCCode, index, ccode);
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 4)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetAdapterCCode)
 			{
 				return true;
 			}
@@ -455,7 +455,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ResetStation);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 34)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ResetStation)
 			{
 				return true;
 			}
@@ -473,7 +473,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ResetUnit);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 33)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ResetUnit)
 			{
 				return true;
 			}
@@ -489,7 +489,7 @@ namespace Evdarex.C5100.Communication
 		{
 			Command cmd = new Command(C5100Command.ReadActiveCCode);
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 8)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ReadActiveCCode)
 			{
 				CCodeIndex = Convert.ToInt16(resp.Fields[1]);
 				return true;
@@ -508,7 +508,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.SetActiveCCode, CCodeIndex);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 7)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetActiveCCode)
 			{
 				return true;
 			}
@@ -529,7 +529,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetStationStatus, e);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 9)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetStationStatus)
 			{
             try
             {
@@ -558,7 +558,7 @@ namespace Evdarex.C5100.Communication
 		{
 			Command cmd = new Command(C5100Command.GetTestResult);
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 106)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetTestResult)
 			{
 				testType = Convert.ToInt32(resp.Fields[2]);
 				testResult = Convert.ToInt32(resp.Fields[3]);
@@ -584,7 +584,7 @@ namespace Evdarex.C5100.Communication
 
 			Command cmd = new Command(C5100Command.GetQuickSortRange);
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 108)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetQuickSortRange)
 			{
 				// Fields after the command code come in id, min, max triples, and the last field
 				// is not read. With 8 fields, n is 1 and 4, giving two ranges, and stops at 7. A
@@ -613,7 +613,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.SetTime, time);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 10)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetTime)
 			{
 				return true;
 			}
@@ -639,7 +639,7 @@ namespace Evdarex.C5100.Communication
 				string replaceString = parameter.Replace(',', CEDILLA);
 				Command cmd = new Command(C5100Command.SetAnalyzerString, (int)index, replaceString);
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 99)
+				if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetAnalyzerString)
 				{
 					return true;
 				}
@@ -659,7 +659,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetBatteryReadyStatus);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 21)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetBatteryReadyStatus)
 			{
 				status = Convert.ToInt16(resp.Fields[1]);
 				return true;
@@ -678,7 +678,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetBatteryPresentStatus);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 22)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetBatteryPresentStatus)
 			{
 				// The value is cast without checking that it is defined in BatteryStatus.
 				int s = Convert.ToInt16(resp.Fields[1]);
@@ -700,7 +700,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetAvailableAdapterSetups);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 23)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetAvailableAdapterSetups)
 			{
 				result = Convert.ToInt16(resp.Fields[1]);
 				return true;
@@ -721,7 +721,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetAdapterPresentStatus);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 24)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetAdapterPresentStatus)
 			{
 				status = Convert.ToInt16(resp.Fields[1]);
 				return true;
@@ -737,7 +737,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ReadAdapterCCodeName, index);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 39)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ReadAdapterCCodeName)
 			{
 				name = resp.Fields[1];
 				return true;
@@ -757,7 +757,7 @@ namespace Evdarex.C5100.Communication
 		{
 			Command cmd = new Command(C5100Command.ForceRemoveAdapter, (int)mode);
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 75)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ForceRemoveAdapter)
 			{
 				return true;
 			}
@@ -776,7 +776,7 @@ namespace Evdarex.C5100.Communication
 		{
 			Command cmd = new Command(C5100Command.ForceRemoveBattery, (int)mode);
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 76)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ForceRemoveBattery)
 			{
 				return true;
 			}
@@ -795,7 +795,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ForceEndStep);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 77)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ForceEndStep)
 			{
 				return true;
 			}
@@ -814,7 +814,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.ForceGotoFinishStep);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 78)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.ForceGotoFinishStep)
 			{
 				return true;
 			}
@@ -852,7 +852,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetAnalyzerString, (int)index);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 98)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetAnalyzerString)
 			{
 				string receivedStr = resp.Fields[1];
 				//replace the cedil string back to comma.
@@ -867,7 +867,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.GetReportStatus);
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 60)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetReportStatus)
 			{
 				return true;
 			}
@@ -883,7 +883,7 @@ namespace Evdarex.C5100.Communication
 			{
 				Command cmd = new Command(C5100Command.SetPrintMode, Convert.ToInt16(printMode));
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 101)
+				if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetPrintMode)
 				{
 					return true;
 				}
@@ -900,7 +900,7 @@ namespace Evdarex.C5100.Communication
             Command cmd = new Command(C5100Command.GetPrinterStatus);
 
             Response resp = SendAndRead(cmd);
-            if (resp != null && resp.Parse() && resp.Command == 102)
+            if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetPrinterStatus)
             {
                // Status and error code come back as hex. Parse errors are logged and give false.
                status = Convert.ToInt16(resp.Fields[1], 16);
@@ -922,7 +922,7 @@ namespace Evdarex.C5100.Communication
 			Command cmd = new Command(C5100Command.PrintReceipt, Convert.ToInt16(mode));
 
 			Response resp = SendAndRead(cmd);
-			if (resp != null && resp.Parse() && resp.Command == 103)
+			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.PrintReceipt)
 			{
 				return true;
 			}
@@ -1190,7 +1190,7 @@ namespace Evdarex.C5100.Communication
 				strCommand = string.Format("1");
 				Command cmd = new Command(C5100Command.GetQSMSModelCapacity, strCommand);
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 114)
+				if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetQSMSModelCapacity)
 				{
 					capacity = Convert.ToInt16(resp.Fields[1]);
 					return true;
@@ -1211,7 +1211,7 @@ namespace Evdarex.C5100.Communication
             strCommand = string.Format("{0},{1}", station.ToString(), index.ToString());
             Command cmd = new Command(C5100Command.GetQSMSMatrix, strCommand);
             Response resp = SendAndRead(cmd);
-            if (resp != null && resp.Parse() && resp.Command == 220)
+            if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetQSMSMatrix)
             {
                // If the caller passes null, a new object is created and handed back through the
                // ref argument.
@@ -1281,7 +1281,7 @@ namespace Evdarex.C5100.Communication
 
             Command cmd = new Command(C5100Command.SetQSMSMatrix, strCommand);
             Response resp = SendAndRead(cmd);
-            if (resp != null && resp.Parse() && resp.Command == 221)
+            if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetQSMSMatrix)
             {
                return true;
             }
@@ -1301,7 +1301,7 @@ namespace Evdarex.C5100.Communication
 			    strCommand = string.Format("{0},{1}", station.ToString(), index.ToString());
                 Command cmd = new Command(C5100Command.RemoveQSMSMatrix, strCommand);
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 219)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.RemoveQSMSMatrix)
                 {
                     return true;
                 }
@@ -1319,7 +1319,7 @@ namespace Evdarex.C5100.Communication
 			{
 				Command cmd = new Command(C5100Command.InitializeQBProfileTest, "");
 				Response resp = SendAndRead(cmd);
-				if (resp != null && resp.Parse() && resp.Command == 210)
+				if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.InitializeQBProfileTest)
 				{
 					return true;
 				}
@@ -1337,7 +1337,7 @@ namespace Evdarex.C5100.Communication
             {
                 Command cmd = new Command(C5100Command.GetImpedanceData, "");
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 212)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetImpedanceData)
                 {
                     impedance = "";
                     // Field 0 and the last field are skipped, and every value gets a trailing
@@ -1364,7 +1364,7 @@ namespace Evdarex.C5100.Communication
                 strCommand = string.Format("{0}", index.ToString());
                 Command cmd = new Command(C5100Command.GetQBPTData, strCommand);
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 211)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetQBPTData)
                 {
                     data = "";
                     // Field 0 and the last field are skipped, and every value gets a trailing
@@ -1389,7 +1389,7 @@ namespace Evdarex.C5100.Communication
             {
                 Command cmd = new Command(C5100Command.GetDischargeTime, "");
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 213)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetDischargeTime)
                 {
                     // Convert.ToInt16 throws on values over 32767. That is logged and gives false.
                     t = Convert.ToInt16(resp.Fields[1]);
@@ -1409,7 +1409,7 @@ namespace Evdarex.C5100.Communication
             {
                 Command cmd = new Command(C5100Command.GetChargeLog, "");
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 214)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetChargeLog)
                 {
                     // The three log fields are joined with commas, with no trailing comma.
                     data = string.Format("{0},{1},{2}", resp.Fields[1], resp.Fields[2], resp.Fields[3]);
@@ -1431,7 +1431,7 @@ namespace Evdarex.C5100.Communication
                 strCommand = string.Format("{0},{1}", frequency.ToString(), amplitude.ToString());
                 Command cmd = new Command(C5100Command.SetFrequency, strCommand);
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 254)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.SetFrequency)
                 {
                     return true;
                 }
@@ -1451,7 +1451,7 @@ namespace Evdarex.C5100.Communication
                 strCommand = string.Format("1");
                 Command cmd = new Command(C5100Command.StartProfileTest, strCommand);
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 215)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.StartProfileTest)
                 {
                     return true;
                 }
@@ -1473,7 +1473,7 @@ namespace Evdarex.C5100.Communication
                 // is acknowledged with the same code, 215.
                 Command cmd = new Command(C5100Command.StartProfileTest, strCommand);
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 215)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.StartProfileTest)
                 {
                     return true;
                 }
@@ -1495,7 +1495,7 @@ namespace Evdarex.C5100.Communication
                 strCommand = port.ToString();
                 Command cmd = new Command(C5100Command.StartFirmwareDownload, strCommand);
                 Response resp = SendAndRead(cmd);
-                if (resp != null && resp.Parse() && resp.Command == 28)
+                if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.StartFirmwareDownload)
                 {
                     return true;
                 }
