@@ -1144,25 +1144,23 @@ namespace Evdarex.C5100.Communication
 			// value is missing, GetValue returns null and ToString throws a
 			// NullReferenceException, which is logged. A nonnumeric value is ignored and the
 			// default is kept.
-			RegistryKey rk1 = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Evdarex\BatteryStore");
-			String result = "CmdTimeout";
-			if (rk1 != null)
+			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Evdarex\BatteryStore");
+			String valueName = "CmdTimeout";
+			if (key != null)
 			{
 				try
 				{
-					String tmp = rk1.GetValue(result).ToString();
-					int registry = Convert.ToInt32(tmp);
-					_timeoutMS = registry;
+					_timeoutMS = Convert.ToInt32(key.GetValue(valueName).ToString());
 				}
 				catch (NullReferenceException)
 				{
-					log.Debug(String.Format("Registry key {0} not found", result));
+					log.Debug(String.Format("Registry key {0} not found", valueName));
 				}
 				catch (Exception)
 				{
 
 				}
-				rk1.Close();
+				key.Close();
 			}
 		}
 
