@@ -217,10 +217,10 @@ namespace Evdarex.C5100.Communication
 			{
 				// One field packs two values: the tens part is the battery type and the ones digit
 				// is the resolution. 23 gives type 2 and resolution 3.
-				int batteryType = Convert.ToInt16(resp.Fields[1]);
+				int typeAndResolution = Convert.ToInt16(resp.Fields[1]);
 
-				ccode.BatteryType = batteryType / 10;
-				ccode.Resolution = batteryType % 10;
+				ccode.BatteryType = typeAndResolution / 10;
+				ccode.Resolution = typeAndResolution % 10;
 
 				// The field layout depends on the battery type. SLA and LiIon carry 16 fields
 				// after the code, NiCd and NiMH carry 19. A type not listed throws, even though
@@ -524,9 +524,9 @@ namespace Evdarex.C5100.Communication
 		public bool GetStationStatus(ref StationStatus status)
 		{
 			// The command's argument is always "1".
-			string e = String.Format("{0}", "1");
+			string parameter = String.Format("{0}", "1");
 
-			Command cmd = new Command(C5100Command.GetStationStatus, e);
+			Command cmd = new Command(C5100Command.GetStationStatus, parameter);
 
 			Response resp = SendAndRead(cmd);
 			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetStationStatus)
@@ -681,8 +681,7 @@ namespace Evdarex.C5100.Communication
 			if (resp != null && resp.Parse() && resp.Command == (int)C5100Command.GetBatteryPresentStatus)
 			{
 				// The value is cast without checking that it is defined in BatteryStatus.
-				int s = Convert.ToInt16(resp.Fields[1]);
-				status = (BatteryStatus)s;
+				status = (BatteryStatus)Convert.ToInt16(resp.Fields[1]);
 				return true;
 			}
 			return false;
