@@ -14,7 +14,6 @@ namespace Evdarex.C5100.Communication
         public static byte GetCRC(ArrayList data)
         {
             byte crc = 0;
-            int dataLen = data.Count;
 
             foreach (byte dataByte in data)
             {
