@@ -174,7 +174,7 @@ namespace Evdarex.C5100.Communication
                 case C5100Command.SetTime:
                     // With only an int, SetTime sends the PC's current local time and ignores the
                     // parameter; the DateTime constructor sends a chosen time.
-                    return GetTimeCommand(cmd);
+                    return SetCurrentTimeCommand(cmd);
 
                 default:
                     throw NotImplemented(cmd);
@@ -313,7 +313,7 @@ namespace Evdarex.C5100.Communication
             return Complete(data);
         }
 
-        private byte[] GetTimeCommand(C5100Command cmd)
+        private byte[] SetCurrentTimeCommand(C5100Command cmd)
         {
             DateTime now = DateTime.Now;
             ArrayList data = new ArrayList();
