@@ -203,8 +203,7 @@ namespace Evdarex.C5100.Communication
         {
             if (_data != null)
             {
-                string c = System.BitConverter.ToString(_data);
-                return c;
+                return System.BitConverter.ToString(_data);
             }
             else
             {
