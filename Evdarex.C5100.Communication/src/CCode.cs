@@ -25,7 +25,7 @@ namespace Evdarex.C5100.Communication
         public Int32 NegSlope;
 
         public Int32 MaxChargeVoltage_Idx = -1;
-        public Int32 MaxStandyVoltage_Idx = -1;
+        public Int32 MaxStandbyVoltage_Idx = -1;
         public Int32 EndofCharge_Idx = -1;
         public Int32 EndDischargeVoltage_Idx = -1;
 
@@ -39,7 +39,7 @@ namespace Evdarex.C5100.Communication
             {
                 try
                 {
-                    return GetCellVolage((BatteryTypes)BatteryType) * Cells;
+                    return GetCellVoltage((BatteryTypes)BatteryType) * Cells;
                 }
                 catch(Exception ex)
                 {
@@ -50,7 +50,7 @@ namespace Evdarex.C5100.Communication
         }
 
         public Int32 MaxChargeVoltage_mV;
-        public Int32 MaxStandyVoltage_mV;        
+        public Int32 MaxStandbyVoltage_mV;        
         public Int32 EndofCharge_mV;
         public Int32 EndDischargeVoltage_mV;
         public Int32 EndReconditionVoltage;
@@ -77,9 +77,9 @@ namespace Evdarex.C5100.Communication
         /// <summary>
         /// Nominal volts per cell by chemistry; any other value throws.
         /// </summary>
-        public double GetCellVolage(BatteryTypes bat)
+        public double GetCellVoltage(BatteryTypes bat)
         {
-            switch ((BatteryTypes)bat)
+            switch (bat)
             {
                 case BatteryTypes.NiMH:
                 case BatteryTypes.NiCd:
@@ -103,7 +103,7 @@ namespace Evdarex.C5100.Communication
             log.Info("CapacityOffset =" + CapacityOffset);
             log.Info("TempLowSetpt =" + TempLowSetpt);
             log.Info("TempHighSetpt =" + TempHighSetpt);
-            log.Info("MaxStandyVoltage_mV =" + MaxStandyVoltage_mV);
+            log.Info("MaxStandyVoltage_mV =" + MaxStandbyVoltage_mV);
             log.Info("MaxChargeVoltage_mV =" + MaxChargeVoltage_mV);
             log.Info("EndofCharge_mV =" + EndofCharge_mV);
             log.Info("EndDischargeVoltage_mV =" + EndDischargeVoltage_mV);
@@ -147,11 +147,11 @@ namespace Evdarex.C5100.Communication
         /// ACK followed by the characters "0B", that is command 11. Needs at least three bytes of
         /// data.
         /// </summary>
-        public bool IsCommand11
+        public bool IsReadDisplayData
         {
             get
             {
-                if (_data[0] == 0x06
+                if (_data[0] == ACK
                     && Convert.ToChar(_data[1]) == '0'
                     &&Convert.ToChar(_data[2]) == 'B')
                 {
@@ -203,8 +203,7 @@ namespace Evdarex.C5100.Communication
         {
             if (_data != null)
             {
-                string c = System.BitConverter.ToString(_data);
-                return c;
+                return System.BitConverter.ToString(_data);
             }
             else
             {
@@ -367,7 +366,7 @@ namespace Evdarex.C5100.Communication
                                     DeclaringType);
     }
 
-    public class QuickSort2
+    public class QuickSortRange
     {
         public int CellCount = 1;
         public int MinmAh = 500; // 500mah
@@ -375,7 +374,7 @@ namespace Evdarex.C5100.Communication
         /// <summary>
         /// This is the only constructor, so the initial values above are always replaced.
         /// </summary>
-        public QuickSort2(int cell, int min, int max)
+        public QuickSortRange(int cell, int min, int max)
         {
             CellCount = cell;
             MinmAh = min;
