@@ -3,8 +3,8 @@ using System.Windows.Forms;
 
 namespace C1.Win.C1InputPanel
 {
-    // The types that only the style sets (C1.Win.C1InputPanel.4.cs), the element interaction handlers
-    // (C1.Win.C1InputPanel.4.dll.cs, PanelInteractionHandler.cs) and FontsInfo.cs use. Nothing in the
+    // The types that only the style sets (StyleSets.cs), the element interaction handlers
+    // (InputElementBehavior.cs, PanelInteractionHandler.cs) and FontsInfo.cs use. Nothing in the
     // library creates those classes, so these hold their state and do nothing more.
     internal class InputStyle
     {
