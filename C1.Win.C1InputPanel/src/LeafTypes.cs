@@ -8,7 +8,7 @@ namespace C1.Win.C1InputPanel
     // library creates those classes, so these hold their state and do nothing more.
     internal class InputStyle
     {
-        internal void a()
+        internal void OnChanged()
         {
         }
     }
@@ -53,7 +53,7 @@ namespace C1.Win.C1InputPanel
     internal class InputPanelControl
     {
         internal void HidePanel() { }
-        internal C1.Framework.s.ActivityRecord GetLastStroke() { return null; }
+        internal C1.Framework.Gestures.ActivityRecord GetLastStroke() { return null; }
         internal void SetCancelGesture(bool cancel) { }
         internal void ClearAll() { }
         internal void SetWordGesture(bool word) { }

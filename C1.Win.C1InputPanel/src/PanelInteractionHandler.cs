@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using C1.Framework.s;
+using C1.Framework.Gestures;
 namespace C1.Win.C1InputPanel
 {
 	#region PanelInteractionHandler

@@ -8,7 +8,7 @@ namespace C1.Win.C1InputPanel {
         private static int brushCount;
         private InputStyle owner;
         private System.Drawing.Color[] colors;
-        private C1.Win.C1Themes.Shared.f[] themeBrushes;
+        private C1.Win.C1Themes.Shared.ThemeBrush[] themeBrushes;
         private System.Drawing.Brush[] brushes;
         static StyleBrushSet() {
             brushNames = System.Enum.GetNames(typeof(StyleBrush));
@@ -17,13 +17,13 @@ namespace C1.Win.C1InputPanel {
         internal StyleBrushSet(InputStyle style) {
             owner = style;
             this.colors = new System.Drawing.Color[brushCount];
-            themeBrushes = new C1.Win.C1Themes.Shared.f[brushCount];
+            themeBrushes = new C1.Win.C1Themes.Shared.ThemeBrush[brushCount];
             brushes = new System.Drawing.Brush[brushCount];
         }
-        internal C1.Framework.ah a(StyleBrush styleBrush) {
+        internal C1.Framework.IBrushSource GetBrushSource(StyleBrush styleBrush) {
             return new StyleBrushSet.BrushSource(this, styleBrush);
         }
-        internal C1.Framework.ah a(StyleBrush styleBrush, System.Drawing.Rectangle bounds) {
+        internal C1.Framework.IBrushSource GetBrushSource(StyleBrush styleBrush, System.Drawing.Rectangle bounds) {
             return new StyleBrushSet.BrushSource(this, styleBrush, bounds);
         }
         /// <summary>
@@ -40,7 +40,7 @@ namespace C1.Win.C1InputPanel {
                     brushes[index] = null;
                     oldBrush.Dispose();
                 }
-                owner.a();
+                owner.OnChanged();
             }
         }
         /// <summary>
@@ -61,16 +61,16 @@ namespace C1.Win.C1InputPanel {
                 if (oldBrush != null) {
                     oldBrush.Dispose();
                 }
-                owner.a();
+                owner.OnChanged();
             }
         }
         /// <summary>
         /// A theme brush replaces both the colour and any cached brush in the slot. Unlike the
         /// public setters, this does not skip slot 0.
         /// </summary>
-        internal void a(StyleBrush styleBrush, C1.Win.C1Themes.Shared.f themeBrush) {
+        internal void SetThemeBrush(StyleBrush styleBrush, C1.Win.C1Themes.Shared.ThemeBrush themeBrush) {
             int index = (int)styleBrush;
-            if (!C1.Win.C1Themes.Shared.f.a(themeBrushes[index], themeBrush)) {
+            if (!C1.Win.C1Themes.Shared.ThemeBrush.AreEqual(themeBrushes[index], themeBrush)) {
                 ref System.Drawing.Color color = ref this.colors[index];
                 color = System.Drawing.Color.Empty;
                 System.Drawing.Brush oldBrush = brushes[index];
@@ -79,13 +79,13 @@ namespace C1.Win.C1InputPanel {
                     oldBrush.Dispose();
                 }
                 themeBrushes[index] = themeBrush;
-                owner.a();
+                owner.OnChanged();
             }
         }
         internal System.Drawing.Color GetColorAt(int index) {
             return this.colors[index];
         }
-        internal C1.Win.C1Themes.Shared.f GetThemeBrushAt(int index) {
+        internal C1.Win.C1Themes.Shared.ThemeBrush GetThemeBrushAt(int index) {
             return themeBrushes[index];
         }
         internal System.Drawing.Brush GetBrushAt(int index) {
@@ -95,9 +95,9 @@ namespace C1.Win.C1InputPanel {
             brushes[index] = brush;
         }
         /// <summary>
-        /// Clears every slot from 1 upward, disposing cached brushes. This does not call owner.a().
+        /// Clears every slot from 1 upward, disposing cached brushes. This does not call owner.OnChanged().
         /// </summary>
-        internal void a() {
+        internal void Clear() {
             for (int index = 1; index < brushCount; index++) {
                 ref System.Drawing.Color color = ref this.colors[index];
                 color = System.Drawing.Color.Empty;
@@ -113,7 +113,7 @@ namespace C1.Win.C1InputPanel {
         /// Resolves a style brush slot when drawing. It checks, in order, an explicit brush, then a
         /// solid brush made from the colour, then the theme brush.
         /// </summary>
-        private class BrushSource : C1.Framework.ah {
+        private class BrushSource : C1.Framework.IBrushSource {
             private StyleBrushSet owner;
             private System.Drawing.Rectangle bounds;
             private int index;
@@ -126,17 +126,16 @@ namespace C1.Win.C1InputPanel {
                 index = (int)styleBrush;
                 bounds = brushBounds;
             }
-            [System.Runtime.CompilerServices.SpecialName]
-            public bool a() {
-                C1.Win.C1Themes.Shared.f themeBrush = owner.GetThemeBrushAt(index);
-                return themeBrush != null && themeBrush.c();
+            public bool DependsOnBounds() {
+                C1.Win.C1Themes.Shared.ThemeBrush themeBrush = owner.GetThemeBrushAt(index);
+                return themeBrush != null && themeBrush.DependsOnBounds();
             }
             /// <summary>
-            /// Brushes built from a colour, or from a theme brush whose c() is false, are stored
-            /// back in the set and reused. When c() is true, a new brush is built from the
+            /// Brushes built from a colour, or from a theme brush whose DependsOnBounds() is false, are
+            /// stored back in the set and reused. When it is true, a new brush is built from the
             /// rectangle on each call and is not cached, so the caller owns it.
             /// </summary>
-            public System.Drawing.Brush a(System.Drawing.Rectangle rect) {
+            public System.Drawing.Brush GetBrush(System.Drawing.Rectangle rect) {
                 System.Drawing.Brush brush = owner.GetBrushAt(index);
                 if (brush != null) {
                     return brush;
@@ -147,10 +146,10 @@ namespace C1.Win.C1InputPanel {
                     owner.SetBrushAt(index, brush);
                     return brush;
                 }
-                C1.Win.C1Themes.Shared.f themeBrush = owner.GetThemeBrushAt(index);
+                C1.Win.C1Themes.Shared.ThemeBrush themeBrush = owner.GetThemeBrushAt(index);
                 if (themeBrush != null) {
-                    if (!themeBrush.c()) {
-                        brush = themeBrush.a(System.Drawing.Rectangle.Empty);
+                    if (!themeBrush.DependsOnBounds()) {
+                        brush = themeBrush.GetBrush(System.Drawing.Rectangle.Empty);
                         owner.SetBrushAt(index, brush);
                         return brush;
                     }
@@ -162,22 +161,22 @@ namespace C1.Win.C1InputPanel {
                     // Grows the rectangle by one pixel on each side. For example, (10,10,20,5)
                     // becomes (9,9,22,7).
                     rect.Inflate(1, 1);
-                    return themeBrush.a(rect);
+                    return themeBrush.GetBrush(rect);
                 }
                 return null;
             }
             /// <summary>
-            /// Falls back to the colour of a theme brush only when the theme brush is an e. Any
+            /// Falls back to the colour of a theme brush only when it is a ThemeColorBrush. Any
             /// other theme brush yields Color.Empty.
             /// </summary>
-            public System.Drawing.Color b() {
+            public System.Drawing.Color GetColor() {
                 System.Drawing.Color color = owner.GetColorAt(index);
                 if (!color.IsEmpty) {
                     return color;
                 }
-                C1.Win.C1Themes.Shared.e themeColorBrush = owner.GetThemeBrushAt(index) as C1.Win.C1Themes.Shared.e;
+                C1.Win.C1Themes.Shared.ThemeColorBrush themeColorBrush = owner.GetThemeBrushAt(index) as C1.Win.C1Themes.Shared.ThemeColorBrush;
                 if (themeColorBrush != null) {
-                    return themeColorBrush.b();
+                    return themeColorBrush.GetColor();
                 }
                 return System.Drawing.Color.Empty;
             }
@@ -213,7 +212,7 @@ namespace C1.Win.C1InputPanel {
                         brushes[index] = null;
                         oldBrush.Dispose();
                     }
-                    owner.a();
+                    owner.OnChanged();
                 }
             }
         }
@@ -233,10 +232,10 @@ namespace C1.Win.C1InputPanel {
             }
             return brush;
         }
-        internal C1.Framework.ah a(StyleColor styleColor) {
+        internal C1.Framework.IBrushSource GetColorSource(StyleColor styleColor) {
             return new StyleColorSet.ColorSource(this, styleColor);
         }
-        internal void a() {
+        internal void Clear() {
             for (int index = 1; index < colorCount; index++) {
                 ref System.Drawing.Color color = ref this.colors[index];
                 color = System.Drawing.Color.Empty;
@@ -247,21 +246,20 @@ namespace C1.Win.C1InputPanel {
                 }
             }
         }
-        private class ColorSource : C1.Framework.ah {
+        private class ColorSource : C1.Framework.IBrushSource {
             private StyleColorSet owner;
             private StyleColor styleColor;
             internal ColorSource(StyleColorSet colorSet, StyleColor color) {
                 owner = colorSet;
                 styleColor = color;
             }
-            [System.Runtime.CompilerServices.SpecialName]
-            public bool a() {
+            public bool DependsOnBounds() {
                 return false;
             }
-            public System.Drawing.Brush a(System.Drawing.Rectangle rect) {
+            public System.Drawing.Brush GetBrush(System.Drawing.Rectangle rect) {
                 return owner.GetBrush(styleColor);
             }
-            public System.Drawing.Color b() {
+            public System.Drawing.Color GetColor() {
                 return owner[styleColor];
             }
         }
@@ -292,11 +290,11 @@ namespace C1.Win.C1InputPanel {
                 }
                 if (this.values[index] != value && index > 0) {
                     this.values[index] = value;
-                    owner.a();
+                    owner.OnChanged();
                 }
             }
         }
-        internal void a() {
+        internal void Clear() {
             System.Array.Clear(this.values, 0, constCount);
         }
     }
@@ -322,11 +320,11 @@ namespace C1.Win.C1InputPanel {
                 // Slot 0 is never written.
                 if (this.flags[index] != value && index > 0) {
                     this.flags[index] = value;
-                    owner.a();
+                    owner.OnChanged();
                 }
             }
         }
-        internal void a() {
+        internal void Clear() {
             this.flags.SetAll(false);
         }
     }
@@ -349,7 +347,7 @@ namespace C1.Win.C1InputPanel {
                 return deltas[(int)styleFont];
             }
         }
-        internal void a() {
+        internal void Reset() {
             for (int index = 0; index < fontCount; index++) {
                 deltas[index].Reset();
             }
@@ -396,7 +394,7 @@ namespace C1.Win.C1InputPanel {
         internal StyleFontDelta(InputStyle style) {
             owner = style;
         }
-        internal bool c() {
+        internal bool IsEmpty() {
             return flags == StyleFontDelta.DeltaFlags.None;
         }
         public System.Drawing.Font SpecificFont {
@@ -679,7 +677,7 @@ namespace C1.Win.C1InputPanel {
                 this.maxSize = float.NaN;
                 this.sizeFactor = 1f;
                 this.sizeDelta = 0f;
-                owner.a();
+                owner.OnChanged();
             }
         }
         private void SetFlag(StyleFontDelta.DeltaFlags flag, bool value) {
@@ -701,7 +699,7 @@ namespace C1.Win.C1InputPanel {
         }
         private void OnChanged() {
             this.ClearCache();
-            owner.a();
+            owner.OnChanged();
         }
         /// <summary>
         /// Keeps underline and strikeout, and tries regular, italic, bold and bold italic in that
@@ -800,7 +798,7 @@ namespace C1.Win.C1InputPanel {
                     if (ownedOld) {
                         oldImage.Dispose();
                     }
-                    owner.a();
+                    owner.OnChanged();
                 }
             }
         }
@@ -860,9 +858,9 @@ namespace C1.Win.C1InputPanel {
         }
         /// <summary>
         /// Clears every glyph from slot 1 upward, disposing only the images the set owns along with
-        /// all cached coloured images. Unlike Update, this does not call owner.a().
+        /// all cached coloured images. Unlike Update, this does not call owner.OnChanged().
         /// </summary>
-        internal void b() {
+        internal void Clear() {
             if (this.coloredCache.Count > 0) {
                 this.ClearColoredCache();
             }

@@ -59,15 +59,15 @@ namespace C1.Framework
         public void SetTextFillColor(Color color) { _textFillColor = color; }
     }
 
-    public interface ah
+    public interface IBrushSource
     {
-        bool a();
-        Brush a(Rectangle bounds);
-        Color b();
+        bool DependsOnBounds();
+        Brush GetBrush(Rectangle bounds);
+        Color GetColor();
     }
 }
 
-namespace C1.Framework.s
+namespace C1.Framework.Gestures
 {
     public class ActivityRecord
     {
@@ -99,29 +99,29 @@ namespace C1.Drawing
 namespace C1.Win.C1Themes.Shared
 {
     // A theme brush: a solid colour here.
-    public class f
+    public class ThemeBrush
     {
         protected Color color;
 
-        public static bool a(f x, f y)
+        public static bool AreEqual(ThemeBrush x, ThemeBrush y)
         {
             return ReferenceEquals(x, y) || (x != null && y != null && x.color == y.color);
         }
 
-        public bool c()
+        public bool DependsOnBounds()
         {
             return false;
         }
 
-        public Brush a(Rectangle bounds)
+        public Brush GetBrush(Rectangle bounds)
         {
             return new SolidBrush(color);
         }
     }
 
-    public class e : f
+    public class ThemeColorBrush : ThemeBrush
     {
-        public Color b()
+        public Color GetColor()
         {
             return color;
         }
