@@ -50,12 +50,11 @@ namespace C1.Win.C1InputPanel {
         public void SetBrush(StyleBrush styleBrush, System.Drawing.Brush brush) {
             int index = (int)styleBrush;
             System.Drawing.Brush oldBrush = brushes[index];
-            if ((object)oldBrush != (object)brush && index > 0) {
+            if (oldBrush != brush && index > 0) {
                 System.Drawing.SolidBrush solidBrush = brush as System.Drawing.SolidBrush;
-                ref System.Drawing.Color color = ref this.colors[index];
                 // The colour of a SolidBrush is mirrored so that colour queries still return a
                 // value. Other brush types leave the colour empty.
-                color = solidBrush != null ? solidBrush.Color : System.Drawing.Color.Empty;
+                this.colors[index] = solidBrush != null ? solidBrush.Color : System.Drawing.Color.Empty;
                 themeBrushes[index] = null;
                 brushes[index] = brush;
                 if (oldBrush != null) {
@@ -71,8 +70,7 @@ namespace C1.Win.C1InputPanel {
         internal void SetThemeBrush(StyleBrush styleBrush, C1.Win.C1Themes.Shared.ThemeBrush themeBrush) {
             int index = (int)styleBrush;
             if (!C1.Win.C1Themes.Shared.ThemeBrush.AreEqual(themeBrushes[index], themeBrush)) {
-                ref System.Drawing.Color color = ref this.colors[index];
-                color = System.Drawing.Color.Empty;
+                this.colors[index] = System.Drawing.Color.Empty;
                 System.Drawing.Brush oldBrush = brushes[index];
                 if (oldBrush != null) {
                     brushes[index] = null;
@@ -99,8 +97,7 @@ namespace C1.Win.C1InputPanel {
         /// </summary>
         internal void Clear() {
             for (int index = 1; index < brushCount; index++) {
-                ref System.Drawing.Color color = ref this.colors[index];
-                color = System.Drawing.Color.Empty;
+                this.colors[index] = System.Drawing.Color.Empty;
                 themeBrushes[index] = null;
                 System.Drawing.Brush oldBrush = brushes[index];
                 if (oldBrush != null) {
@@ -237,8 +234,7 @@ namespace C1.Win.C1InputPanel {
         }
         internal void Clear() {
             for (int index = 1; index < colorCount; index++) {
-                ref System.Drawing.Color color = ref this.colors[index];
-                color = System.Drawing.Color.Empty;
+                this.colors[index] = System.Drawing.Color.Empty;
                 System.Drawing.Brush oldBrush = brushes[index];
                 if (oldBrush != null) {
                     brushes[index] = null;
@@ -651,7 +647,7 @@ namespace C1.Win.C1InputPanel {
                 newStyle = GetAvailableStyle(family, newStyle);
             }
             // Charset 1 is GDI DEFAULT_CHARSET.
-            font = new System.Drawing.Font(family, emSize, newStyle, System.Drawing.GraphicsUnit.Point, (byte)1, false);
+            font = new System.Drawing.Font(family, emSize, newStyle, System.Drawing.GraphicsUnit.Point, 1, false);
             if (cachedBaseFont != null) {
                 fontCache.Add(baseFont, font);
             } else {
@@ -831,8 +827,7 @@ namespace C1.Win.C1InputPanel {
                     if (mask == null || this.maskFlipped[index] != flipRtl) {
                         int width = image.Width;
                         int height = image.Height;
-                        ref System.Drawing.Size maskSize = ref this.maskSizes[index];
-                        maskSize = new System.Drawing.Size(width, height);
+                        this.maskSizes[index] = new System.Drawing.Size(width, height);
                         mask = CreateMask(image, width, height, flipRtl);
                         masks[index] = mask;
                         this.maskFlipped[index] = flipRtl;
