@@ -10,15 +10,14 @@ namespace C1.Win.C1InputPanel
 {
 	internal class InputElementBehavior : InteractionBase
 	{
-		private InputPanelControl2 owner;
+		private InputElementHost owner;
 
-		internal InputElementBehavior(InputPanelControl2 owner)
+		internal InputElementBehavior(InputElementHost owner)
 		{
 			this.owner = owner;
 		}
 
-		[SpecialName]
-		internal InputPanelControl2 GetOwner()
+		internal InputElementHost GetOwner()
 		{
 			return this.owner;
 		}
@@ -26,8 +25,7 @@ namespace C1.Win.C1InputPanel
 		public override void OnDeactivated(EventArgs e)
 		{
 			// While the owner keeps focus, hot state and value stay as they are.
-			bool flag = !this.owner.HasFocus();
-			if (flag)
+			if (!this.owner.HasFocus())
 			{
 				this.SetHot(false);
 				this.owner.ApplyValue(this.owner.GetValue());
@@ -36,12 +34,10 @@ namespace C1.Win.C1InputPanel
 
 		public override void OnMouseUp(MouseEventArgs e)
 		{
-			bool flag = e.Button == MouseButtons.Left;
-			if (flag)
+			if (e.Button == MouseButtons.Left)
 			{
 				// Only an element pressed before the release clicks, checkable or not.
-				bool flag2 = this.IsPressed();
-				if (flag2)
+				if (this.IsPressed())
 				{
 					this.owner.SetClicked(true);
 					this.UpdateHotState();
@@ -51,19 +47,16 @@ namespace C1.Win.C1InputPanel
 
 		protected override void UpdateHotState()
 		{
-			bool flag = (this.owner.IsCheckable() || !this.owner.IsInteractive()) || this.owner.HasFocus();
-			if (flag)
+			if ((this.owner.IsCheckable() || !this.owner.IsInteractive()) || this.owner.HasFocus())
 			{
 				this.SetPressed(false);
-				bool flag2 = !this.owner.IsCheckable();
-				if (flag2)
+				if (!this.owner.IsCheckable())
 				{
 					this.SetHot(false);
 				}
 				this.owner.RaiseClick();
 				// Checked after RaiseClick, so hot state is never set again on a disposed host.
-				bool flag3 = (!this.owner.IsCheckable() && !this.owner.GetHostControl().IsDisposed);
-				if (flag3)
+				if (!this.owner.IsCheckable() && !this.owner.GetHostControl().IsDisposed)
 				{
 					this.SetHot(this.owner.HasFocus() || InputUtil.IsElementHot(this));
 				}
@@ -72,19 +65,16 @@ namespace C1.Win.C1InputPanel
 
 		protected override void ApplyFlagChanges(RefreshFlags flags)
 		{
-			bool flag = this.owner != null;
-			if (flag)
+			if (this.owner != null)
 			{
 				// The owner is updated and notified only when the pressed state disagrees with bit
 				// 1024 of the flags; bit 512 plays the same role for the hot state below.
-				bool flag2 = this.IsPressed() ^ (((int)flags & 1024) == 1024);
-				if (flag2)
+				if (this.IsPressed() ^ (((int)flags & 1024) == 1024))
 				{
 					this.owner.SetPressed(this.IsPressed());
 					this.owner.OnPressedChanged();
 				}
-				bool flag3 = this.IsHot() ^ (((int)flags & 512) == 512);
-				if (flag3)
+				if (this.IsHot() ^ (((int)flags & 512) == 512))
 				{
 					this.owner.SetHot(this.IsHot());
 					this.owner.OnHotChanged();

@@ -60,7 +60,7 @@ namespace C1.Win.C1InputPanel
         internal void UpdateWordGesture() { }
     }
 
-    internal class InputPanelControl2
+    internal class InputElementHost
     {
         private object _value;
         private readonly Control _host = new Control();
