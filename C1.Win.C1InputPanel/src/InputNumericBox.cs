@@ -241,7 +241,7 @@ namespace C1.Win.C1InputPanel
                         // either sign.
                         if (d > -7.9E+28 && d < 7.9E+28)
                             this.SetSafeValue(Convert.ToDecimal(d));
-                        else if (this.XInputNumericBox.XgcAllowOutOfRange())
+                        else if (this.XInputNumericBox.AllowOutOfRange())
                             this.Value = d < 0.0 ? Decimal.MinValue : Decimal.MaxValue;
                         else
                             this.ValueIsNull = true;
@@ -252,7 +252,7 @@ namespace C1.Win.C1InputPanel
                         // This is the same window as for double, written with float literals.
                         if (f > -7.9E+28F && f < 7.9E+28F)
                             this.SetSafeValue(Convert.ToDecimal(f));
-                        else if (this.XInputNumericBox.XgcAllowOutOfRange())
+                        else if (this.XInputNumericBox.AllowOutOfRange())
                             this.Value = f < 0.0 ? Decimal.MinValue : Decimal.MaxValue;
                         else
                             this.ValueIsNull = true;
@@ -272,7 +272,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         private void SetSafeValue(Decimal value)
         {
-            if (this.XInputNumericBox.XgcAllowOutOfRange() || value >= this.Minimum && value <= this.Maximum)
+            if (this.XInputNumericBox.AllowOutOfRange() || value >= this.Minimum && value <= this.Maximum)
                 this.Value = value;
             else
                 this.ValueIsNull = true;
@@ -706,7 +706,7 @@ namespace C1.Win.C1InputPanel
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Advanced)]
         public TextBox TextBox
         {
-            get { return this.XInputNumericBox.XTextBox; }
+            get { return this.XInputNumericBox.TextBox; }
         }
 
         internal override void RaiseTextChanged()
@@ -736,7 +736,7 @@ namespace C1.Win.C1InputPanel
                 this.ValueChanged(this, e);
         }
 
-        internal void XvxValueChanged()
+        internal void RaiseValueChanged()
         {
             if (!this.IsDisposed)
             {
@@ -767,7 +767,7 @@ namespace C1.Win.C1InputPanel
                 this.PrepareNumberFormat(this, e);
         }
 
-        internal void XvxPrepareNumberFormat()
+        internal void RaisePrepareNumberFormat()
         {
             // The event carries the current NumberFormat, so handlers can change it before it is
             // used.
@@ -795,7 +795,7 @@ namespace C1.Win.C1InputPanel
                 this.FormatChanged(this, e);
         }
 
-        internal void XvxFormatChanged()
+        internal void RaiseFormatChanged()
         {
             if (!this.IsDisposed)
                 this.OnFormatChanged(EventArgs.Empty);
@@ -825,7 +825,7 @@ namespace C1.Win.C1InputPanel
         /// The event is raised before the element's own spin handling, and not at all after
         /// disposal.
         /// </summary>
-        internal void XpSpinButtonClick(SpinButtonClickEventArgs e)
+        internal void RaiseSpinButtonClick(SpinButtonClickEventArgs e)
         {
             if (!this.IsDisposed)
                 this.OnSpinButtonClick(e);
@@ -840,7 +840,7 @@ namespace C1.Win.C1InputPanel
         {
             // The step happens only when InputUtil.CanClick allows it, so calling this in code
             // follows the same gate as a click.
-            if (InputUtil.CanClick(this)) this.XInputNumericBox.XgcUp();
+            if (InputUtil.CanClick(this)) this.XInputNumericBox.PerformUpButtonClick();
         }
 
         /// <summary>
@@ -849,7 +849,7 @@ namespace C1.Win.C1InputPanel
         public void DownButton()
         {
             // The same gate as UpButton applies before stepping down.
-            if (InputUtil.CanClick(this)) this.XInputNumericBox.XgcDown();
+            if (InputUtil.CanClick(this)) this.XInputNumericBox.PerformDownButtonClick();
         }
 
         #region implementation overrides: GetItemType, DefaultWidth, DefaultHeight, DefaultElementWidth, NotSetVerticalAlign, XInputNumericBox
@@ -890,7 +890,7 @@ namespace C1.Win.C1InputPanel
 
         internal override void UpdateReadOnly()
         {
-            this.XInputNumericBox.XgcTextBoxSetReadOnly(this.IsReadOnly);
+            this.XInputNumericBox.UpdateReadOnly(this.IsReadOnly);
         }
         #endregion
     }

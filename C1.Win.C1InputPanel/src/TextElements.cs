@@ -210,19 +210,19 @@ namespace C1.Win.C1InputPanel
             _owner = owner;
             control = _editor.Host;
             OutOfRangeErrorText = StaticStringsLoc.OutOfRange;
-            _editor.AddButton(true, DockStyle.Top, XgcUp, true);
-            _editor.AddButton(false, DockStyle.Bottom, XgcDown, true);
+            _editor.AddButton(true, DockStyle.Top, PerformUpButtonClick, true);
+            _editor.AddButton(false, DockStyle.Bottom, PerformDownButtonClick, true);
             Attach(_editor.TextBox);
             _editor.TextBox.TextChanged += delegate { OnTextChanged(); };
             _editor.TextBox.KeyDown += delegate(object sender, KeyEventArgs e)
             {
-                if (e.KeyCode == Keys.Up) XgcUp();
-                else if (e.KeyCode == Keys.Down) XgcDown();
+                if (e.KeyCode == Keys.Up) PerformUpButtonClick();
+                else if (e.KeyCode == Keys.Down) PerformDownButtonClick();
             };
             _editor.TextBox.Validating += delegate { Commit(); };
         }
 
-        internal TextBox XTextBox { get { return _editor.TextBox; } }
+        internal TextBox TextBox { get { return _editor.TextBox; } }
         internal string OutOfRangeErrorText { get; set; }
         internal decimal Minimum { get { return _minimum; } set { _minimum = value; } }
         internal decimal Maximum { get { return _maximum; } set { _maximum = value; } }
@@ -268,7 +268,7 @@ namespace C1.Win.C1InputPanel
             {
                 _format = value ?? string.Empty;
                 ShowValue();
-                _owner.XvxFormatChanged();
+                _owner.RaiseFormatChanged();
             }
         }
 
@@ -301,25 +301,25 @@ namespace C1.Win.C1InputPanel
             if (_negativePattern >= 0)
                 format.CurrencyNegativePattern = _negativePattern;
             _numberFormat = format;
-            _owner.XvxPrepareNumberFormat();
+            _owner.RaisePrepareNumberFormat();
         }
 
-        internal bool XgcAllowOutOfRange()
+        internal bool AllowOutOfRange()
         {
             return false;
         }
 
-        internal void XgcUp()
+        internal void PerformUpButtonClick()
         {
             Spin(1);
         }
 
-        internal void XgcDown()
+        internal void PerformDownButtonClick()
         {
             Spin(-1);
         }
 
-        internal void XgcTextBoxSetReadOnly(bool readOnly)
+        internal void UpdateReadOnly(bool readOnly)
         {
             _editor.TextBox.ReadOnly = readOnly;
             _editor.Buttons.Enabled = !readOnly;
@@ -333,7 +333,7 @@ namespace C1.Win.C1InputPanel
         private void Spin(int delta)
         {
             SpinButtonClickEventArgs e = new SpinButtonClickEventArgs(delta);
-            _owner.XpSpinButtonClick(e);
+            _owner.RaiseSpinButtonClick(e);
             if (e.Handled || _editor.TextBox.ReadOnly) return;
             decimal value = _valueIsNull ? _minimum : _value + delta * _increment;
             Value = Math.Min(_maximum, Math.Max(_minimum, value));
@@ -349,7 +349,7 @@ namespace C1.Win.C1InputPanel
         {
             if (showValue)
                 ShowValue();
-            _owner.XvxValueChanged();
+            _owner.RaiseValueChanged();
         }
 
         private bool IsIntegerFormat
