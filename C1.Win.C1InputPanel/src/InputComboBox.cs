@@ -48,7 +48,7 @@ namespace C1.Win.C1InputPanel
 		{
 			XInputElement = new XInputComboBox(this);
 			XInputElement.SetElementWidth(100);
-			((C1.Framework.XElement)XInputElement).SetWidth(100);
+			XInputElement.SetWidth(100);
 		}
 
 		internal override void CreateCollection()

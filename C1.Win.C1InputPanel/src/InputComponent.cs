@@ -1363,7 +1363,7 @@ namespace C1.Win.C1InputPanel
                     // the state before the change.
                     doResetElementHeight = EffectiveVerticalAlign == InputContentAlignment.Spread;
                 }
-                ((C1.Framework.LayoutElement)this.XInputElement).SetHeight(value);
+                this.XInputElement.SetHeight(value);
                 if (doResetElementHeight)
                     ResetElementHeight();
             }
@@ -1425,7 +1425,7 @@ namespace C1.Win.C1InputPanel
                 {
                     doResetElementWidth = EffectiveHorizontalAlign == InputContentAlignment.Spread;
                 }
-                ((C1.Framework.LayoutElement)this.XInputElement).SetWidth(value);
+                this.XInputElement.SetWidth(value);
                 if (doResetElementWidth)
                     ResetElementWidth();
             }

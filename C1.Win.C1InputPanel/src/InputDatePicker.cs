@@ -22,7 +22,7 @@ namespace C1.Win.C1InputPanel
             // The element width matches DefaultElementWidth and DefaultWidth, so a new picker
             // starts at 100 whether it is sized from the element or from the control.
             XInputElement.ReferenceWidth = 100;
-            ((ElementManager.Element)XInputElement).Width = 100;
+            XInputElement.Width = 100;
         }
 
         #region Load/Save

@@ -10,6 +10,7 @@ namespace C1.Win.C1InputPanel
         {
             internal int Width
             {
+                get { return width; }
                 set { SetWidth(value); }
             }
         }
@@ -149,16 +150,10 @@ namespace C1.Win.C1InputPanel
         internal bool IsNoDataDisabled() { return _noDataDisabled; }
         internal bool IsValidating() { return _validating; }
 
-        internal int WArrangeElement
+        internal int ElementWidth
         {
             get { return _elementWidth; }
             set { SetElementWidth(value); }
-        }
-
-        internal int HArrangeElement
-        {
-            get { return width; }
-            set { SetWidth(value); }
         }
 
         internal int ReferenceWidth

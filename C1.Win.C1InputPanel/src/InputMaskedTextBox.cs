@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Drawing.Design;
 using C1.Win.C1InputPanel.Localization;
-using PDFC1 = C1.Framework;
 
 #endregion
 
@@ -43,7 +42,7 @@ namespace C1.Win.C1InputPanel
 			// Element width and overall width both start at 100, matching DefaultElementWidth and
 			// DefaultWidth below.
 			this.XInputElement.SetElementWidth(100);
-			((PDFC1.XElement)this.XInputElement).SetWidth(100);
+			this.XInputElement.SetWidth(100);
 		}
 
 		// overrides of InputComponent

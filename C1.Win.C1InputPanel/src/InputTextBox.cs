@@ -35,8 +35,8 @@ namespace C1.Win.C1InputPanel
 		internal override void CreateElement()
 		{
             XInputElement = new XInputTextBox(this);
-			XInputElement.WArrangeElement = 100;
-			XInputElement.HArrangeElement = 100;
+			XInputElement.ElementWidth = 100;
+			XInputElement.Width = 100;
 		}
 
 		internal override void Load(XmlNode node)
