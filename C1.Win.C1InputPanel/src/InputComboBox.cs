@@ -526,9 +526,9 @@ namespace C1.Win.C1InputPanel
 							needCheck = false;
 						else
 						{
-							object item0 = listArray.GetValue(0);
-							if (item0 is string
-								|| item0 != null && item0.GetType().IsValueType)
+							object firstItem = listArray.GetValue(0);
+							if (firstItem is string
+								|| firstItem != null && firstItem.GetType().IsValueType)
 								needCheck = false;
 						}
 					}
@@ -791,9 +791,9 @@ namespace C1.Win.C1InputPanel
 			{
 				_items.Clear();
 				IList list = _listManager.List;
-				for (int ContextIndex = 0; ContextIndex < list.Count; ContextIndex++)
+				for (int i = 0; i < list.Count; i++)
 				{
-					_items.Add(new InputOption(this.GetItemText(list[ContextIndex])));
+					_items.Add(new InputOption(this.GetItemText(list[i])));
 				}
 				XInputElement.SuspendUpdate(false);
 				XInputComboBox.RecalcItems();
@@ -936,9 +936,9 @@ namespace C1.Win.C1InputPanel
 				{
 					// In mapped mode the text comes from the bound row, not from the element's
 					// display text.
-					int	splittedIndex = SelectedIndex;
-					if (splittedIndex >= 0)
-						result = GetItemText(_listManager.List[splittedIndex]);
+					int selectedIndex = SelectedIndex;
+					if (selectedIndex >= 0)
+						result = GetItemText(_listManager.List[selectedIndex]);
 				}
 				else
 					result = XInputComboBox.DisplayText;
