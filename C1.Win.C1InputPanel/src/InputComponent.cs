@@ -2227,7 +2227,7 @@ namespace C1.Win.C1InputPanel
 
         }
 
-        internal void OnComponentChangeCommited()
+        internal void OnComponentChangeCommitted()
         {
             if (!IsDisposed)
             {

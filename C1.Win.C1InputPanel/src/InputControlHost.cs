@@ -716,7 +716,7 @@ namespace C1.Win.C1InputPanel
             control.TextChanged += new EventHandler(OnControlTextChanged);
             control.VisibleChanged += new EventHandler(OnControlVisibleChanged);
             control.Validating += new CancelEventHandler(OnControlValidating);
-            control.Validated += new EventHandler(OnControlValidate);
+            control.Validated += new EventHandler(OnControlValidated);
 		}
 
         /// <summary>
@@ -757,7 +757,7 @@ namespace C1.Win.C1InputPanel
             control.TextChanged -= new EventHandler(OnControlTextChanged);
             control.VisibleChanged -= new EventHandler(OnControlVisibleChanged);
             control.Validating -= new CancelEventHandler(OnControlValidating);
-            control.Validated -= new EventHandler(OnControlValidate);
+            control.Validated -= new EventHandler(OnControlValidated);
 		}
 
         /// <summary>
@@ -1024,7 +1024,7 @@ namespace C1.Win.C1InputPanel
         /// Validated is filtered by the same host-validation check as Validating, so the before and
         /// after notifications stay paired.
         /// </summary>
-        private void OnControlValidate(object sender, EventArgs e)
+        private void OnControlValidated(object sender, EventArgs e)
         {
             if (!IsDisposed && !(XInputControlHost.IsHostValidating()))
             {

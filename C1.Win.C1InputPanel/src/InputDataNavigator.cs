@@ -1375,11 +1375,11 @@ namespace C1.Win.C1InputPanel
 			if (Editing != null)
 				Editing(this, e);
 		}
-		internal void FireEditing(int Position)
+		internal void FireEditing(int position)
 		{
 			if (IsDisposed)
 				return;
-			OnEditing(new InputNavigatorEditingEventArgs(Position));
+			OnEditing(new InputNavigatorEditingEventArgs(position));
 		}
 		#endregion
 

@@ -64,7 +64,7 @@ namespace C1.Win.C1InputPanel
 			// clears the mask with character zero.
 			if (str.Length > 0)
 			{
-				PasswordChar = (char)str[0];
+				PasswordChar = str[0];
 			}
 			else
 			{

@@ -404,11 +404,11 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputTimePicker.ShowPopupButton;
+				return XInputTimePicker.ShowSpinButtons;
 			}
 			set
 			{
-				XInputTimePicker.ShowPopupButton = value;
+				XInputTimePicker.ShowSpinButtons = value;
 			}
 		}
 

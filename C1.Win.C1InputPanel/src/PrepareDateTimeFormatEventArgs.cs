@@ -14,9 +14,9 @@ namespace C1.Win.C1InputPanel
         /// Internal: only the control creates these. The object is passed by reference, so handlers
         /// change the format the control then uses.
         /// </summary>
-        internal PrepareDateTimeFormatEventArgs(DateTimeFormatInfo Argsdt)
+        internal PrepareDateTimeFormatEventArgs(DateTimeFormatInfo dateTimeFormat)
         {
-            _dtFormat = Argsdt;
+            _dtFormat = dateTimeFormat;
         }
 
         /// <summary>

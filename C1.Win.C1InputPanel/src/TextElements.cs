@@ -581,7 +581,7 @@ namespace C1.Win.C1InputPanel
         }
 
         internal TextBox TimeTextBox { get { return _editor.TextBox; } }
-        internal bool ShowPopupButton { get { return _editor.ShowButtons; } set { _editor.ShowButtons = value; } }
+        internal bool ShowSpinButtons { get { return _editor.ShowButtons; } set { _editor.ShowButtons = value; } }
         internal int SpinButtonPressDelay { get { return _editor.Repeater.Delay; } set { _editor.Repeater.Delay = value; } }
         internal int SpinButtonPressInterval { get { return _editor.Repeater.Interval; } set { _editor.Repeater.Interval = value; } }
         internal HorizontalAlignment TextAlign { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }

@@ -294,7 +294,7 @@ namespace C1.Win.C1InputPanel
             _dropDown.Close();
             if (option == null) return;
             PerformSelectOption(option);
-            _owner.OnComponentChangeCommited();
+            _owner.OnComponentChangeCommitted();
             _editor.TextBox.Focus();
         }
 
