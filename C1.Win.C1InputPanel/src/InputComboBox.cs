@@ -81,8 +81,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override C1.Framework.ElementCollection GetElements()
 		{
-			var schema = XInputComboBox.GetSchema();
-			return schema.PrivateGetElements();
+			return XInputComboBox.GetElements();
 		}
 
 		internal override NewItemType[] GetEditorNewTypes()

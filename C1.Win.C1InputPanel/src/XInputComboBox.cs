@@ -154,12 +154,7 @@ namespace C1.Win.C1InputPanel
             get { return Current(_highlighted); }
         }
 
-        internal XInputComboBox GetSchema()
-        {
-            return this;
-        }
-
-        internal C1.Framework.ElementCollection PrivateGetElements()
+        internal C1.Framework.ElementCollection GetElements()
         {
             C1.Framework.ElementCollection elements = new C1.Framework.ElementCollection();
             foreach (InputComponent item in _owner.GetComponents())
