@@ -21,7 +21,7 @@ namespace C1.Win.C1InputPanel
         internal const int MinDescEditBoxWidth = 2;
         internal const int MinDescEditBoxHeight = 2;
         internal const int DefaultSymbolWidth = 8;
-        internal const int DefaultDatePickrowHeight = 24;
+        internal const int DefaultDatePickRowHeight = 24;
         internal const int DefaultDatePickButtonWidth = 25;
         internal const int DefaultDatePickButtonHeight = 100;
         internal const int DefaultCalendarCellWidth = 50;
@@ -101,19 +101,19 @@ namespace C1.Win.C1InputPanel
 
         /// <summary>
         /// new decimal(-1, -1, -1, true, 0) is decimal.MinValue, the negative 96-bit extreme, so
-        /// despite the name this holds the lowest value, about -7.9e28.
+        /// this holds the lowest value, about -7.9e28.
         /// </summary>
-        internal static readonly double MaxDoubleValue = Convert.ToDouble(new decimal(-1, -1, -1, true, 0));
+        internal static readonly double MinDoubleValue = Convert.ToDouble(new decimal(-1, -1, -1, true, 0));
         /// <summary>
         /// This is decimal.MaxValue, about 7.9e28, the positive extreme. Limits are held to the
         /// decimal range so values can pass through decimal without overflow.
         /// </summary>
-        internal static readonly double MinDoubleValue = Convert.ToDouble(new decimal(-1, -1, -1, false, 0));
+        internal static readonly double MaxDoubleValue = Convert.ToDouble(new decimal(-1, -1, -1, false, 0));
         /// <summary>
         /// Same extremes as float; rounding to single precision can move them slightly past the
         /// exact decimal limits.
         /// </summary>
-        internal static readonly float MaxSingleValue = Convert.ToSingle(new decimal(-1, -1, -1, true, 0));
-        internal static readonly float MinSingleValue = Convert.ToSingle(new decimal(-1, -1, -1, false, 0));
+        internal static readonly float MinSingleValue = Convert.ToSingle(new decimal(-1, -1, -1, true, 0));
+        internal static readonly float MaxSingleValue = Convert.ToSingle(new decimal(-1, -1, -1, false, 0));
     }
 }
