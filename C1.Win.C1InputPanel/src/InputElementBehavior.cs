@@ -1,7 +1,6 @@
 using System;
 using System.Drawing.Drawing2D;
 using System.Resources;
-using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
 using C1.Framework;

@@ -39,19 +39,19 @@ namespace C1.Win.C1InputPanel
 			base.OnClick(e);
 		}
 
-		protected override void OnStateChanged(RefreshFlags dwflags)
+		protected override void OnStateChanged(RefreshFlags flags)
 		{
 			if (_control != null)
 			{
 				// The XOR is true only when the cancel setting disagrees with ALLOW_PRESSANDTAP;
 				// only then is the control updated and cleared.
-				if ((IsCancelGesture() ^ ((dwflags & RefreshFlags.ALLOW_PRESSANDTAP) == RefreshFlags.ALLOW_PRESSANDTAP)) == true)
+				if (IsCancelGesture() ^ ((flags & RefreshFlags.ALLOW_PRESSANDTAP) == RefreshFlags.ALLOW_PRESSANDTAP))
 				{
 					_control.SetCancelGesture(IsCancelGesture());
 					_control.ClearAll();
 				}
 				// Same check for the word setting against ALLOW_ROLLOVER.
-				if ((IsWordGesture() ^ ((dwflags & RefreshFlags.ALLOW_ROLLOVER) == RefreshFlags.ALLOW_ROLLOVER)) == true)
+				if (IsWordGesture() ^ ((flags & RefreshFlags.ALLOW_ROLLOVER) == RefreshFlags.ALLOW_ROLLOVER))
 				{
 					_control.SetWordGesture(IsWordGesture());
 					_control.UpdateWordGesture();
