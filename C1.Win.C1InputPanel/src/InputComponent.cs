@@ -220,19 +220,18 @@ namespace C1.Win.C1InputPanel
                 _ownerComponent = value;
                 if (value != null)
                 {
-                    // This local hides the _C1InputPanel field. The field is changed only through
-                    // SetInputPanel.
-                    C1InputPanel _C1InputPanel = value as C1InputPanel;
-                    if (_C1InputPanel == null && value is InputComponent)
+                    // The _C1InputPanel field is changed only through SetInputPanel.
+                    C1InputPanel panel = value as C1InputPanel;
+                    if (panel == null && value is InputComponent)
                     {
-                        _C1InputPanel = ((InputComponent)value).InputPanel;
+                        panel = ((InputComponent)value).InputPanel;
                     }
 
                     // Setting the owner to null, or to an owner with no panel, keeps the panel
                     // reference this component already has.
-                    if (_C1InputPanel != null)
+                    if (panel != null)
                     {
-                        SetInputPanel(_C1InputPanel);
+                        SetInputPanel(panel);
                     }
                 }
             }

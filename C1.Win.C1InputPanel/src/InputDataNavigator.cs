@@ -124,7 +124,7 @@ namespace C1.Win.C1InputPanel
 					// Detach from the old manager before replacing it. Otherwise the old list
 					// would keep driving this navigator.
 					currencyManager.PositionChanged -= new EventHandler(this.ListMgr_PositionChanged);
-					currencyManager.ListChanged -= new ListChangedEventHandler(this.ListMgr_MetaDataChanged);
+					currencyManager.ListChanged -= new ListChangedEventHandler(this.ListMgr_ListChanged);
 				}
 
 				currencyManager = newCurrencyManager;
@@ -132,7 +132,7 @@ namespace C1.Win.C1InputPanel
 				if(newCurrencyManager != null)
 				{
 					currencyManager.PositionChanged += new EventHandler(this.ListMgr_PositionChanged);
-					currencyManager.ListChanged += new ListChangedEventHandler(this.ListMgr_MetaDataChanged);
+					currencyManager.ListChanged += new ListChangedEventHandler(this.ListMgr_ListChanged);
 				}
 
 				// The display is refreshed even when the new manager is null, so the buttons,
@@ -154,7 +154,7 @@ namespace C1.Win.C1InputPanel
 			FirePositionChanged();
 		}
 
-		void ListMgr_MetaDataChanged(object sender, ListChangedEventArgs e)
+		void ListMgr_ListChanged(object sender, ListChangedEventArgs e)
 		{
 			// Only a Reset refreshes the position box. Other list changes update just the button
 			// states and the count label.
