@@ -13,7 +13,7 @@ namespace C1.Win.C1InputPanel
         /// Location is stored as separate X and Y and rebuilt on each read of Location.
         /// </summary>
         MouseButtons _button;
-        string _linkName;
+        string _hRef;
         string _target;
         int _x;
         int _y;
@@ -28,8 +28,7 @@ namespace C1.Win.C1InputPanel
         public LinkClickedEventArgs(MouseButtons button, Point location, string hRef, string target)
         {
             _button = button;
-            // The hyperlink reference is stored under the name _linkName and exposed as HRef.
-            _linkName = hRef;
+            _hRef = hRef;
             _target = target;
             _x = location.X;
             _y = location.Y;
@@ -74,7 +73,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         public string HRef
         {
-            get { return _linkName; }
+            get { return _hRef; }
         }
 
         /// <summary>

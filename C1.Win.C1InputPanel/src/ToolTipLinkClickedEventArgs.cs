@@ -12,7 +12,7 @@ namespace C1.Win.C1InputPanel
         /// All three values are set once in the constructor and exposed read-only.
         /// </summary>
         private MouseButtons _button;
-        private string _linkName;
+        private string _hRef;
         private string _target;
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace C1.Win.C1InputPanel
             // Unlike LinkClickedEventArgs, no mouse location is kept for tooltip link clicks.
             _button = button;
             // hRef and target are stored as passed; null or empty strings are not checked.
-            _linkName = hRef;
+            _hRef = hRef;
             _target = target;
         }
 
@@ -43,7 +43,7 @@ namespace C1.Win.C1InputPanel
         /// </summary>
         public string HRef
         {
-            get { return _linkName; }
+            get { return _hRef; }
         }
 
         /// <summary>
