@@ -222,11 +222,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.hotkeyPrefix;
+                return this.XInputGroupHeader.HotkeyPrefix;
             }
             set
             {
-                this.XInputGroupHeader.hotkeyPrefix = value;
+                this.XInputGroupHeader.HotkeyPrefix = value;
             }
         }
 
@@ -247,11 +247,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.textAlign;
+                return this.XInputGroupHeader.TextAlign;
             }
             set
             {
-                this.XInputGroupHeader.textAlign = value;
+                this.XInputGroupHeader.TextAlign = value;
             }
         }
 
@@ -272,11 +272,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.image;
+                return this.XInputGroupHeader.Image;
             }
             set
             {
-                this.XInputGroupHeader.image = value;
+                this.XInputGroupHeader.Image = value;
             }
         }
 
@@ -322,11 +322,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.imageIndex;
+                return this.XInputGroupHeader.ImageIndex;
             }
             set
             {
-                this.XInputGroupHeader.imageIndex = value;
+                this.XInputGroupHeader.ImageIndex = value;
             }
         }
 
@@ -350,13 +350,13 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.imageKey;
+                return this.XInputGroupHeader.ImageKey;
             }
             set
             {
                 // Null is stored as an empty string, so the key always compares equal to the ""
                 // default that Save and Load use.
-                this.XInputGroupHeader.imageKey = value != null ? value : string.Empty;
+                this.XInputGroupHeader.ImageKey = value != null ? value : string.Empty;
             }
         }
 
@@ -377,11 +377,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.imageSize;
+                return this.XInputGroupHeader.ImageSize;
             }
             set
             {
-                this.XInputGroupHeader.imageSize = value;
+                this.XInputGroupHeader.ImageSize = value;
             }
         }
 
@@ -402,11 +402,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.imageAlign;
+                return this.XInputGroupHeader.ImageAlign;
             }
             set
             {
-                this.XInputGroupHeader.imageAlign = value;
+                this.XInputGroupHeader.ImageAlign = value;
             }
         }
 
@@ -425,11 +425,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.imageScaling;
+                return this.XInputGroupHeader.ImageScaling;
             }
             set
             {
-                this.XInputGroupHeader.imageScaling = value;
+                this.XInputGroupHeader.ImageScaling = value;
             }
         }
 
@@ -450,11 +450,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.backColor;
+                return this.XInputGroupHeader.BackColor;
             }
             set
             {
-                this.XInputGroupHeader.backColor = value;
+                this.XInputGroupHeader.BackColor = value;
             }
         }
 
@@ -491,11 +491,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.collapsible;
+                return this.XInputGroupHeader.Collapsible;
             }
             set
             {
-                this.XInputGroupHeader.collapsible = value;
+                this.XInputGroupHeader.Collapsible = value;
             }
         }
 
@@ -512,11 +512,11 @@ namespace C1.Win.C1InputPanel
         {
             get
             {
-                return this.XInputGroupHeader.collapsed;
+                return this.XInputGroupHeader.Collapsed;
             }
             set
             {
-                this.XInputGroupHeader.collapsed = value;
+                this.XInputGroupHeader.Collapsed = value;
             }
         }
 

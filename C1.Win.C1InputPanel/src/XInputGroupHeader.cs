@@ -33,26 +33,26 @@ namespace C1.Win.C1InputPanel
         {
             _owner = owner;
             control = _canvas;
-            hotkeyPrefix = HotkeyPrefix.Show;
-            imageSize = new Size(-1, -1);
+            HotkeyPrefix = HotkeyPrefix.Show;
+            ImageSize = new Size(-1, -1);
             _canvas.Paint += OnPaint;
-            _canvas.MouseClick += delegate(object sender, MouseEventArgs e) { if (e.Button == MouseButtons.Left && _collapsible) collapsed = !_collapsed; };
+            _canvas.MouseClick += delegate(object sender, MouseEventArgs e) { if (e.Button == MouseButtons.Left && _collapsible) Collapsed = !_collapsed; };
             Attach(_canvas);
         }
 
-        internal HotkeyPrefix hotkeyPrefix { get; set; }
-        internal InputImageAlignment imageAlign { get; set; }
-        internal InputImageScaling imageScaling { get; set; }
-        internal Size imageSize { get; set; }
+        internal HotkeyPrefix HotkeyPrefix { get; set; }
+        internal InputImageAlignment ImageAlign { get; set; }
+        internal InputImageScaling ImageScaling { get; set; }
+        internal Size ImageSize { get; set; }
 
         internal string Text { get { return _text; } set { _text = value; Changed(); } }
-        internal Image image { get { return _image; } set { _image = value; Changed(); } }
-        internal int imageIndex { get { return _imageIndex; } set { _imageIndex = value; Changed(); } }
-        internal string imageKey { get { return _imageKey; } set { _imageKey = value; Changed(); } }
-        internal HorizontalAlignment textAlign { get { return _textAlign; } set { _textAlign = value; Changed(); } }
-        internal bool collapsible { get { return _collapsible; } set { _collapsible = value; Changed(); } }
+        internal Image Image { get { return _image; } set { _image = value; Changed(); } }
+        internal int ImageIndex { get { return _imageIndex; } set { _imageIndex = value; Changed(); } }
+        internal string ImageKey { get { return _imageKey; } set { _imageKey = value; Changed(); } }
+        internal HorizontalAlignment TextAlign { get { return _textAlign; } set { _textAlign = value; Changed(); } }
+        internal bool Collapsible { get { return _collapsible; } set { _collapsible = value; Changed(); } }
 
-        internal Color backColor
+        internal Color BackColor
         {
             get { return _backColor; }
             set
@@ -64,7 +64,7 @@ namespace C1.Win.C1InputPanel
             }
         }
 
-        internal bool collapsed
+        internal bool Collapsed
         {
             get { return _collapsed; }
             set
@@ -116,13 +116,13 @@ namespace C1.Win.C1InputPanel
             Image img = CurrentImage();
             if (img != null)
             {
-                Size size = imageSize.Width > 0 && imageSize.Height > 0 ? imageSize : img.Size;
+                Size size = ImageSize.Width > 0 && ImageSize.Height > 0 ? ImageSize : img.Size;
                 g.DrawImage(img, new Rectangle(x, (r.Height - size.Height) / 2, size.Width, size.Height));
                 x += size.Width + 4;
             }
             TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis
                 | (_textAlign == HorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : _textAlign == HorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left)
-                | (hotkeyPrefix == HotkeyPrefix.None ? TextFormatFlags.NoPrefix : hotkeyPrefix == HotkeyPrefix.Hide ? TextFormatFlags.HidePrefix : TextFormatFlags.Default);
+                | (HotkeyPrefix == HotkeyPrefix.None ? TextFormatFlags.NoPrefix : HotkeyPrefix == HotkeyPrefix.Hide ? TextFormatFlags.HidePrefix : TextFormatFlags.Default);
             using (Font bold = new Font(_canvas.Font, FontStyle.Bold))
                 TextRenderer.DrawText(g, _text, bold, new Rectangle(x, 0, r.Width - x, r.Height), _canvas.ForeColor, flags);
             g.DrawLine(SystemPens.ControlDark, r.Left, r.Bottom - 1, r.Right, r.Bottom - 1);
