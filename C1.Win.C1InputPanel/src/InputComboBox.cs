@@ -963,13 +963,13 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputComboBox.IfDrawEllipsis;
+				return XInputComboBox.AutoEllipsis;
 			}
 			set
 			{
 				if (AutoEllipsis != value)
 				{
-					XInputComboBox.IfDrawEllipsis = value;
+					XInputComboBox.AutoEllipsis = value;
 					C1InputPanel panel = this.InputPanel;
 					if (panel != null)
 						panel.Invalidate();
@@ -1063,13 +1063,13 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputComboBox.DisplayNullErrorMessage;
+				return XInputComboBox.MismatchValueErrorText;
 			}
 			set
 			{
 				// A text without a "{0}" placeholder is ignored and the previous message is kept.
 				if (value != null && value.IndexOf("{0}") >= 0)
-					XInputComboBox.DisplayNullErrorMessage = value;
+					XInputComboBox.MismatchValueErrorText = value;
 			}
 		}
 

@@ -91,8 +91,8 @@ namespace C1.Win.C1InputPanel
             _owner = owner;
             control = _editor.Host;
             AutoCompleteMode = InputAutoCompleteMode.Append;
-            DisplayNullErrorMessage = InputDefaults.MismatchValueErrorText;
-            IfDrawEllipsis = true;
+            MismatchValueErrorText = InputDefaults.MismatchValueErrorText;
+            AutoEllipsis = true;
             MaxDropDownItems = 8;
             _editor.TextBox.MaxLength = 250;
             _editor.AddButton(false, DockStyle.Fill, delegate { SetDroppedDown(!_dropDown.Visible); }, false);
@@ -119,9 +119,9 @@ namespace C1.Win.C1InputPanel
         internal TextBox TextBox { get { return _editor.TextBox; } }
         internal HorizontalAlignment Alignment { get { return _editor.TextBox.TextAlign; } set { _editor.TextBox.TextAlign = value; } }
         internal InputAutoCompleteMode AutoCompleteMode { get; set; }
-        internal string DisplayNullErrorMessage { get; set; }
+        internal string MismatchValueErrorText { get; set; }
         internal bool GripperVisible { get; set; }
-        internal bool IfDrawEllipsis { get; set; }
+        internal bool AutoEllipsis { get; set; }
         internal int MaxDropDownItems { get; set; }
         internal string DisplayText { get { return _editor.TextBox.Text; } }
         internal int SelectedIndex { get { return IndexOf(SelectedChoice); } }
@@ -212,7 +212,7 @@ namespace C1.Win.C1InputPanel
             if (_comboBoxMode)
                 _editor.TextBox.Text = text;
             else if (!_owner.Initializing)
-                _owner.ErrorText = string.Format(DisplayNullErrorMessage, text);
+                _owner.ErrorText = string.Format(MismatchValueErrorText, text);
         }
 
         internal void SetDroppedDown(bool droppedDown)
