@@ -901,7 +901,7 @@ namespace C1.Win.C1InputPanel
             {
                 for (int i = 0; i < dataBindings.Count; i++)
                 {
-                    Binding binding = ((BindingsCollection)dataBindings)[i];
+                    Binding binding = dataBindings[i];
                     BindingSource source = binding.DataSource as BindingSource;
                     // A BindingSource whose own DataSource is still null is skipped. Rebinding it
                     // now would bind to nothing.
@@ -942,7 +942,7 @@ namespace C1.Win.C1InputPanel
                 // A forward loop would skip items and would visit the appended bindings again.
                 for (int i = dataBindings.Count - 1; i >= 0; i--)
                 {
-                    Binding binding = ((BindingsCollection)dataBindings)[i];
+                    Binding binding = dataBindings[i];
                     if (binding.DataSource == prevDataSource)
                     {
                         dataBindings.RemoveAt(i);
