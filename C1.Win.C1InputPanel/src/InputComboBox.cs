@@ -48,7 +48,7 @@ namespace C1.Win.C1InputPanel
 		{
 			XInputElement = new XInputComboBox(this);
 			XInputElement.SetElementWidth(100);
-			((C1.Framework.XElement)XInputElement).SetWidth(100);
+			XInputElement.SetWidth(100);
 		}
 
 		internal override void CreateCollection()
@@ -81,8 +81,7 @@ namespace C1.Win.C1InputPanel
 
 		internal override C1.Framework.ElementCollection GetElements()
 		{
-			var schema = XInputComboBox.GetSchema();
-			return schema.PrivateGetElements();
+			return XInputComboBox.GetElements();
 		}
 
 		internal override NewItemType[] GetEditorNewTypes()
@@ -526,9 +525,9 @@ namespace C1.Win.C1InputPanel
 							needCheck = false;
 						else
 						{
-							object item0 = listArray.GetValue(0);
-							if (item0 is string
-								|| item0 != null && item0.GetType().IsValueType)
+							object firstItem = listArray.GetValue(0);
+							if (firstItem is string
+								|| firstItem != null && firstItem.GetType().IsValueType)
 								needCheck = false;
 						}
 					}
@@ -791,9 +790,9 @@ namespace C1.Win.C1InputPanel
 			{
 				_items.Clear();
 				IList list = _listManager.List;
-				for (int ContextIndex = 0; ContextIndex < list.Count; ContextIndex++)
+				for (int i = 0; i < list.Count; i++)
 				{
-					_items.Add(new InputOption(this.GetItemText(list[ContextIndex])));
+					_items.Add(new InputOption(this.GetItemText(list[i])));
 				}
 				XInputElement.SuspendUpdate(false);
 				XInputComboBox.RecalcItems();
@@ -936,9 +935,9 @@ namespace C1.Win.C1InputPanel
 				{
 					// In mapped mode the text comes from the bound row, not from the element's
 					// display text.
-					int	splittedIndex = SelectedIndex;
-					if (splittedIndex >= 0)
-						result = GetItemText(_listManager.List[splittedIndex]);
+					int selectedIndex = SelectedIndex;
+					if (selectedIndex >= 0)
+						result = GetItemText(_listManager.List[selectedIndex]);
 				}
 				else
 					result = XInputComboBox.DisplayText;
@@ -964,13 +963,13 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputComboBox.IfDrawEllipsis;
+				return XInputComboBox.AutoEllipsis;
 			}
 			set
 			{
 				if (AutoEllipsis != value)
 				{
-					XInputComboBox.IfDrawEllipsis = value;
+					XInputComboBox.AutoEllipsis = value;
 					C1InputPanel panel = this.InputPanel;
 					if (panel != null)
 						panel.Invalidate();
@@ -1064,13 +1063,13 @@ namespace C1.Win.C1InputPanel
 		{
 			get
 			{
-				return XInputComboBox.DisplayNullErrorMessage;
+				return XInputComboBox.MismatchValueErrorText;
 			}
 			set
 			{
 				// A text without a "{0}" placeholder is ignored and the previous message is kept.
 				if (value != null && value.IndexOf("{0}") >= 0)
-					XInputComboBox.DisplayNullErrorMessage = value;
+					XInputComboBox.MismatchValueErrorText = value;
 			}
 		}
 

@@ -220,19 +220,18 @@ namespace C1.Win.C1InputPanel
                 _ownerComponent = value;
                 if (value != null)
                 {
-                    // This local hides the _C1InputPanel field. The field is changed only through
-                    // SetInputPanel.
-                    C1InputPanel _C1InputPanel = value as C1InputPanel;
-                    if (_C1InputPanel == null && value is InputComponent)
+                    // The _C1InputPanel field is changed only through SetInputPanel.
+                    C1InputPanel panel = value as C1InputPanel;
+                    if (panel == null && value is InputComponent)
                     {
-                        _C1InputPanel = ((InputComponent)value).InputPanel;
+                        panel = ((InputComponent)value).InputPanel;
                     }
 
                     // Setting the owner to null, or to an owner with no panel, keeps the panel
                     // reference this component already has.
-                    if (_C1InputPanel != null)
+                    if (panel != null)
                     {
-                        SetInputPanel(_C1InputPanel);
+                        SetInputPanel(panel);
                     }
                 }
             }
@@ -902,7 +901,7 @@ namespace C1.Win.C1InputPanel
             {
                 for (int i = 0; i < dataBindings.Count; i++)
                 {
-                    Binding binding = ((BindingsCollection)dataBindings)[i];
+                    Binding binding = dataBindings[i];
                     BindingSource source = binding.DataSource as BindingSource;
                     // A BindingSource whose own DataSource is still null is skipped. Rebinding it
                     // now would bind to nothing.
@@ -943,7 +942,7 @@ namespace C1.Win.C1InputPanel
                 // A forward loop would skip items and would visit the appended bindings again.
                 for (int i = dataBindings.Count - 1; i >= 0; i--)
                 {
-                    Binding binding = ((BindingsCollection)dataBindings)[i];
+                    Binding binding = dataBindings[i];
                     if (binding.DataSource == prevDataSource)
                     {
                         dataBindings.RemoveAt(i);
@@ -1363,7 +1362,7 @@ namespace C1.Win.C1InputPanel
                     // the state before the change.
                     doResetElementHeight = EffectiveVerticalAlign == InputContentAlignment.Spread;
                 }
-                ((C1.Framework.LayoutElement)this.XInputElement).SetHeight(value);
+                this.XInputElement.SetHeight(value);
                 if (doResetElementHeight)
                     ResetElementHeight();
             }
@@ -1425,7 +1424,7 @@ namespace C1.Win.C1InputPanel
                 {
                     doResetElementWidth = EffectiveHorizontalAlign == InputContentAlignment.Spread;
                 }
-                ((C1.Framework.LayoutElement)this.XInputElement).SetWidth(value);
+                this.XInputElement.SetWidth(value);
                 if (doResetElementWidth)
                     ResetElementWidth();
             }
@@ -2227,7 +2226,7 @@ namespace C1.Win.C1InputPanel
 
         }
 
-        internal void OnComponentChangeCommited()
+        internal void OnComponentChangeCommitted()
         {
             if (!IsDisposed)
             {

@@ -3,12 +3,12 @@ using System.Windows.Forms;
 
 namespace C1.Win.C1InputPanel
 {
-    // The types that only the style sets (C1.Win.C1InputPanel.4.cs), the element interaction handlers
-    // (C1.Win.C1InputPanel.4.dll.cs, PanelInteractionHandler.cs) and FontsInfo.cs use. Nothing in the
+    // The types that only the style sets (StyleSets.cs), the element interaction handlers
+    // (InputElementBehavior.cs, PanelInteractionHandler.cs) and FontsInfo.cs use. Nothing in the
     // library creates those classes, so these hold their state and do nothing more.
     internal class InputStyle
     {
-        internal void a()
+        internal void OnChanged()
         {
         }
     }
@@ -53,14 +53,14 @@ namespace C1.Win.C1InputPanel
     internal class InputPanelControl
     {
         internal void HidePanel() { }
-        internal C1.Framework.s.ActivityRecord GetLastStroke() { return null; }
+        internal C1.Framework.Gestures.ActivityRecord GetLastStroke() { return null; }
         internal void SetCancelGesture(bool cancel) { }
         internal void ClearAll() { }
         internal void SetWordGesture(bool word) { }
         internal void UpdateWordGesture() { }
     }
 
-    internal class InputPanelControl2
+    internal class InputElementHost
     {
         private object _value;
         private readonly Control _host = new Control();
