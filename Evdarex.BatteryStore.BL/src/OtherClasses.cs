@@ -256,7 +256,7 @@ namespace Evdarex.BatteryStore.BL
 
     public class ScriptCommand
     {
-        public ScriptCommandSet Commmand;
+        public ScriptCommandSet Command;
         public int Parameter1;
         public int Parameter2;
         /// <summary>
@@ -269,20 +269,20 @@ namespace Evdarex.BatteryStore.BL
         /// </summary>
         public ScriptCommand(ScriptCommandSet command, int p)
         {
-            Commmand = command;
+            Command = command;
             Parameter1 = p;
         }
 
         public ScriptCommand(ScriptCommandSet command, int p1, int p2)
         {
-            Commmand = command;
+            Command = command;
             Parameter1 = p1;
             Parameter2 = p2;
         }
 
         public override string ToString()
         {
-            return String.Format("Command {0} Parameter {1},{2}", Commmand.ToString(), Parameter1.ToString(), Parameter2.ToString());
+            return String.Format("Command {0} Parameter {1},{2}", Command.ToString(), Parameter1.ToString(), Parameter2.ToString());
         }
     }
 }

@@ -300,8 +300,8 @@ namespace Evdarex.BatteryStore.BL
                         return false;
                     }
 
-                    SendProfileTestMessage("Running profiling command " + cmd.Commmand.ToString());
-                    switch (cmd.Commmand)
+                    SendProfileTestMessage("Running profiling command " + cmd.Command.ToString());
+                    switch (cmd.Command)
                     {
                         case ScriptCommandSet.Initialize:
                             res = doInitializeStep(cmd);
@@ -345,7 +345,7 @@ namespace Evdarex.BatteryStore.BL
                     }
                     if (!res)
                     {
-                        SendProfileTestMessage("Battery Profiling step failed:" + cmd.Commmand.ToString());
+                        SendProfileTestMessage("Battery Profiling step failed:" + cmd.Command.ToString());
                         return false;
                     }
 

@@ -24,7 +24,7 @@ namespace Evdarex.BatteryStore.BL.Tests
             string good = Script("! comment\n\n  INITIALIZE\nfrequency 1000 50\ncharge log 2\ncharge\nrest 3\nGetRawData\nfinish\n");
             Assert.True(script.ValidateScript(good));
             Assert.Equal(new[] { "Initialize 0,0", "Frequency 1000,50", "Charge 2,0", "Charge 0,0", "Rest 3,0", "GetRawData 0,0", "Finish 0,0" },
-                script.Commands.Cast<ScriptCommand>().Select(c => c.Commmand + " " + c.Parameter1 + "," + c.Parameter2));
+                script.Commands.Cast<ScriptCommand>().Select(c => c.Command + " " + c.Parameter1 + "," + c.Parameter2));
             Assert.Equal(6, ((ScriptCommand)script.Commands[6]).Index);
             foreach (string bad in new[] { "initialize\njump\n", "frequency 1000\n", "rest soon\n", "charge log 99999\n" })
             {
