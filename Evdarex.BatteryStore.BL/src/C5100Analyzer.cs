@@ -167,7 +167,7 @@ namespace Evdarex.BatteryStore.BL
             EnableEventLogging(1);      
             SetTimeDate(System.DateTime.Now);
             // Read equipment info in the background
-            ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadEquipmentInfoThead), 0);
+            ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadEquipmentInfoThread), 0);
 
             // Events are subscribed after the setup commands above, so replies to those commands
             // raise no handler calls.
@@ -301,7 +301,7 @@ namespace Evdarex.BatteryStore.BL
     /// <summary>
     /// Reading stops at the first failed read. Fields not yet read keep their previous values.
     /// </summary>
-    public void ReadEquipmentInfoThead(object threadContext)
+    public void ReadEquipmentInfoThread(object threadContext)
     {
       try
       {
@@ -1918,7 +1918,7 @@ namespace Evdarex.BatteryStore.BL
       try
       {        
         // Read test data in the background
-        ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadRawTestDataThead ), 0);
+        ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadRawTestDataThread ), 0);
         return true;
       }
       catch (Exception ex)
@@ -1938,7 +1938,7 @@ namespace Evdarex.BatteryStore.BL
     /// That failure is treated as the end of the data. The lock is held per chunk so other calls
     /// can interleave between chunks.
     /// </summary>
-    public void ReadRawTestDataThead(object threadContext)
+    public void ReadRawTestDataThread(object threadContext)
     {
       string data = "";
       int offset = 0;
