@@ -893,14 +893,14 @@ namespace Evdarex.BatteryStore.BL
     }
     }
 
-    public bool GetAdpaterCCode(int index, CCodeBL cCode)
+    public bool GetAdapterCCode(int index, CCodeBL cCode)
     {
       if (!_c5100.PortStatus)
       {
         log.Error("C5100 not connected");
         return false;
       }
-      // With the port closed, false is returned before a null C-code is checked. SetAdpaterCCode
+      // With the port closed, false is returned before a null C-code is checked. SetAdapterCCode
       // checks null first.
       if (cCode == null)
       {
@@ -926,7 +926,7 @@ namespace Evdarex.BatteryStore.BL
     }
     }
 
-    public bool SetAdpaterCCode(int index, CCodeBL cCode)
+    public bool SetAdapterCCode(int index, CCodeBL cCode)
     {
       
       if (cCode == null)

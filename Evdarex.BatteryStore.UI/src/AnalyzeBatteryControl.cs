@@ -461,11 +461,11 @@ namespace Evdarex.BatteryStore.UI
                 throw new Exception("No connected C5100");
             }
 
-            bool retval = _c5100.SetAdpaterCCode(idx, ccode);
+            bool retval = _c5100.SetAdapterCCode(idx, ccode);
             if (!retval)
             {
                 log.Error("Retry downloading C-Code");
-                retval = _c5100.SetAdpaterCCode(idx, ccode);
+                retval = _c5100.SetAdapterCCode(idx, ccode);
             }
 
 

@@ -39,7 +39,7 @@ namespace Evdarex.BatteryStore.BL.Tests
         private static ServiceRecord Run(C5100Analyzer analyzer, TestMethods method, int rating)
         {
             CCodeBL ccode = new CCodeBL(CCodeBL.DefaultCCode) { Rating = rating, Name = "QA-" + method };
-            Assert.True(analyzer.SetAdpaterCCode(11, ccode));
+            Assert.True(analyzer.SetAdapterCCode(11, ccode));
             Assert.True(analyzer.SetActiveCCode(11));
             ServiceRecord rec = new ServiceRecord { StartTime = DateTime.Now, BatteryModel = ccode.Name, CapacityRating = rating, UserID = "qa" };
             ManualResetEvent done = new ManualResetEvent(false);
@@ -58,7 +58,7 @@ namespace Evdarex.BatteryStore.BL.Tests
                 Assert.Equal(new[] { "Test", "Good Battery" }, new[] { test.TestType, test.TestResult });
                 // The C-code reached the analyzer whole, the model's name too.
                 CCodeBL back = new CCodeBL(CCodeBL.DefaultCCode);
-                Assert.True(analyzer.GetAdpaterCCode(11, back));
+                Assert.True(analyzer.GetAdapterCCode(11, back));
                 Assert.Equal(new object[] { "QA-Test", 1800 }, new object[] { back.Name, back.Rating });
 
                 ServiceRecord charge = Run(analyzer, TestMethods.Charge, 1800);
