@@ -104,7 +104,7 @@ namespace Evdarex.BatteryStore.BL
         /// <param name="filename"></param>
         /// <param name="format"></param>
         /// <returns></returns>
-        public bool ExportServiceReport1(ServiceRecord sr, string filename, ExportFormat format)
+        public bool ExportServiceReport(ServiceRecord sr, string filename, ExportFormat format)
         {
             if (sr == null) throw new ArgumentNullException("Service record is null");
 
