@@ -180,10 +180,10 @@ namespace Evdarex.BatteryStore.BL
         ///     Print a service report.
         /// </summary>
         /// <param name="sr">Service record that to be printed.</param>
-        /// <param name="slientMode">slient know printing if true otherwise show dialog to select print.</param>
+        /// <param name="silentMode">silent printing if true otherwise show dialog to select print.</param>
         /// <param name="printerName">set the sileng printer.</param>
         /// <returns>true if success false if somewhere failed.</returns>
-        public bool PrintServiceReport(ServiceRecord sr, bool slientMode, string printerName)
+        public bool PrintServiceReport(ServiceRecord sr, bool silentMode, string printerName)
         {
             if (sr == null) throw new ArgumentNullException("Service record is null");
 
@@ -201,7 +201,7 @@ namespace Evdarex.BatteryStore.BL
             PrintDocument pd = c1Report.Document;
 
             // slent printing mode, printing without showing dialog
-            if (slientMode)
+            if (silentMode)
             {
                 pd.PrinterSettings.PrinterName = printerName;
                 pd.Print();
