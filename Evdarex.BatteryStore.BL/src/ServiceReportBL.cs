@@ -36,7 +36,7 @@ namespace Evdarex.BatteryStore.BL
 		private static Bitmap _logo = null;
 
         // Cellibreability report
-        private static bool _cellebrateReport = false;
+        private static bool _cellebriteReport = false;
         #endregion
 
         #region Constructors, Destructors, Initializer and Finalizer
@@ -82,8 +82,8 @@ namespace Evdarex.BatteryStore.BL
 
         public static bool CellebriteReport
         {
-            get { return _cellebrateReport; }
-            set { _cellebrateReport = value; }
+            get { return _cellebriteReport; }
+            set { _cellebriteReport = value; }
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace Evdarex.BatteryStore.BL
                     //  2) we provide general options for the layout etc for implementing chages 
                     //     that only affects cellibrebility
                     //
-                    if (_cellebrateReport && !IsCellebriteReportingField(_reportFields[i].Name)) continue;
+                    if (_cellebriteReport && !IsCellebriteReportingField(_reportFields[i].Name)) continue;
 
                     // get associated data value with the report 
                     string data = GetFieldDataValue(sr, bm, si, _reportFields[i].Name);
