@@ -115,7 +115,7 @@ namespace Evdarex.BatteryStore.BL
                 return false;
             }
         }
-        public bool SaveBatteryModelDescsription(BatteryModel mi)
+        public bool SaveBatteryModelDescription(BatteryModel mi)
         {
             try
             {
