@@ -196,12 +196,12 @@ namespace Evdarex.BatteryStore.BL
                                 cmd = new ScriptCommand(ScriptCommandSet.Charge, mode);
                                 break;
                             case "discharge":
-                                int mode1 = 0;
+                                int dischargeMode = 0;
                                 if (words.GetLength(0) == 4 && words[2].ToLower() == "log")
                                 {
-                                    mode1 = Convert.ToInt16(words[3]);
+                                    dischargeMode = Convert.ToInt16(words[3]);
                                 }
-                                cmd = new ScriptCommand(ScriptCommandSet.Discharge, mode1);
+                                cmd = new ScriptCommand(ScriptCommandSet.Discharge, dischargeMode);
                                 break;
 
                             case "frequency":
