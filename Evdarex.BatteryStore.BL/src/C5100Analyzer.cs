@@ -1291,7 +1291,7 @@ namespace Evdarex.BatteryStore.BL
           // Fields[1] is parsed with the invariant culture, so the capacity must use '.' as its
           // decimal separator. Result codes outside 0 to 4 leave TestResult unchanged. If no
           // service is active, the dereference throws and is logged by the outer catch.
-          if (e.Data.Command == 103) // PrintReceipt Event indicating test completion
+          if (e.Data.Command == (int)C5100Command.PrintReceipt) // PrintReceipt Event indicating test completion
           {            
             _activeService.CapacityRating = Convert.ToDouble(e.Data.Fields[1], CultureInfo.InvariantCulture);
             int res = Convert.ToInt16(e.Data.Fields[3]);
@@ -1313,12 +1313,12 @@ namespace Evdarex.BatteryStore.BL
               catch (Exception ex) { log.Error("Error completing test", ex); }
             });
           }
-          else if (e.Data.Command == 0) // Debug message
+          else if (e.Data.Command == (int)C5100Command.EnableDebugMessage) // Debug message
           {
             string msg = e.Data.Fields[1];
             log.Debug("C5100 Debug Message:" + msg);
           }
-          else if (e.Data.Command == 61) // Reporting Event
+          else if (e.Data.Command == (int)C5100Command.ReportEvent) // Reporting Event
           {
             try
             {
