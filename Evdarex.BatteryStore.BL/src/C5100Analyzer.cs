@@ -1473,7 +1473,7 @@ namespace Evdarex.BatteryStore.BL
           // There are 10,000,000 ticks in a second, so with a timeout of 6 the limit is 60,000,000
           // ticks. Any successful exchange that refreshes _commTimestamp keeps the link Online.
           // The watchdog only ever sets Offline; going Online is left to the scanner.
-          if (timediff > 10000000 * timeout) // 10000000 ticks in one second
+          if (timediff > TimeSpan.TicksPerSecond * timeout)
           {
             SetOnlineStatus(OnlineStatus.Offline);
           }
