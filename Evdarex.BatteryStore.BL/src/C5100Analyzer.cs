@@ -1648,7 +1648,7 @@ namespace Evdarex.BatteryStore.BL
         // 32767.
         double cap = (double)_capacity / 1000;
         cap = Math.Round(cap, MidpointRounding.ToEven);
-        _activeService.Capacity = (int)Convert.ToInt16(cap);
+        _activeService.Capacity = Convert.ToInt16(cap);
       }
 
       // Complete service
@@ -1781,7 +1781,7 @@ namespace Evdarex.BatteryStore.BL
       {
         double cap = (double)_capacity / 1000;
         cap = Math.Round(cap, MidpointRounding.ToEven);
-        _activeService.Capacity = (int)Convert.ToInt16(cap);
+        _activeService.Capacity = Convert.ToInt16(cap);
       }
 
       // Complete service

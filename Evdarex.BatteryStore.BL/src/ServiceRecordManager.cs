@@ -208,7 +208,7 @@ namespace Evdarex.BatteryStore.BL
                     this.WriteXMLNode(writer, "VoltageRating", sr.VoltageRating.ToString());
                     this.WriteXMLNode(writer, "CapacityRating", sr.CapacityRating.ToString());
                     
-                    SiteInfo si = GetSiteInfo((int)sr.ServiceID);
+                    SiteInfo si = GetSiteInfo(sr.ServiceID);
                     if (si != null)
                     {
                         writer.WriteStartElement("SiteInfo");
