@@ -167,7 +167,7 @@ namespace Evdarex.BatteryStore.BL
             EnableEventLogging(1);      
             SetTimeDate(System.DateTime.Now);
             // Read equipment info in the background
-            ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadEquipmentInfoThead), 0);
+            ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadEquipmentInfoThread), 0);
 
             // Events are subscribed after the setup commands above, so replies to those commands
             // raise no handler calls.
@@ -301,7 +301,7 @@ namespace Evdarex.BatteryStore.BL
     /// <summary>
     /// Reading stops at the first failed read. Fields not yet read keep their previous values.
     /// </summary>
-    public void ReadEquipmentInfoThead(object threadContext)
+    public void ReadEquipmentInfoThread(object threadContext)
     {
       try
       {
@@ -893,14 +893,14 @@ namespace Evdarex.BatteryStore.BL
     }
     }
 
-    public bool GetAdpaterCCode(int index, CCodeBL cCode)
+    public bool GetAdapterCCode(int index, CCodeBL cCode)
     {
       if (!_c5100.PortStatus)
       {
         log.Error("C5100 not connected");
         return false;
       }
-      // With the port closed, false is returned before a null C-code is checked. SetAdpaterCCode
+      // With the port closed, false is returned before a null C-code is checked. SetAdapterCCode
       // checks null first.
       if (cCode == null)
       {
@@ -926,7 +926,7 @@ namespace Evdarex.BatteryStore.BL
     }
     }
 
-    public bool SetAdpaterCCode(int index, CCodeBL cCode)
+    public bool SetAdapterCCode(int index, CCodeBL cCode)
     {
       
       if (cCode == null)
@@ -1291,7 +1291,7 @@ namespace Evdarex.BatteryStore.BL
           // Fields[1] is parsed with the invariant culture, so the capacity must use '.' as its
           // decimal separator. Result codes outside 0 to 4 leave TestResult unchanged. If no
           // service is active, the dereference throws and is logged by the outer catch.
-          if (e.Data.Command == 103) // PrintReceipt Event indicating test completion
+          if (e.Data.Command == (int)C5100Command.PrintReceipt) // PrintReceipt Event indicating test completion
           {            
             _activeService.CapacityRating = Convert.ToDouble(e.Data.Fields[1], CultureInfo.InvariantCulture);
             int res = Convert.ToInt16(e.Data.Fields[3]);
@@ -1313,12 +1313,12 @@ namespace Evdarex.BatteryStore.BL
               catch (Exception ex) { log.Error("Error completing test", ex); }
             });
           }
-          else if (e.Data.Command == 0) // Debug message
+          else if (e.Data.Command == (int)C5100Command.EnableDebugMessage) // Debug message
           {
             string msg = e.Data.Fields[1];
             log.Debug("C5100 Debug Message:" + msg);
           }
-          else if (e.Data.Command == 61) // Reporting Event
+          else if (e.Data.Command == (int)C5100Command.ReportEvent) // Reporting Event
           {
             try
             {
@@ -1473,7 +1473,7 @@ namespace Evdarex.BatteryStore.BL
           // There are 10,000,000 ticks in a second, so with a timeout of 6 the limit is 60,000,000
           // ticks. Any successful exchange that refreshes _commTimestamp keeps the link Online.
           // The watchdog only ever sets Offline; going Online is left to the scanner.
-          if (timediff > 10000000 * timeout) // 10000000 ticks in one second
+          if (timediff > TimeSpan.TicksPerSecond * timeout)
           {
             SetOnlineStatus(OnlineStatus.Offline);
           }
@@ -1648,7 +1648,7 @@ namespace Evdarex.BatteryStore.BL
         // 32767.
         double cap = (double)_capacity / 1000;
         cap = Math.Round(cap, MidpointRounding.ToEven);
-        _activeService.Capacity = (int)Convert.ToInt16(cap);
+        _activeService.Capacity = Convert.ToInt16(cap);
       }
 
       // Complete service
@@ -1781,7 +1781,7 @@ namespace Evdarex.BatteryStore.BL
       {
         double cap = (double)_capacity / 1000;
         cap = Math.Round(cap, MidpointRounding.ToEven);
-        _activeService.Capacity = (int)Convert.ToInt16(cap);
+        _activeService.Capacity = Convert.ToInt16(cap);
       }
 
       // Complete service
@@ -1918,7 +1918,7 @@ namespace Evdarex.BatteryStore.BL
       try
       {        
         // Read test data in the background
-        ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadRawTestDataThead ), 0);
+        ThreadPool.QueueUserWorkItem(new WaitCallback(this.ReadRawTestDataThread ), 0);
         return true;
       }
       catch (Exception ex)
@@ -1938,7 +1938,7 @@ namespace Evdarex.BatteryStore.BL
     /// That failure is treated as the end of the data. The lock is held per chunk so other calls
     /// can interleave between chunks.
     /// </summary>
-    public void ReadRawTestDataThead(object threadContext)
+    public void ReadRawTestDataThread(object threadContext)
     {
       string data = "";
       int offset = 0;

@@ -36,7 +36,7 @@ namespace Evdarex.BatteryStore.BL
 		private static Bitmap _logo = null;
 
         // Cellibreability report
-        private static bool _cellebrateReport = false;
+        private static bool _cellebriteReport = false;
         #endregion
 
         #region Constructors, Destructors, Initializer and Finalizer
@@ -82,8 +82,8 @@ namespace Evdarex.BatteryStore.BL
 
         public static bool CellebriteReport
         {
-            get { return _cellebrateReport; }
-            set { _cellebrateReport = value; }
+            get { return _cellebriteReport; }
+            set { _cellebriteReport = value; }
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Evdarex.BatteryStore.BL
         /// <param name="filename"></param>
         /// <param name="format"></param>
         /// <returns></returns>
-        public bool ExportServiceReport1(ServiceRecord sr, string filename, ExportFormat format)
+        public bool ExportServiceReport(ServiceRecord sr, string filename, ExportFormat format)
         {
             if (sr == null) throw new ArgumentNullException("Service record is null");
 
@@ -180,10 +180,10 @@ namespace Evdarex.BatteryStore.BL
         ///     Print a service report.
         /// </summary>
         /// <param name="sr">Service record that to be printed.</param>
-        /// <param name="slientMode">slient know printing if true otherwise show dialog to select print.</param>
+        /// <param name="silentMode">silent printing if true otherwise show dialog to select print.</param>
         /// <param name="printerName">set the sileng printer.</param>
         /// <returns>true if success false if somewhere failed.</returns>
-        public bool PrintServiceReport(ServiceRecord sr, bool slientMode, string printerName)
+        public bool PrintServiceReport(ServiceRecord sr, bool silentMode, string printerName)
         {
             if (sr == null) throw new ArgumentNullException("Service record is null");
 
@@ -201,7 +201,7 @@ namespace Evdarex.BatteryStore.BL
             PrintDocument pd = c1Report.Document;
 
             // slent printing mode, printing without showing dialog
-            if (slientMode)
+            if (silentMode)
             {
                 pd.PrinterSettings.PrinterName = printerName;
                 pd.Print();
@@ -365,7 +365,7 @@ namespace Evdarex.BatteryStore.BL
                     //  2) we provide general options for the layout etc for implementing chages 
                     //     that only affects cellibrebility
                     //
-                    if (_cellebrateReport && !IsCellebriteReportingField(_reportFields[i].Name)) continue;
+                    if (_cellebriteReport && !IsCellebriteReportingField(_reportFields[i].Name)) continue;
 
                     // get associated data value with the report 
                     string data = GetFieldDataValue(sr, bm, si, _reportFields[i].Name);
