@@ -40,7 +40,7 @@ namespace Evdarex.BatteryStore.BL
     private bool _testCompletedStatus;
     private bool _pollStationStatus = true;
     private TestMethods _testMethod;
-    private QuickSortRange[] _quickSort2;
+    private QuickSortRange[] _quickSortRanges;
     int _capacity;
     private string _profileTestData;
     #endregion
@@ -543,13 +543,13 @@ namespace Evdarex.BatteryStore.BL
     {
       if (String.Compare(this.C5100Info.Firmware, "0200", true) > 0)
       {
-        if (_quickSort2 != null && _quickSort2.Length > 0)
+        if (_quickSortRanges != null && _quickSortRanges.Length > 0)
         {
-          for (int i = 0; i < _quickSort2.Length; i++)
+          for (int i = 0; i < _quickSortRanges.Length; i++)
           {
-            QuickSortRange q2 = _quickSort2[i];
-            if (q2.CellCount == cell)
-              return q2;
+            QuickSortRange range = _quickSortRanges[i];
+            if (range.CellCount == cell)
+              return range;
           }
         }
       }
@@ -568,10 +568,10 @@ namespace Evdarex.BatteryStore.BL
       {
         try
         {
-          _quickSort2 = _c5100.GetQuickSortRange();
-          // An empty or null reply counts as failure, and _quickSort2 keeps what the analyzer
+          _quickSortRanges = _c5100.GetQuickSortRange();
+          // An empty or null reply counts as failure, and _quickSortRanges keeps what the analyzer
           // returned.
-          if (_quickSort2 != null && _quickSort2.Length > 0)          
+          if (_quickSortRanges != null && _quickSortRanges.Length > 0)          
             return true;
           else
             return false;
