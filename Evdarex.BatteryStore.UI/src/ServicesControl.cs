@@ -21,7 +21,7 @@ namespace Evdarex.BatteryStore.UI
         private ServiceRecord _selected;
         private ServiceReportBL _serviceReportBL;
         private Bitmap _logo;
-        private log4net.ILog d { get { return m_log; } }
+        private log4net.ILog log { get { return m_log; } }
 
         public ServicesControl()
         {
@@ -46,10 +46,10 @@ namespace Evdarex.BatteryStore.UI
 
         private void LoadServices()
         {
-            d.Debug("Loading test results");
+            log.Debug("Loading test results");
             LoadServices(null);
             UpdateButtonsState();
-            d.Debug(c1Grid.Rows.Count.ToString() + " test results found");
+            log.Debug(c1Grid.Rows.Count.ToString() + " test results found");
         }
 
 
@@ -151,7 +151,7 @@ namespace Evdarex.BatteryStore.UI
 
             if (fields == null)
             {
-                d.Error("Unable to read report fields");
+                log.Error("Unable to read report fields");
                 return;
             }
 
@@ -633,7 +633,7 @@ namespace Evdarex.BatteryStore.UI
             }
             catch (Exception ex)
             {
-                d.Error("Failed to initialize service query form", ex);
+                log.Error("Failed to initialize service query form", ex);
             }
         }
 
