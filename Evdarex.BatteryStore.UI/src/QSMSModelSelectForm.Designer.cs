@@ -211,8 +211,8 @@ namespace Evdarex.BatteryStore.UI
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "C5100 Adapter Q-Codes Setup";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BatteryModelSelectForm_FormClosing);
-            this.Load += new System.EventHandler(this.BatteryModelSelectForm_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.QSMSModelSelectForm_FormClosing);
+            this.Load += new System.EventHandler(this.QSMSModelSelectForm_Load);
             this.panelRight.ResumeLayout(false);
             this.panelProgress.ResumeLayout(false);
             this.panelProgress.PerformLayout();

@@ -239,7 +239,7 @@ namespace Evdarex.BatteryStore.UI
         /// Reads the adapter's slot count before the first retrieve, so that the retrieve loop uses
         /// it.
         /// </summary>
-        private void BatteryModelSelectForm_Load(object sender, EventArgs e)
+        private void QSMSModelSelectForm_Load(object sender, EventArgs e)
         {
             int maxModel = 0;
             bool retVal = false;
@@ -258,7 +258,7 @@ namespace Evdarex.BatteryStore.UI
         /// The window size is saved only when the window is not minimized, so a minimized size is
         /// never restored.
         /// </summary>
-        private void BatteryModelSelectForm_FormClosing(object sender, FormClosingEventArgs e)
+        private void QSMSModelSelectForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (this.WindowState != System.Windows.Forms.FormWindowState.Minimized)
             {
