@@ -512,7 +512,7 @@ namespace Evdarex.BatteryStore.UI
             this.Controls.Add(this.gbBatteryIDDetails);
             this.Name = "AnalyzeBatteryControl";
             this.Size = new System.Drawing.Size(705, 533);
-            this.Load += new System.EventHandler(this.AnalyzeBatteryForm_Load);
+            this.Load += new System.EventHandler(this.AnalyzeBatteryControl_Load);
             this.groupBoxStep1.ResumeLayout(false);
             this.groupBoxStep1.PerformLayout();
             this.gbBatteryIDDetails.ResumeLayout(false);

@@ -127,7 +127,7 @@ namespace Evdarex.BatteryStore.UI
 
         #region Event Handlers
 
-        private void AnalyzeBatteryForm_Load(object sender, EventArgs e)
+        private void AnalyzeBatteryControl_Load(object sender, EventArgs e)
         {
             cbVoltage.Items.Clear();
             
@@ -560,7 +560,7 @@ namespace Evdarex.BatteryStore.UI
             try
             {
                 // The combo box text is in the current culture, which matches how
-                // AnalyzeBatteryForm_Load formatted the items. For example, "3.7" gives 3700 mV. A
+                // AnalyzeBatteryControl_Load formatted the items. For example, "3.7" gives 3700 mV. A
                 // text that will not parse falls back to 3600.
                 double v = Convert.ToDouble(cbVoltage.Text, CultureInfo.CurrentCulture);
                 rec.VoltageRating = v * 1000;

@@ -133,7 +133,7 @@ namespace Evdarex.BatteryStore.UI
         }
 
 
-        private void DBMaintenanceControl_Load(object sender, EventArgs e)
+        private void ModelUpdateControl_Load(object sender, EventArgs e)
         {
             LoadSetings();
         }
@@ -995,7 +995,7 @@ namespace Evdarex.BatteryStore.UI
             this.Controls.Add(this.panelTop);
             this.Name = "ModelUpdateControl";
             this.Size = new System.Drawing.Size(565, 391);
-            this.Load += new System.EventHandler(this.DBMaintenanceControl_Load);
+            this.Load += new System.EventHandler(this.ModelUpdateControl_Load);
             this.panelTop.ResumeLayout(false);
             this.panelTop.PerformLayout();
             this.panelBottom.ResumeLayout(false);

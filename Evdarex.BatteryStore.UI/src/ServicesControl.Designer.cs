@@ -415,7 +415,7 @@ namespace Evdarex.BatteryStore.UI
             this.Controls.Add(panelTop);
             this.Name = "ServicesControl";
             this.Size = new System.Drawing.Size(941, 650);
-            this.Load += new System.EventHandler(ServicesForm_Load);
+            this.Load += new System.EventHandler(ServicesControl_Load);
             panelBottom.ResumeLayout(false);
             panelBottom.PerformLayout();
             groupBoxQuery.ResumeLayout(false);

@@ -36,7 +36,7 @@ namespace Evdarex.BatteryStore.UI
         #region Page Form Events
 
 
-        private void ServicesForm_Load(object sender, System.EventArgs e)
+        private void ServicesControl_Load(object sender, System.EventArgs e)
         {
             // Loading is deferred to the first timer tick, 500 ms after Load, so the control can
             // appear before the records are queried.
