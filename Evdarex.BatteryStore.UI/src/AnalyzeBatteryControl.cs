@@ -655,7 +655,7 @@ namespace Evdarex.BatteryStore.UI
                         if (this.chkQSMSTest.Checked == false)
                             DownloadTestParameters(TestMethods.Test);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Test);
+                            DownloadQSMSTestParameters(TestMethods.Test);
                     }
                     else
                     {
@@ -664,7 +664,7 @@ namespace Evdarex.BatteryStore.UI
                         if (_batteryModel.QSMSModelFlag == 0)
                             DownloadTestParameters(TestMethods.Test);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Test);
+                            DownloadQSMSTestParameters(TestMethods.Test);
                     }
                 }
             }
@@ -674,7 +674,7 @@ namespace Evdarex.BatteryStore.UI
             }
         }
 
-        private bool DownloadQMSMTestParameters(TestMethods method)
+        private bool DownloadQSMSTestParameters(TestMethods method)
         {
 
             if (_c5100 == null)
@@ -971,14 +971,14 @@ namespace Evdarex.BatteryStore.UI
                         if (this.chkQSMSTest.Checked == false)
                             DownloadTestParameters(TestMethods.Charge);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Charge);
+                            DownloadQSMSTestParameters(TestMethods.Charge);
                     }
                     else
                     {
                         if (_batteryModel.QSMSModelFlag == 0)
                             DownloadTestParameters(TestMethods.Charge);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Charge);
+                            DownloadQSMSTestParameters(TestMethods.Charge);
                     }
                 }
             }
@@ -1001,14 +1001,14 @@ namespace Evdarex.BatteryStore.UI
                         if (this.chkQSMSTest.Checked == false)
                             DownloadTestParameters(TestMethods.Cycle);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Cycle);
+                            DownloadQSMSTestParameters(TestMethods.Cycle);
                     }
                     else
                     {
                         if (_batteryModel.QSMSModelFlag == 0)
                             DownloadTestParameters(TestMethods.Cycle);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Cycle);
+                            DownloadQSMSTestParameters(TestMethods.Cycle);
                     }
                 }
             }

@@ -105,7 +105,7 @@ namespace Evdarex.BatteryStore.UI.Tests
                     UiTest.Member(control, "txtUsermAh_Leave", null, EventArgs.Empty);
                     ((CheckBox)UiTest.Member(control, "chkQSMSTest")).Checked = true;
                     // The user's model carries no Q-code, so the QSMS try ends at its parsing.
-                    Assert.Throws<TargetInvocationException>(() => UiTest.Member(control, "DownloadQMSMTestParameters", TestMethods.Charge));
+                    Assert.Throws<TargetInvocationException>(() => UiTest.Member(control, "DownloadQSMSTestParameters", TestMethods.Charge));
                     ((CheckBox)UiTest.Member(control, "chkQSMSTest")).Checked = false;
                     rating.Text = "5000";
                     UiTest.Member(control, "txtUsermAh_Leave", null, EventArgs.Empty);
