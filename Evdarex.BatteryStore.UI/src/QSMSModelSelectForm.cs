@@ -219,7 +219,7 @@ namespace Evdarex.BatteryStore.UI
                     }
                     if (isOK)
                     {
-                        UpdateModelist(i);
+                        UpdateModelList(i);
                     }                    
                     // Cancel takes effect only after the current slot has been written.
                     if (_stopBackgroundTask)
@@ -329,11 +329,11 @@ namespace Evdarex.BatteryStore.UI
         /// Removes the "*" from the entry at list position index once that entry has been written.
         /// Like AddQSMSModelToList, it reaches the UI thread through BeginInvoke.
         /// </summary>
-        private void UpdateModelist(int index)
+        private void UpdateModelList(int index)
         {
             if (this.InvokeRequired)
             {
-                IntegerParameterDelegate d = new IntegerParameterDelegate(UpdateModelist);
+                IntegerParameterDelegate d = new IntegerParameterDelegate(UpdateModelList);
                 this.BeginInvoke(d, new object[] { index });
             }
             else
