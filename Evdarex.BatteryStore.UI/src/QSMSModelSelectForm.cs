@@ -681,16 +681,16 @@ namespace Evdarex.BatteryStore.UI
                 return false;
             }
 
-            StreamReader sw;
+            StreamReader sr;
             ArrayList arData = new ArrayList();
             char[] delims = new char[] { '\t' };
             string crcStr = "";
 
             // Closes the file on the early returns too.
-            using (sw = new StreamReader(filename))
-            while (!sw.EndOfStream)
+            using (sr = new StreamReader(filename))
+            while (!sr.EndOfStream)
             {
-                string line = sw.ReadLine();
+                string line = sr.ReadLine();
                 if (!line.StartsWith(";"))
                 {
                     if (line.StartsWith("prop"))
