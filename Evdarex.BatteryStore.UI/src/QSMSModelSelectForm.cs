@@ -455,7 +455,6 @@ namespace Evdarex.BatteryStore.UI
             {
                 dlg.MaxCellCount = 1;
                 dlg.ShowQSMSOnly = true;
-                dlg.ShowQSMSOnly = true;
                 dlg.MaxRatingCapacity = 100000;
 
                 DialogResult res = dlg.ShowDialog();
