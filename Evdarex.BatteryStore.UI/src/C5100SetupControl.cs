@@ -260,8 +260,8 @@ namespace Evdarex.BatteryStore.UI
 
         private void UpgradeFirmware()
         {
-            DialogResult choise = ErrorMessageForm.ShowQuestion("Are you sure?", "Firmware Update", MessageBoxButtons.OKCancel);
-            if (choise == DialogResult.OK)
+            DialogResult choice = ErrorMessageForm.ShowQuestion("Are you sure?", "Firmware Update", MessageBoxButtons.OKCancel);
+            if (choice == DialogResult.OK)
             {
                 // This notice does not stop the update. C5FD.exe is still started after it is
                 // shown.
@@ -276,15 +276,15 @@ namespace Evdarex.BatteryStore.UI
                     // after the process has exited.
                     _c5100.Disconnect();
                 }
-                using (Process fwProccess = new Process())
+                using (Process fwProcess = new Process())
                 {
                     // The relative name is resolved by Process.Start. If it cannot be started, the
                     // analyzer is connected again and the exception reaches btnUpgrade_Click,
                     // which shows a message instead of logging it.
-                    fwProccess.StartInfo.FileName = "C5FD.exe";
+                    fwProcess.StartInfo.FileName = "C5FD.exe";
                     try
                     {
-                        fwProccess.Start();
+                        fwProcess.Start();
                     }
                     catch
                     {
@@ -294,7 +294,7 @@ namespace Evdarex.BatteryStore.UI
                     }
                     // This loop runs on the UI thread. The page stays blocked until C5FD.exe
                     // exits, and it sleeps a second and repaints on each pass.
-                    while (!fwProccess.HasExited)
+                    while (!fwProcess.HasExited)
                     {
                         if (System.DateTime.Now.Second % 1 == 0)
                         {
