@@ -27,7 +27,7 @@ namespace Evdarex.BatteryStore.UI
 
         private C5100Analyzer _c5100;
         private SiteInfo _siteInfo = null;
-        private SiteInformationBL _SiteInformationBL;
+        private SiteInformationBL _siteInformationBL;
 
         private IContainer components = null;
         private Panel panelLeft;
@@ -70,8 +70,8 @@ namespace Evdarex.BatteryStore.UI
         public C5100SetupControl()
         {
             this.InitializeComponent();
-            this._SiteInformationBL = new Evdarex.BatteryStore.BL.SiteInformationBL();
-            _siteInfo = _SiteInformationBL.DefaultSite;
+            this._siteInformationBL = new Evdarex.BatteryStore.BL.SiteInformationBL();
+            _siteInfo = _siteInformationBL.DefaultSite;
             cbPrintMode.Items.Clear();
             cbPrintMode.Items.Add("Disable");
             cbPrintMode.Items.Add("Manual");
@@ -355,7 +355,7 @@ namespace Evdarex.BatteryStore.UI
         }
         public void ReloadDefaultSite()
         {
-            SiteInfo si = _SiteInformationBL.DefaultSite;
+            SiteInfo si = _siteInformationBL.DefaultSite;
             // If there is no default site, the previous site and its printer fields are kept.
             if (si != null)
             {
@@ -369,10 +369,10 @@ namespace Evdarex.BatteryStore.UI
             {
                 if (CheckC5100Ready())
                 {
-                    Int32 AdapterPresent = 0;
-                    Boolean b = _c5100.GetAdapterPresentStatus(ref AdapterPresent);
+                    Int32 adapterPresent = 0;
+                    Boolean b = _c5100.GetAdapterPresentStatus(ref adapterPresent);
                     // The adapter counts as present only when the call succeeds and reports 1.
-                    if (b && AdapterPresent == 1)
+                    if (b && adapterPresent == 1)
                     {
                         // The dialog opens only when the read succeeds and reports no battery. A
                         // failed read leads to the "remove battery" message.
