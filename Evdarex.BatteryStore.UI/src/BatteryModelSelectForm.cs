@@ -147,12 +147,12 @@ namespace Evdarex.BatteryStore.UI
 
         private void InitializeDataGrid()
         {
-            string manufactuerFilter = " ";
+            string manufacturerFilter = " ";
 
-            InitializeDataGrid(manufactuerFilter);
+            InitializeDataGrid(manufacturerFilter);
         }
 
-        private void InitializeDataGrid(string manufactuerFilter)
+        private void InitializeDataGrid(string manufacturerFilter)
         {
             ArrayList battery_list = new ArrayList();
             C1.Win.C1FlexGrid.Column column;
@@ -245,11 +245,11 @@ namespace Evdarex.BatteryStore.UI
 
             // The blank entries (" " from the parameterless overload, "   " from the combo) trim
             // to "" and mean all manufacturers.
-            manufactuerFilter = manufactuerFilter.Trim();
+            manufacturerFilter = manufacturerFilter.Trim();
 
             for (int i = 0; i < _batteryModels.Length; i++)
             {
-                if (manufactuerFilter == "" || _batteryModels[i].ManufacturerName == manufactuerFilter)
+                if (manufacturerFilter == "" || _batteryModels[i].ManufacturerName == manufacturerFilter)
                 {
                     // Rated capacity must fall inside the inclusive range
                     // MinRatingCapacity..MaxRatingCapacity, which defaults to 500..1500. Voltage
@@ -349,8 +349,8 @@ namespace Evdarex.BatteryStore.UI
 
         private void cbManufacturers_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string manufactuerFilter = cbManufacturers.Text;
-            InitializeDataGrid(manufactuerFilter);
+            string manufacturerFilter = cbManufacturers.Text;
+            InitializeDataGrid(manufacturerFilter);
         }
 
         private void c1Grid_AfterEdit(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
@@ -383,9 +383,9 @@ namespace Evdarex.BatteryStore.UI
 
         private void chkFavoriteOnly_Click(object sender, EventArgs e)
         {
-            string manufactuerFilter = cbManufacturers.Text;
+            string manufacturerFilter = cbManufacturers.Text;
 
-            InitializeDataGrid(manufactuerFilter);
+            InitializeDataGrid(manufacturerFilter);
         }
 
         private void BatteryModelSelectForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -413,9 +413,9 @@ namespace Evdarex.BatteryStore.UI
 
         private void chkQSMSOnly_CheckedChanged(object sender, EventArgs e)
         {
-            string manufactuerFilter = cbManufacturers.Text;
+            string manufacturerFilter = cbManufacturers.Text;
 
-            InitializeDataGrid(manufactuerFilter);
+            InitializeDataGrid(manufacturerFilter);
         }
 
         private void btnDelete_Click(object sender, EventArgs e)
@@ -428,8 +428,8 @@ namespace Evdarex.BatteryStore.UI
                     // After deletion the grid is rebuilt from the store with the current
                     // manufacturer filter. Any failure is reported in a message box.
                     _bl.DeleteBatteryModel(_selected);
-                    string manufactuerFilter = cbManufacturers.Text;
-                    InitializeDataGrid(manufactuerFilter);
+                    string manufacturerFilter = cbManufacturers.Text;
+                    InitializeDataGrid(manufacturerFilter);
                 }
             }
             catch (Exception)
