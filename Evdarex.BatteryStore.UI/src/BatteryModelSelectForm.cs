@@ -355,28 +355,28 @@ namespace Evdarex.BatteryStore.UI
 
         private void c1Grid_AfterEdit(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
         {
-            int battery_iRow, battery_iCol;
+            int row, col;
 
-            battery_iRow = e.Row;
-            battery_iCol = e.Col;
+            row = e.Row;
+            col = e.Col;
 
             // Columns are matched by caption, so any caption change in InitializeDataGrid must be
             // made here too.
-            if (c1Grid.Cols[battery_iCol].Caption == "Favorite")
+            if (c1Grid.Cols[col].Caption == "Favorite")
             {
-                int batteryModelID = Convert.ToInt16(c1Grid.GetData(battery_iRow, COL_BatteryModel));
-                bool bOldFavorite = Convert.ToBoolean(c1Grid.GetData(battery_iRow, battery_iCol));
+                int batteryModelID = Convert.ToInt16(c1Grid.GetData(row, COL_BatteryModel));
+                bool favorite = Convert.ToBoolean(c1Grid.GetData(row, col));
                 // The cell already holds the edited value. It is written to _selected, the model
                 // resolved at the last selection change, and then saved.
-                _selected.Favorite = bOldFavorite;
+                _selected.Favorite = favorite;
                 _bl.SaveBatteryModel(_selected);
             }
 
-            if (c1Grid.Cols[battery_iCol].Caption == "Alias Name")
+            if (c1Grid.Cols[col].Caption == "Alias Name")
             {
-                int batteryModelID = Convert.ToInt16(c1Grid.GetData(battery_iRow, COL_BatteryModel));
-                string sOldAlias = c1Grid.GetData(battery_iRow, battery_iCol).ToString();
-                _selected.Alias = sOldAlias;
+                int batteryModelID = Convert.ToInt16(c1Grid.GetData(row, COL_BatteryModel));
+                string alias = c1Grid.GetData(row, col).ToString();
+                _selected.Alias = alias;
                 _bl.SaveBatteryModelAlias(_selected);
             }
         }
