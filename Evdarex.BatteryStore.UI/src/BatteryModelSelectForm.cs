@@ -154,7 +154,6 @@ namespace Evdarex.BatteryStore.UI
 
         private void InitializeDataGrid(string manufacturerFilter)
         {
-            ArrayList battery_list = new ArrayList();
             C1.Win.C1FlexGrid.Column column;
 
             Cursor.Current = Cursors.WaitCursor;
