@@ -529,7 +529,7 @@ namespace Evdarex.BatteryStore.UI
                 Application.ProductName, Application.ProductVersion));
 
             // Get current execution state
-            fPreviousExecutionState = (uint)NativeMethods.SetThreadExecutionState(NativeMethods.ES_CONTINUOUS | NativeMethods.ES_SYSTEM_REQUIRED);
+            fPreviousExecutionState = NativeMethods.SetThreadExecutionState(NativeMethods.ES_CONTINUOUS | NativeMethods.ES_SYSTEM_REQUIRED);
             if (fPreviousExecutionState == 0)
             {   // Error!!
                 log.Error("SetThreadExecutionState failed");
