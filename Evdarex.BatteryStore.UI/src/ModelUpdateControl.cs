@@ -266,7 +266,7 @@ namespace Evdarex.BatteryStore.UI
                                 {
                                     CCodeBL cCode = new CCodeBL(CCode);
                                     if (cCode != null)
-                                        if ((cCode.BatteryType == 4) && (cCode.Voltage <= 7.2))
+                                        if ((cCode.BatteryType == (int)BatteryTypes.LiIon) && (cCode.Voltage <= 7.2))
                                         {
                                             if (isQsms)
                                             {
@@ -615,7 +615,7 @@ namespace Evdarex.BatteryStore.UI
                                         if (cCode != null)
                                         {
                                             cCode.Rating = matrix.Capacity;
-                                            if ((cCode.BatteryType == 4) && (cCode.Voltage <= 7.2))
+                                            if ((cCode.BatteryType == (int)BatteryTypes.LiIon) && (cCode.Voltage <= 7.2))
                                             {
                                                 if (isQsms)
                                                 {
