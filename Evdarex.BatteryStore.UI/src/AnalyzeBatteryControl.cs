@@ -260,9 +260,8 @@ namespace Evdarex.BatteryStore.UI
             // before this check. Values at or below QSMS_FORMAT count as a failure to start.
             if (_errorCode <= ErrorCodes.QSMS_FORMAT)
             {
-                ErrorCodes eCode = _errorCode;
                 string statusMsg = "Unable to start battery test.";
-                statusMsg = statusMsg + " Error code " + eCode.ToString();
+                statusMsg = statusMsg + " Error code " + _errorCode.ToString();
                 AppendTestStatus(statusMsg);
                 ErrorMessageForm.ShowError(statusMsg, "Battery Test");
                 // Cancel resets the station and restores the idle screen, so a failed start leaves
@@ -747,9 +746,8 @@ namespace Evdarex.BatteryStore.UI
             Thread.Sleep(500);
             if (_errorCode <= ErrorCodes.QSMS_FORMAT)
             {
-                ErrorCodes eCode = _errorCode;
                 string statusMsg = "Unable to start battery test.";
-                statusMsg = statusMsg + " Error code " + eCode.ToString();
+                statusMsg = statusMsg + " Error code " + _errorCode.ToString();
                 AppendTestStatus(statusMsg);
                 ErrorMessageForm.ShowError(statusMsg, "Battery Test");
                 btnCancel_Click(null, null);
