@@ -369,10 +369,9 @@ namespace Evdarex.BatteryStore.UI
                     int progvalue = (i * 100) / _maxModelCount;
                     UpdateProgressPanel(progvalue);
                     isOK = _c5100.GetQSMSMatrix(group, i, ref q);
-                    int qmodel = i;
                     if (isOK)
                     {
-                        UpdateProgressMessage(string.Format("Reading Q{0} {1}", qmodel.ToString(), q.ToString()));
+                        UpdateProgressMessage(string.Format("Reading Q{0} {1}", i.ToString(), q.ToString()));
                         log.Debug(string.Format("Index {0} = {1}",i.ToString(),q.ToString()));
                         if (!string.IsNullOrEmpty(q.BatteryID))
                         {
@@ -380,7 +379,7 @@ namespace Evdarex.BatteryStore.UI
                                 String.Format
                                 (
                                     "Q{0}: {1}",
-                                    qmodel.ToString("D2"),
+                                    i.ToString("D2"),
                                     q.Encode()
                                 )
                             );
@@ -390,7 +389,7 @@ namespace Evdarex.BatteryStore.UI
                             AddQSMSModelToList(
                                 String.Format
                                 ("Q{0}: {1}",
-                                    qmodel.ToString("D2"),
+                                    i.ToString("D2"),
                                     "empty"
                                 )
                             );
@@ -398,12 +397,12 @@ namespace Evdarex.BatteryStore.UI
                     }
                     else
                     {
-                        UpdateProgressMessage(string.Format("Reading Q{0}", qmodel.ToString()));
+                        UpdateProgressMessage(string.Format("Reading Q{0}", i.ToString()));
                         AddQSMSModelToList(
                         	String.Format
                         	(
                         		"Q{0}: {1}",
-                        		qmodel.ToString("D2"),
+                        		i.ToString("D2"),
                         		"empty"
                         	)
                         );
