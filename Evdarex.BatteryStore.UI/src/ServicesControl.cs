@@ -552,8 +552,8 @@ namespace Evdarex.BatteryStore.UI
             if (_logo == null)
             {
                 var assembly = Assembly.GetExecutingAssembly();
-                var img = assembly.GetManifestResourceStream("Evdarex.BatteryStore.UI.Resources.evdarex.bmp");
-                _logo = new Bitmap(img);
+                var stream = assembly.GetManifestResourceStream("Evdarex.BatteryStore.UI.Resources.evdarex.bmp");
+                _logo = new Bitmap(stream);
             }
         }
 
@@ -670,10 +670,10 @@ namespace Evdarex.BatteryStore.UI
         {
             string selectedManufacturer = _query.Manufacturer.Trim();
 
-            using (BatteryModelsBL mfgbl = new BatteryModelsBL())
+            using (BatteryModelsBL modelsBL = new BatteryModelsBL())
             {
                 // Get array of battery models                   
-                BatteryModel[] records = mfgbl.GetModels();
+                BatteryModel[] records = modelsBL.GetModels();
                 cbBatteryModels.Items.Clear();
                 cbBatteryModels.Items.Add("   ");
                 for (int n = 0; n < records.Length; n++)
