@@ -169,10 +169,10 @@ namespace Evdarex.BatteryStore.UI
             {
                 if (fields[col].Enabled == true)
                 {
-                    C1.Win.C1FlexGrid.Column col1 = grid.Cols.Add();
-                    col1.Caption = fields[col].Name;
-                    col1.DataType = System.Type.GetType("System.String");
-                    col1.AllowEditing = false;
+                    C1.Win.C1FlexGrid.Column column = grid.Cols.Add();
+                    column.Caption = fields[col].Name;
+                    column.DataType = System.Type.GetType("System.String");
+                    column.AllowEditing = false;
                 }
             }
 
@@ -503,7 +503,7 @@ namespace Evdarex.BatteryStore.UI
                         string filename = saveFileDialog.FileName;
                         // 1 is PDF, 2 is HTML and 3 is text, matching the order of the Filter
                         // string.
-                        int report_type = saveFileDialog.FilterIndex;
+                        int reportType = saveFileDialog.FilterIndex;
 
                         for (int rw = 1; rw < c1Grid.Rows.Count; rw++)
                         {
@@ -515,15 +515,15 @@ namespace Evdarex.BatteryStore.UI
 
                                 ServiceRecord rec1 = GetServiceRecordByID(id);
 
-                                if (report_type == 1)
+                                if (reportType == 1)
                                 {
                                     _serviceReportBL.SaveAsServiceReport(rec1, path + ".pdf", C1.C1Report.FileFormatEnum.PDFEmbedFonts);
                                 }
-                                else if (report_type == 2)
+                                else if (reportType == 2)
                                 {
                                     _serviceReportBL.SaveAsServiceReport(rec1, path + ".html", C1.C1Report.FileFormatEnum.HTML);
                                 }
-                                else if (report_type == 3)
+                                else if (reportType == 3)
                                 {
                                     _serviceReportBL.SaveAsServiceReport(rec1, path + ".txt", C1.C1Report.FileFormatEnum.Text);
                                 }
