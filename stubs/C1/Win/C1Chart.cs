@@ -1,4 +1,4 @@
-// Stand-in for the C1.Win.C1Chart library, written from the callers in 001 only. It draws a pie
+// Stand-in for the C1.Win.C1Chart library, written from the program's callers only. It draws a pie
 // from its series (one slice per series, sized by the Y of its first point) with the header,
 // footer, legend and data-attached labels. The designer's PropBag is kept but not read.
 using System;

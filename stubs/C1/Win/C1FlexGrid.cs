@@ -1,4 +1,4 @@
-// Stand-in for the C1.Win.C1FlexGrid library, written from the callers in 001 only. The grid keeps
+// Stand-in for the C1.Win.C1FlexGrid library, written from the program's callers only. The grid keeps
 // its cells itself (row 0 is the fixed header row holding the captions; the first columns are
 // fixed as ColumnInfo says), draws and edits them (Boolean columns as check boxes) and saves them
 // as text or as an Excel file through NPOI. It works without a parent or a window handle.

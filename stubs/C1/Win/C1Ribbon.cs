@@ -1,5 +1,5 @@
 // Stand-in for the C1.Win.C1Ribbon library (ribbon form, ribbon items, status bar), written from
-// the callers in 001 only. The status bar draws the text of its left-pane items.
+// the program's callers only. The status bar draws the text of its left-pane items.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;

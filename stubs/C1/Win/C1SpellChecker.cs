@@ -1,4 +1,4 @@
-// Stand-in for the C1.Win.C1SpellChecker library, written from the callers in 001 only. It is a
+// Stand-in for the C1.Win.C1SpellChecker library, written from the program's callers only. It is a
 // plain stand-in: spell checking needs dictionaries that no package served here brings, so no
 // control is checked.
 using System.ComponentModel;
