@@ -632,13 +632,13 @@ namespace Evdarex.BatteryStore.UI
                 }
                 sw.Close();
             }
-            catch (Exception Ex1)
+            catch (Exception ex)
             {
                 if (sw != null)
                 {
                     sw.Close();
                 }
-                log.Error("Error saving Q-Codes to file", Ex1);
+                log.Error("Error saving Q-Codes to file", ex);
                 ErrorMessageForm.ShowError("Error saving Q-Codes to file", "C5100 Q-COdes");
             }
         }
