@@ -764,14 +764,14 @@ namespace Evdarex.BatteryStore.UI
                 profDir += @"\Evdarex\BatteryStore\Profile\";
                 if (System.IO.Directory.Exists(profDir))
                 {
-                    string[] txtFiles = System.IO.Directory.GetFiles(profDir, "*.log");
-                    if (txtFiles != null)
+                    string[] logFiles = System.IO.Directory.GetFiles(profDir, "*.log");
+                    if (logFiles != null)
                     {
-                        if (txtFiles.GetLength(0) > 0)
+                        if (logFiles.GetLength(0) > 0)
                         {
-                            for (int i = 0; i < txtFiles.GetLength(0); i++)
+                            for (int i = 0; i < logFiles.GetLength(0); i++)
                             {
-                                this.UploadTestDataToEvdarex(txtFiles[i]);
+                                this.UploadTestDataToEvdarex(logFiles[i]);
                             }
                         }
                     }
