@@ -234,7 +234,7 @@ namespace Evdarex.BatteryStore.UI
             int nUpdated = 0;
             int nAdded = 0;
             int result = 0;
-            BatteryModelsBL batteryModel = new BatteryModelsBL();
+            BatteryModelsBL modelsBL = new BatteryModelsBL();
             try
             {
                 sourceStream = new StreamReader(path);
@@ -270,10 +270,10 @@ namespace Evdarex.BatteryStore.UI
                                         {
                                             if (isQsms)
                                             {
-                                                result = batteryModel.UpdateBatteryModel(man, model, " ", cCode, qsms, overwrite);
+                                                result = modelsBL.UpdateBatteryModel(man, model, " ", cCode, qsms, overwrite);
                                             }
                                             else
-                                                result = batteryModel.UpdateBatteryModel(man, model, cCode, overwrite);
+                                                result = modelsBL.UpdateBatteryModel(man, model, cCode, overwrite);
                                             if (result == 1)
                                             {
                                                 UpdateLog(string.Format("Model {0} {1} updated", man, model));
@@ -581,7 +581,7 @@ namespace Evdarex.BatteryStore.UI
             int nUpdated = 0;
             int nAdded = 0; 
             int result = 0;
-            BatteryModelsBL batteryModel = new BatteryModelsBL();
+            BatteryModelsBL modelsBL = new BatteryModelsBL();
             try
             {
                 sourceStream = new StreamReader(file);
@@ -619,7 +619,7 @@ namespace Evdarex.BatteryStore.UI
                                             {
                                                 if (isQsms)
                                                 {
-                                                    result = batteryModel.UpdateBatteryModel(man, model, defaultModel, cCode, qsms, overwrite);
+                                                    result = modelsBL.UpdateBatteryModel(man, model, defaultModel, cCode, qsms, overwrite);
                                                 }
                                                 if (result == 1)
                                                 {
