@@ -523,9 +523,9 @@ namespace Evdarex.BatteryStore.UI
                 bool insert = radioButtonAddOverwrite.Checked;
                 string webPath = "http://www.vendor.example/batstore/";
                 webPath += _updateFolder + "/bsmodels.cfg";
-                string fileName = Path.GetFileName(webPath);
+                string webFileName = Path.GetFileName(webPath);
                 WebClient webClient = new WebClient();
-                string filename = System.IO.Path.GetTempPath() + fileName;
+                string filename = System.IO.Path.GetTempPath() + webFileName;
                 webClient.DownloadFile(webPath, filename);
 
                 _updating = true;
@@ -540,9 +540,9 @@ namespace Evdarex.BatteryStore.UI
                 {
                     webPath = "http://www.vendor.example/batstore/";
                     webPath += _updateFolder + "/qs3models.qcfg";
-                    fileName = Path.GetFileName(webPath);
+                    webFileName = Path.GetFileName(webPath);
                     webClient = new WebClient();
-                    filename = Path.GetTempPath() + fileName;
+                    filename = Path.GetTempPath() + webFileName;
                     webClient.DownloadFile(webPath, filename);
                     _updating = true;
                     if (ProcessQSMSUpdateFile(filename, insert))
