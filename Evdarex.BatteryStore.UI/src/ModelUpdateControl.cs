@@ -248,7 +248,7 @@ namespace Evdarex.BatteryStore.UI
                         if (fields.Length == 14)
                         {
                             // model  Acer M1  NiCd 40Ah I800 [48P40VD0].40LVD  4   0   0   0   0   0   0   50  0.85    5
-                            string CCode = fields[7];           // code [48P40DV]
+                            string code = fields[7];           // code [48P40DV]
                             string man = fields[3];             // manufacturer
                             string model = fields[4];           // model name
                             // do we have QSMS curve for this model
@@ -259,12 +259,12 @@ namespace Evdarex.BatteryStore.UI
                             // update model name in case it is QSMS
                             if (isQsms)
                                 model += BatteryModelsBL.ModelNameQsmsSuffix;
-                            if (CCode != "" && CCode.StartsWith("4"))
+                            if (code != "" && code.StartsWith("4"))
                             {
                                 // retrive charge code fields
-                                if ((CCode.Length == 18) || (CCode.Length == 7))
+                                if ((code.Length == 18) || (code.Length == 7))
                                 {
-                                    CCodeBL cCode = new CCodeBL(CCode);
+                                    CCodeBL cCode = new CCodeBL(code);
                                     if (cCode != null)
                                         if ((cCode.BatteryType == (int)BatteryTypes.LiIon) && (cCode.Voltage <= 7.2))
                                         {
@@ -599,19 +599,19 @@ namespace Evdarex.BatteryStore.UI
                             bool isQsms = matrix.Parse(fields[1]);
                             if (isQsms)
                             {
-                                string CCode = CCodeBL.DefaultCCode;           // code [48P40DV]
+                                string code = CCodeBL.DefaultCCode;           // code [48P40DV]
                                 string man = matrix.Manufacturer.Trim();             // manufacturer
                                 string model = matrix.BatteryID.Trim();           // model name
                                 string qsms = fields[1].Trim();           // QSMS curve
                                 string defaultModel = matrix.Model.Trim();
                                 model += BatteryModelsBL.ModelNameQsmsSuffix;
 
-                                if (CCode != "" && CCode.StartsWith("4"))
+                                if (code != "" && code.StartsWith("4"))
                                 {
                                     // retrive charge code fields
-                                    if ((CCode.Length == 18) || (CCode.Length == 7))
+                                    if ((code.Length == 18) || (code.Length == 7))
                                     {
-                                        CCodeBL cCode = new CCodeBL(CCode);
+                                        CCodeBL cCode = new CCodeBL(code);
                                         if (cCode != null)
                                         {
                                             cCode.Rating = matrix.Capacity;
