@@ -596,7 +596,6 @@ namespace Evdarex.BatteryStore.UI
 
             try
             {
-                sw = null;
                 sw = new StreamWriter(filename, false);
                 
                 for (int i = 0; i < listQSMSModels.Items.Count; i++)
