@@ -127,7 +127,7 @@ namespace Evdarex.BatteryStore.UI
 
         #region Event Handlers
 
-        private void AnalyzeBatteryForm_Load(object sender, EventArgs e)
+        private void AnalyzeBatteryControl_Load(object sender, EventArgs e)
         {
             cbVoltage.Items.Clear();
             
@@ -260,9 +260,8 @@ namespace Evdarex.BatteryStore.UI
             // before this check. Values at or below QSMS_FORMAT count as a failure to start.
             if (_errorCode <= ErrorCodes.QSMS_FORMAT)
             {
-                ErrorCodes eCode = _errorCode;
                 string statusMsg = "Unable to start battery test.";
-                statusMsg = statusMsg + " Error code " + eCode.ToString();
+                statusMsg = statusMsg + " Error code " + _errorCode.ToString();
                 AppendTestStatus(statusMsg);
                 ErrorMessageForm.ShowError(statusMsg, "Battery Test");
                 // Cancel resets the station and restores the idle screen, so a failed start leaves
@@ -560,7 +559,7 @@ namespace Evdarex.BatteryStore.UI
             try
             {
                 // The combo box text is in the current culture, which matches how
-                // AnalyzeBatteryForm_Load formatted the items. For example, "3.7" gives 3700 mV. A
+                // AnalyzeBatteryControl_Load formatted the items. For example, "3.7" gives 3700 mV. A
                 // text that will not parse falls back to 3600.
                 double v = Convert.ToDouble(cbVoltage.Text, CultureInfo.CurrentCulture);
                 rec.VoltageRating = v * 1000;
@@ -655,7 +654,7 @@ namespace Evdarex.BatteryStore.UI
                         if (this.chkQSMSTest.Checked == false)
                             DownloadTestParameters(TestMethods.Test);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Test);
+                            DownloadQSMSTestParameters(TestMethods.Test);
                     }
                     else
                     {
@@ -664,7 +663,7 @@ namespace Evdarex.BatteryStore.UI
                         if (_batteryModel.QSMSModelFlag == 0)
                             DownloadTestParameters(TestMethods.Test);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Test);
+                            DownloadQSMSTestParameters(TestMethods.Test);
                     }
                 }
             }
@@ -674,7 +673,7 @@ namespace Evdarex.BatteryStore.UI
             }
         }
 
-        private bool DownloadQMSMTestParameters(TestMethods method)
+        private bool DownloadQSMSTestParameters(TestMethods method)
         {
 
             if (_c5100 == null)
@@ -747,9 +746,8 @@ namespace Evdarex.BatteryStore.UI
             Thread.Sleep(500);
             if (_errorCode <= ErrorCodes.QSMS_FORMAT)
             {
-                ErrorCodes eCode = _errorCode;
                 string statusMsg = "Unable to start battery test.";
-                statusMsg = statusMsg + " Error code " + eCode.ToString();
+                statusMsg = statusMsg + " Error code " + _errorCode.ToString();
                 AppendTestStatus(statusMsg);
                 ErrorMessageForm.ShowError(statusMsg, "Battery Test");
                 btnCancel_Click(null, null);
@@ -971,14 +969,14 @@ namespace Evdarex.BatteryStore.UI
                         if (this.chkQSMSTest.Checked == false)
                             DownloadTestParameters(TestMethods.Charge);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Charge);
+                            DownloadQSMSTestParameters(TestMethods.Charge);
                     }
                     else
                     {
                         if (_batteryModel.QSMSModelFlag == 0)
                             DownloadTestParameters(TestMethods.Charge);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Charge);
+                            DownloadQSMSTestParameters(TestMethods.Charge);
                     }
                 }
             }
@@ -1001,14 +999,14 @@ namespace Evdarex.BatteryStore.UI
                         if (this.chkQSMSTest.Checked == false)
                             DownloadTestParameters(TestMethods.Cycle);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Cycle);
+                            DownloadQSMSTestParameters(TestMethods.Cycle);
                     }
                     else
                     {
                         if (_batteryModel.QSMSModelFlag == 0)
                             DownloadTestParameters(TestMethods.Cycle);
                         else
-                            DownloadQMSMTestParameters(TestMethods.Cycle);
+                            DownloadQSMSTestParameters(TestMethods.Cycle);
                     }
                 }
             }

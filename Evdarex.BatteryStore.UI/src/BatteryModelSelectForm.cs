@@ -147,14 +147,13 @@ namespace Evdarex.BatteryStore.UI
 
         private void InitializeDataGrid()
         {
-            string manufactuerFilter = " ";
+            string manufacturerFilter = " ";
 
-            InitializeDataGrid(manufactuerFilter);
+            InitializeDataGrid(manufacturerFilter);
         }
 
-        private void InitializeDataGrid(string manufactuerFilter)
+        private void InitializeDataGrid(string manufacturerFilter)
         {
-            ArrayList battery_list = new ArrayList();
             C1.Win.C1FlexGrid.Column column;
 
             Cursor.Current = Cursors.WaitCursor;
@@ -245,11 +244,11 @@ namespace Evdarex.BatteryStore.UI
 
             // The blank entries (" " from the parameterless overload, "   " from the combo) trim
             // to "" and mean all manufacturers.
-            manufactuerFilter = manufactuerFilter.Trim();
+            manufacturerFilter = manufacturerFilter.Trim();
 
             for (int i = 0; i < _batteryModels.Length; i++)
             {
-                if (manufactuerFilter == "" || _batteryModels[i].ManufacturerName == manufactuerFilter)
+                if (manufacturerFilter == "" || _batteryModels[i].ManufacturerName == manufacturerFilter)
                 {
                     // Rated capacity must fall inside the inclusive range
                     // MinRatingCapacity..MaxRatingCapacity, which defaults to 500..1500. Voltage
@@ -349,43 +348,43 @@ namespace Evdarex.BatteryStore.UI
 
         private void cbManufacturers_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string manufactuerFilter = cbManufacturers.Text;
-            InitializeDataGrid(manufactuerFilter);
+            string manufacturerFilter = cbManufacturers.Text;
+            InitializeDataGrid(manufacturerFilter);
         }
 
         private void c1Grid_AfterEdit(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
         {
-            int battery_iRow, battery_iCol;
+            int row, col;
 
-            battery_iRow = e.Row;
-            battery_iCol = e.Col;
+            row = e.Row;
+            col = e.Col;
 
             // Columns are matched by caption, so any caption change in InitializeDataGrid must be
             // made here too.
-            if (c1Grid.Cols[battery_iCol].Caption == "Favorite")
+            if (c1Grid.Cols[col].Caption == "Favorite")
             {
-                int batteryModelID = Convert.ToInt16(c1Grid.GetData(battery_iRow, COL_BatteryModel));
-                bool bOldFavorite = Convert.ToBoolean(c1Grid.GetData(battery_iRow, battery_iCol));
+                int batteryModelID = Convert.ToInt16(c1Grid.GetData(row, COL_BatteryModel));
+                bool favorite = Convert.ToBoolean(c1Grid.GetData(row, col));
                 // The cell already holds the edited value. It is written to _selected, the model
                 // resolved at the last selection change, and then saved.
-                _selected.Favorite = bOldFavorite;
+                _selected.Favorite = favorite;
                 _bl.SaveBatteryModel(_selected);
             }
 
-            if (c1Grid.Cols[battery_iCol].Caption == "Alias Name")
+            if (c1Grid.Cols[col].Caption == "Alias Name")
             {
-                int batteryModelID = Convert.ToInt16(c1Grid.GetData(battery_iRow, COL_BatteryModel));
-                string sOldAlias = c1Grid.GetData(battery_iRow, battery_iCol).ToString();
-                _selected.Alias = sOldAlias;
+                int batteryModelID = Convert.ToInt16(c1Grid.GetData(row, COL_BatteryModel));
+                string alias = c1Grid.GetData(row, col).ToString();
+                _selected.Alias = alias;
                 _bl.SaveBatteryModelAlias(_selected);
             }
         }
 
         private void chkFavoriteOnly_Click(object sender, EventArgs e)
         {
-            string manufactuerFilter = cbManufacturers.Text;
+            string manufacturerFilter = cbManufacturers.Text;
 
-            InitializeDataGrid(manufactuerFilter);
+            InitializeDataGrid(manufacturerFilter);
         }
 
         private void BatteryModelSelectForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -413,9 +412,9 @@ namespace Evdarex.BatteryStore.UI
 
         private void chkQSMSOnly_CheckedChanged(object sender, EventArgs e)
         {
-            string manufactuerFilter = cbManufacturers.Text;
+            string manufacturerFilter = cbManufacturers.Text;
 
-            InitializeDataGrid(manufactuerFilter);
+            InitializeDataGrid(manufacturerFilter);
         }
 
         private void btnDelete_Click(object sender, EventArgs e)
@@ -428,8 +427,8 @@ namespace Evdarex.BatteryStore.UI
                     // After deletion the grid is rebuilt from the store with the current
                     // manufacturer filter. Any failure is reported in a message box.
                     _bl.DeleteBatteryModel(_selected);
-                    string manufactuerFilter = cbManufacturers.Text;
-                    InitializeDataGrid(manufactuerFilter);
+                    string manufacturerFilter = cbManufacturers.Text;
+                    InitializeDataGrid(manufacturerFilter);
                 }
             }
             catch (Exception)

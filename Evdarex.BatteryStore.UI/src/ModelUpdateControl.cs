@@ -133,7 +133,7 @@ namespace Evdarex.BatteryStore.UI
         }
 
 
-        private void DBMaintenanceControl_Load(object sender, EventArgs e)
+        private void ModelUpdateControl_Load(object sender, EventArgs e)
         {
             LoadSetings();
         }
@@ -234,7 +234,7 @@ namespace Evdarex.BatteryStore.UI
             int nUpdated = 0;
             int nAdded = 0;
             int result = 0;
-            BatteryModelsBL batteryModel = new BatteryModelsBL();
+            BatteryModelsBL modelsBL = new BatteryModelsBL();
             try
             {
                 sourceStream = new StreamReader(path);
@@ -248,7 +248,7 @@ namespace Evdarex.BatteryStore.UI
                         if (fields.Length == 14)
                         {
                             // model  Acer M1  NiCd 40Ah I800 [48P40VD0].40LVD  4   0   0   0   0   0   0   50  0.85    5
-                            string CCode = fields[7];           // code [48P40DV]
+                            string code = fields[7];           // code [48P40DV]
                             string man = fields[3];             // manufacturer
                             string model = fields[4];           // model name
                             // do we have QSMS curve for this model
@@ -259,21 +259,21 @@ namespace Evdarex.BatteryStore.UI
                             // update model name in case it is QSMS
                             if (isQsms)
                                 model += BatteryModelsBL.ModelNameQsmsSuffix;
-                            if (CCode != "" && CCode.StartsWith("4"))
+                            if (code != "" && code.StartsWith("4"))
                             {
                                 // retrive charge code fields
-                                if ((CCode.Length == 18) || (CCode.Length == 7))
+                                if ((code.Length == 18) || (code.Length == 7))
                                 {
-                                    CCodeBL cCode = new CCodeBL(CCode);
+                                    CCodeBL cCode = new CCodeBL(code);
                                     if (cCode != null)
-                                        if ((cCode.BatteryType == 4) && (cCode.Voltage <= 7.2))
+                                        if ((cCode.BatteryType == (int)BatteryTypes.LiIon) && (cCode.Voltage <= 7.2))
                                         {
                                             if (isQsms)
                                             {
-                                                result = batteryModel.UpdateBatteryModel(man, model, " ", cCode, qsms, overwrite);
+                                                result = modelsBL.UpdateBatteryModel(man, model, " ", cCode, qsms, overwrite);
                                             }
                                             else
-                                                result = batteryModel.UpdateBatteryModel(man, model, cCode, overwrite);
+                                                result = modelsBL.UpdateBatteryModel(man, model, cCode, overwrite);
                                             if (result == 1)
                                             {
                                                 UpdateLog(string.Format("Model {0} {1} updated", man, model));
@@ -523,9 +523,9 @@ namespace Evdarex.BatteryStore.UI
                 bool insert = radioButtonAddOverwrite.Checked;
                 string webPath = "http://www.vendor.example/batstore/";
                 webPath += _updateFolder + "/bsmodels.cfg";
-                string fileName = Path.GetFileName(webPath);
+                string webFileName = Path.GetFileName(webPath);
                 WebClient webClient = new WebClient();
-                string filename = System.IO.Path.GetTempPath() + fileName;
+                string filename = System.IO.Path.GetTempPath() + webFileName;
                 webClient.DownloadFile(webPath, filename);
 
                 _updating = true;
@@ -540,9 +540,9 @@ namespace Evdarex.BatteryStore.UI
                 {
                     webPath = "http://www.vendor.example/batstore/";
                     webPath += _updateFolder + "/qs3models.qcfg";
-                    fileName = Path.GetFileName(webPath);
+                    webFileName = Path.GetFileName(webPath);
                     webClient = new WebClient();
-                    filename = Path.GetTempPath() + fileName;
+                    filename = Path.GetTempPath() + webFileName;
                     webClient.DownloadFile(webPath, filename);
                     _updating = true;
                     if (ProcessQSMSUpdateFile(filename, insert))
@@ -581,7 +581,7 @@ namespace Evdarex.BatteryStore.UI
             int nUpdated = 0;
             int nAdded = 0; 
             int result = 0;
-            BatteryModelsBL batteryModel = new BatteryModelsBL();
+            BatteryModelsBL modelsBL = new BatteryModelsBL();
             try
             {
                 sourceStream = new StreamReader(file);
@@ -599,27 +599,27 @@ namespace Evdarex.BatteryStore.UI
                             bool isQsms = matrix.Parse(fields[1]);
                             if (isQsms)
                             {
-                                string CCode = CCodeBL.DefaultCCode;           // code [48P40DV]
+                                string code = CCodeBL.DefaultCCode;           // code [48P40DV]
                                 string man = matrix.Manufacturer.Trim();             // manufacturer
                                 string model = matrix.BatteryID.Trim();           // model name
                                 string qsms = fields[1].Trim();           // QSMS curve
                                 string defaultModel = matrix.Model.Trim();
                                 model += BatteryModelsBL.ModelNameQsmsSuffix;
 
-                                if (CCode != "" && CCode.StartsWith("4"))
+                                if (code != "" && code.StartsWith("4"))
                                 {
                                     // retrive charge code fields
-                                    if ((CCode.Length == 18) || (CCode.Length == 7))
+                                    if ((code.Length == 18) || (code.Length == 7))
                                     {
-                                        CCodeBL cCode = new CCodeBL(CCode);
+                                        CCodeBL cCode = new CCodeBL(code);
                                         if (cCode != null)
                                         {
                                             cCode.Rating = matrix.Capacity;
-                                            if ((cCode.BatteryType == 4) && (cCode.Voltage <= 7.2))
+                                            if ((cCode.BatteryType == (int)BatteryTypes.LiIon) && (cCode.Voltage <= 7.2))
                                             {
                                                 if (isQsms)
                                                 {
-                                                    result = batteryModel.UpdateBatteryModel(man, model, defaultModel, cCode, qsms, overwrite);
+                                                    result = modelsBL.UpdateBatteryModel(man, model, defaultModel, cCode, qsms, overwrite);
                                                 }
                                                 if (result == 1)
                                                 {
@@ -995,7 +995,7 @@ namespace Evdarex.BatteryStore.UI
             this.Controls.Add(this.panelTop);
             this.Name = "ModelUpdateControl";
             this.Size = new System.Drawing.Size(565, 391);
-            this.Load += new System.EventHandler(this.DBMaintenanceControl_Load);
+            this.Load += new System.EventHandler(this.ModelUpdateControl_Load);
             this.panelTop.ResumeLayout(false);
             this.panelTop.PerformLayout();
             this.panelBottom.ResumeLayout(false);

@@ -219,7 +219,7 @@ namespace Evdarex.BatteryStore.UI
                     }
                     if (isOK)
                     {
-                        UpdateModelist(i);
+                        UpdateModelList(i);
                     }                    
                     // Cancel takes effect only after the current slot has been written.
                     if (_stopBackgroundTask)
@@ -239,7 +239,7 @@ namespace Evdarex.BatteryStore.UI
         /// Reads the adapter's slot count before the first retrieve, so that the retrieve loop uses
         /// it.
         /// </summary>
-        private void BatteryModelSelectForm_Load(object sender, EventArgs e)
+        private void QSMSModelSelectForm_Load(object sender, EventArgs e)
         {
             int maxModel = 0;
             bool retVal = false;
@@ -258,7 +258,7 @@ namespace Evdarex.BatteryStore.UI
         /// The window size is saved only when the window is not minimized, so a minimized size is
         /// never restored.
         /// </summary>
-        private void BatteryModelSelectForm_FormClosing(object sender, FormClosingEventArgs e)
+        private void QSMSModelSelectForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (this.WindowState != System.Windows.Forms.FormWindowState.Minimized)
             {
@@ -329,11 +329,11 @@ namespace Evdarex.BatteryStore.UI
         /// Removes the "*" from the entry at list position index once that entry has been written.
         /// Like AddQSMSModelToList, it reaches the UI thread through BeginInvoke.
         /// </summary>
-        private void UpdateModelist(int index)
+        private void UpdateModelList(int index)
         {
             if (this.InvokeRequired)
             {
-                IntegerParameterDelegate d = new IntegerParameterDelegate(UpdateModelist);
+                IntegerParameterDelegate d = new IntegerParameterDelegate(UpdateModelList);
                 this.BeginInvoke(d, new object[] { index });
             }
             else
@@ -369,10 +369,9 @@ namespace Evdarex.BatteryStore.UI
                     int progvalue = (i * 100) / _maxModelCount;
                     UpdateProgressPanel(progvalue);
                     isOK = _c5100.GetQSMSMatrix(group, i, ref q);
-                    int qmodel = i;
                     if (isOK)
                     {
-                        UpdateProgressMessage(string.Format("Reading Q{0} {1}", qmodel.ToString(), q.ToString()));
+                        UpdateProgressMessage(string.Format("Reading Q{0} {1}", i.ToString(), q.ToString()));
                         log.Debug(string.Format("Index {0} = {1}",i.ToString(),q.ToString()));
                         if (!string.IsNullOrEmpty(q.BatteryID))
                         {
@@ -380,7 +379,7 @@ namespace Evdarex.BatteryStore.UI
                                 String.Format
                                 (
                                     "Q{0}: {1}",
-                                    qmodel.ToString("D2"),
+                                    i.ToString("D2"),
                                     q.Encode()
                                 )
                             );
@@ -390,7 +389,7 @@ namespace Evdarex.BatteryStore.UI
                             AddQSMSModelToList(
                                 String.Format
                                 ("Q{0}: {1}",
-                                    qmodel.ToString("D2"),
+                                    i.ToString("D2"),
                                     "empty"
                                 )
                             );
@@ -398,12 +397,12 @@ namespace Evdarex.BatteryStore.UI
                     }
                     else
                     {
-                        UpdateProgressMessage(string.Format("Reading Q{0}", qmodel.ToString()));
+                        UpdateProgressMessage(string.Format("Reading Q{0}", i.ToString()));
                         AddQSMSModelToList(
                         	String.Format
                         	(
                         		"Q{0}: {1}",
-                        		qmodel.ToString("D2"),
+                        		i.ToString("D2"),
                         		"empty"
                         	)
                         );
@@ -454,7 +453,6 @@ namespace Evdarex.BatteryStore.UI
             using (BatteryModelSelectForm dlg = new BatteryModelSelectForm())
             {
                 dlg.MaxCellCount = 1;
-                dlg.ShowQSMSOnly = true;
                 dlg.ShowQSMSOnly = true;
                 dlg.MaxRatingCapacity = 100000;
 
@@ -598,7 +596,6 @@ namespace Evdarex.BatteryStore.UI
 
             try
             {
-                sw = null;
                 sw = new StreamWriter(filename, false);
                 
                 for (int i = 0; i < listQSMSModels.Items.Count; i++)
@@ -634,13 +631,13 @@ namespace Evdarex.BatteryStore.UI
                 }
                 sw.Close();
             }
-            catch (Exception Ex1)
+            catch (Exception ex)
             {
                 if (sw != null)
                 {
                     sw.Close();
                 }
-                log.Error("Error saving Q-Codes to file", Ex1);
+                log.Error("Error saving Q-Codes to file", ex);
                 ErrorMessageForm.ShowError("Error saving Q-Codes to file", "C5100 Q-COdes");
             }
         }
@@ -681,16 +678,16 @@ namespace Evdarex.BatteryStore.UI
                 return false;
             }
 
-            StreamReader sw;
+            StreamReader sr;
             ArrayList arData = new ArrayList();
             char[] delims = new char[] { '\t' };
             string crcStr = "";
 
             // Closes the file on the early returns too.
-            using (sw = new StreamReader(filename))
-            while (!sw.EndOfStream)
+            using (sr = new StreamReader(filename))
+            while (!sr.EndOfStream)
             {
-                string line = sw.ReadLine();
+                string line = sr.ReadLine();
                 if (!line.StartsWith(";"))
                 {
                     if (line.StartsWith("prop"))

@@ -21,7 +21,7 @@ namespace Evdarex.BatteryStore.UI
         private ServiceRecord _selected;
         private ServiceReportBL _serviceReportBL;
         private Bitmap _logo;
-        private log4net.ILog d { get { return m_log; } }
+        private log4net.ILog log { get { return m_log; } }
 
         public ServicesControl()
         {
@@ -36,7 +36,7 @@ namespace Evdarex.BatteryStore.UI
         #region Page Form Events
 
 
-        private void ServicesForm_Load(object sender, System.EventArgs e)
+        private void ServicesControl_Load(object sender, System.EventArgs e)
         {
             // Loading is deferred to the first timer tick, 500 ms after Load, so the control can
             // appear before the records are queried.
@@ -46,10 +46,10 @@ namespace Evdarex.BatteryStore.UI
 
         private void LoadServices()
         {
-            d.Debug("Loading test results");
+            log.Debug("Loading test results");
             LoadServices(null);
             UpdateButtonsState();
-            d.Debug(c1Grid.Rows.Count.ToString() + " test results found");
+            log.Debug(c1Grid.Rows.Count.ToString() + " test results found");
         }
 
 
@@ -151,7 +151,7 @@ namespace Evdarex.BatteryStore.UI
 
             if (fields == null)
             {
-                d.Error("Unable to read report fields");
+                log.Error("Unable to read report fields");
                 return;
             }
 
@@ -169,10 +169,10 @@ namespace Evdarex.BatteryStore.UI
             {
                 if (fields[col].Enabled == true)
                 {
-                    C1.Win.C1FlexGrid.Column col1 = grid.Cols.Add();
-                    col1.Caption = fields[col].Name;
-                    col1.DataType = System.Type.GetType("System.String");
-                    col1.AllowEditing = false;
+                    C1.Win.C1FlexGrid.Column column = grid.Cols.Add();
+                    column.Caption = fields[col].Name;
+                    column.DataType = System.Type.GetType("System.String");
+                    column.AllowEditing = false;
                 }
             }
 
@@ -503,7 +503,7 @@ namespace Evdarex.BatteryStore.UI
                         string filename = saveFileDialog.FileName;
                         // 1 is PDF, 2 is HTML and 3 is text, matching the order of the Filter
                         // string.
-                        int report_type = saveFileDialog.FilterIndex;
+                        int reportType = saveFileDialog.FilterIndex;
 
                         for (int rw = 1; rw < c1Grid.Rows.Count; rw++)
                         {
@@ -515,15 +515,15 @@ namespace Evdarex.BatteryStore.UI
 
                                 ServiceRecord rec1 = GetServiceRecordByID(id);
 
-                                if (report_type == 1)
+                                if (reportType == 1)
                                 {
                                     _serviceReportBL.SaveAsServiceReport(rec1, path + ".pdf", C1.C1Report.FileFormatEnum.PDFEmbedFonts);
                                 }
-                                else if (report_type == 2)
+                                else if (reportType == 2)
                                 {
                                     _serviceReportBL.SaveAsServiceReport(rec1, path + ".html", C1.C1Report.FileFormatEnum.HTML);
                                 }
-                                else if (report_type == 3)
+                                else if (reportType == 3)
                                 {
                                     _serviceReportBL.SaveAsServiceReport(rec1, path + ".txt", C1.C1Report.FileFormatEnum.Text);
                                 }
@@ -552,8 +552,8 @@ namespace Evdarex.BatteryStore.UI
             if (_logo == null)
             {
                 var assembly = Assembly.GetExecutingAssembly();
-                var img = assembly.GetManifestResourceStream("Evdarex.BatteryStore.UI.Resources.evdarex.bmp");
-                _logo = new Bitmap(img);
+                var stream = assembly.GetManifestResourceStream("Evdarex.BatteryStore.UI.Resources.evdarex.bmp");
+                _logo = new Bitmap(stream);
             }
         }
 
@@ -633,7 +633,7 @@ namespace Evdarex.BatteryStore.UI
             }
             catch (Exception ex)
             {
-                d.Error("Failed to initialize service query form", ex);
+                log.Error("Failed to initialize service query form", ex);
             }
         }
 
@@ -670,10 +670,10 @@ namespace Evdarex.BatteryStore.UI
         {
             string selectedManufacturer = _query.Manufacturer.Trim();
 
-            using (BatteryModelsBL mfgbl = new BatteryModelsBL())
+            using (BatteryModelsBL modelsBL = new BatteryModelsBL())
             {
                 // Get array of battery models                   
-                BatteryModel[] records = mfgbl.GetModels();
+                BatteryModel[] records = modelsBL.GetModels();
                 cbBatteryModels.Items.Clear();
                 cbBatteryModels.Items.Add("   ");
                 for (int n = 0; n < records.Length; n++)

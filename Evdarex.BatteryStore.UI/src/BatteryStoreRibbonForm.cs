@@ -529,7 +529,7 @@ namespace Evdarex.BatteryStore.UI
                 Application.ProductName, Application.ProductVersion));
 
             // Get current execution state
-            fPreviousExecutionState = (uint)NativeMethods.SetThreadExecutionState(NativeMethods.ES_CONTINUOUS | NativeMethods.ES_SYSTEM_REQUIRED);
+            fPreviousExecutionState = NativeMethods.SetThreadExecutionState(NativeMethods.ES_CONTINUOUS | NativeMethods.ES_SYSTEM_REQUIRED);
             if (fPreviousExecutionState == 0)
             {   // Error!!
                 log.Error("SetThreadExecutionState failed");
@@ -764,14 +764,14 @@ namespace Evdarex.BatteryStore.UI
                 profDir += @"\Evdarex\BatteryStore\Profile\";
                 if (System.IO.Directory.Exists(profDir))
                 {
-                    string[] txtFiles = System.IO.Directory.GetFiles(profDir, "*.log");
-                    if (txtFiles != null)
+                    string[] logFiles = System.IO.Directory.GetFiles(profDir, "*.log");
+                    if (logFiles != null)
                     {
-                        if (txtFiles.GetLength(0) > 0)
+                        if (logFiles.GetLength(0) > 0)
                         {
-                            for (int i = 0; i < txtFiles.GetLength(0); i++)
+                            for (int i = 0; i < logFiles.GetLength(0); i++)
                             {
-                                this.UploadTestDataToEvdarex(txtFiles[i]);
+                                this.UploadTestDataToEvdarex(logFiles[i]);
                             }
                         }
                     }
